@@ -1,0 +1,40 @@
+using System;
+
+namespace Zendania.A58.WebApplication.Entities
+{
+    /// <summary>
+    /// Represents extensions related to Documents
+    /// </summary>
+    public static class DocumentExtensions
+    {
+        /// <summary>
+        /// A single shared Random is used. System.Random is not thread-safe, so concurrent calls
+        /// from parallel requests can corrupt its state.
+        /// </summary>
+        private static readonly Random _Random = new Random();
+
+        /// <summary>
+        /// Generates a random Int64 value
+        /// </summary>
+        /// <returns>
+        /// Random Int64
+        /// </returns>
+        public static long RandomLong()
+        {
+            var buffer = new byte[sizeof(Int64)];
+            var randomValue = 0L;
+
+            // The loop repeats until the value is non-zero, so zero is never returned. The result
+            // can be any other Int64, including negative values.
+            do
+            {
+                _Random.NextBytes(buffer);
+
+                randomValue = BitConverter.ToInt64(buffer, 0);
+            }
+            while (randomValue == 0);
+
+            return randomValue;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace Zendania.A58.WebApplication.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
+    public sealed partial class DatevId : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(DatevId));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202312041218079_DatevId"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace Zendania.A58.WebApplication.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
+    public sealed partial class FirstName : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(FirstName));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202006041335024_FirstName"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,60 @@
+namespace Zendania.A58.WebApplication.Migrations
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Linq;
+    using System.Reflection;
+    using System.Resources;
+
+    /// <summary>
+    /// Data migration to seed the database with module and permissions.
+    /// </summary>
+    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
+    public sealed partial class LicenseManagement : DbMigration, IDbMigrationSeed<DatabaseContext>
+    {
+        public override void Up()
+        {
+        }
+
+        public override void Down()
+        {
+        }
+
+        [ChangeTracking(false)]
+        public void Seed(DatabaseContext context)
+        {
+            if (context.Modules.FirstOrDefault(m => m.Label == "LicenseManagement") == null)
+            {
+                var license = new Entities.Module
+                {
+                    Label = "LicenseManagement",
+                    Description = Module.LicenseManagement.GetDescription()
+                };
+                context.Modules.Add(license);
+
+                foreach (var function in context.Functions.Where(f => f.Label != "Manage").ToList())
+                {
+                    var functionModule = new Entities.ModuleFunction()
+                    {
+                        ModuleId = license.Id,
+                        FunctionId = function.Id,
+                        Description = function.Description
+                    };
+                    context.ModuleFunctions.Add(functionModule);
+                    foreach (var organization in context.Organizations.ToList())
+                    {
+                        license.Organizations.Add(organization);
+                    }
+                    foreach (var role in context.Roles.Where(r => r.Type != RoleType.None).ToList())
+                    {
+                        if (role.Type == RoleType.Administrator || function.Label == "Read")
+                            role.ModuleFunctions.Add(new Entities.Roles_ModuleFunctions() { RoleId = role.Id, ModuleFunctionId = functionModule.Id, Permitted = true });
+                    }
+                }
+                context.SaveChanges(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+namespace Zendania.A58.WebApplication.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
+    public sealed partial class NumericInputFieldsWithoutCommas : IMigrationMetadata {
+        
+        private readonly ResourceManager Resources = new ResourceManager(typeof(NumericInputFieldsWithoutCommas));
+        
+        string IMigrationMetadata.Id {
+            get { return "202104280909492_NumericInputFieldsWithoutCommas"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

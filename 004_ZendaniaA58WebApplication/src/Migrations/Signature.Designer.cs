@@ -1,0 +1,27 @@
+namespace Zendania.A58.WebApplication.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
+    public sealed partial class Signature : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(Signature));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202311091403392_Signature"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,39 @@
+namespace Zendania.A58.WebApplication.Migrations
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Infrastructure.Annotations;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Builders;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Data.Entity.Migrations.Model;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
+    public sealed partial class SynchronizationWithDecentralizedDocumentManagement : DbMigration, IDbMigrationSeed<DatabaseContext>, IMigrationMetadata
+    {
+        public override void Up()
+        {
+            AddColumn("dbo.Company", "IsSynchronizationWithDecentralizedDocumentManagementEnabled", c => c.Boolean(nullable: false, defaultValue: false));
+        }
+
+        public void Seed(DatabaseContext context)
+        {
+        }
+
+        string IMigrationMetadata.Id
+        {
+            get { return "202006261039080_SynchronizationWithDecentralizedDocumentManagement"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

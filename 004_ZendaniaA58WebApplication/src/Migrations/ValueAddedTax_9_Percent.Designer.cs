@@ -1,0 +1,24 @@
+namespace Zendania.A58.WebApplication.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
+    public sealed partial class ValueAddedTax_9_Percent : IMigrationMetadata {
+        
+        private readonly ResourceManager Resources = new ResourceManager(typeof(ValueAddedTax_9_Percent));
+        
+        string IMigrationMetadata.Id {
+            get { return "202201011008480_ValueAddedTax_9_Percent"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}
