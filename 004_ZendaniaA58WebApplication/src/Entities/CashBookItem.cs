@@ -1,4 +1,3 @@
-using MimeTypeMap.List;
 using System;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;

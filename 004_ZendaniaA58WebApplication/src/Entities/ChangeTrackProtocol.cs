@@ -53,7 +53,7 @@ namespace Zendania.A58.WebApplication.Entities
 
         public ChangeTrackItem() { }
 
-        public ChangeTrackItem(string label, string description, DateTime dateTime, string userName, string entityType, string changeType)
+        public ChangeTrackItem(string label, string description, DateTime dateTime, string userName, string entityType, string changeType = null)
         {
             this.Label = label;
             this.Description = description;

@@ -9,7 +9,6 @@ using System.Data.Entity.Core;
 using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Validation;
 using System.Linq;
-using PervasiveEntities;
 
 #endregion Usings
 
@@ -55,7 +54,7 @@ namespace Zendania.A58.WebApplication.Entities
         {
             if (validationContext.ObjectInstance is CompanyExtended instance)
             {
-                using (DatabaseContext databaseContext = new DatabaseContext())
+                using (PervasiveEntities.DatabaseContext databaseContext = new PervasiveEntities.DatabaseContext())
                 {
                     // Organization and Consultant are dereferenced directly, so both must be set
                     // before validation runs.

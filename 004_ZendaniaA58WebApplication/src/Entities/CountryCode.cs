@@ -1,4 +1,3 @@
-using Zendania.A58.WebApplication.Entities.PlanStore;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.IO.Compression;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using PervasiveEntities;
 using Zendania.A55.DocumentProcessor;
 using System.Security.Cryptography;
 using System.Diagnostics;
@@ -229,7 +228,7 @@ namespace Zendania.A58.WebApplication.Entities
             Label = Path.ChangeExtension(label, Path.GetExtension(File.Name)).TrimEnd('.');
             Description = description;
             ContentChangedBy = createdBy;
-            SignState = File.IsSigned() ? SignState.Id : SignState.None;
+            SignState = File.IsSigned() ? SignState.Signed : SignState.UnSigned;
         }
 
         public Document(Guid companyId, Guid? financialYearId, string label, DocumentType type, IEnumerable<File> files, string createdBy) : this()
@@ -242,7 +241,7 @@ namespace Zendania.A58.WebApplication.Entities
             File = File.PdfConcat(label, files.Select(f => f.Content));
             Label = label;
             ContentChangedBy = createdBy;
-            SignState = File.IsSigned() ? SignState.Id : SignState.None;
+            SignState = File.IsSigned() ? SignState.Signed : SignState.UnSigned;
         }
 
         public Document(Guid companyId, Guid? financialYearId, DocumentType type, File file, string createdBy) : this()
@@ -253,7 +252,7 @@ namespace Zendania.A58.WebApplication.Entities
             File = file;
             Label = file.Name;
             ContentChangedBy = createdBy;
-            SignState = File.IsSigned() ? SignState.Id : SignState.None;
+            SignState = File.IsSigned() ? SignState.Signed : SignState.UnSigned;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never), DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -498,13 +497,13 @@ namespace Zendania.A58.WebApplication.Entities
             return item;
         }
 
-        private bool IsSigned => SignState != SignState.None;
+        private bool IsSigned => SignState != SignState.UnSigned;
 
         /// <summary>
         /// A workflow is taken as still running while a workflow id is set but no signature state
         /// has been recorded yet.
         /// </summary>
-        private bool IsSignWorkflowRunning => SignState == SignState.None && SignWorkflowId != 0;
+        private bool IsSignWorkflowRunning => SignState == SignState.UnSigned && SignWorkflowId != 0;
 
         public bool CanDeleted => !HasLinks && !IsSignWorkflowRunning;
 

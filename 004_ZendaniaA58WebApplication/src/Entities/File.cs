@@ -5,6 +5,8 @@ using Zendania.A55.DocumentProcessor.Ocr;
 using Zendania.A55.DocumentProcessor.Pdf;
 using Zendania.A55.DocumentProcessor.QRCode;
 using Zendania.A55.DocumentProcessor.XRechnung;
+using XRechnung = Zendania.A55.DocumentProcessor.XRechnung;
+using MimeType = Zendania.A55.DocumentProcessor.MimeType;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

@@ -1,4 +1,3 @@
-using ChangeTracking;
 using Zendania.A55.ERechnung;
 using System;
 using System.Collections.Generic;
@@ -13,6 +12,8 @@ using XRechnung = Zendania.A55.ERechnung.ERechnung;
 
 namespace Zendania.A58.WebApplication.Entities
 {
+    using TaxRate = Zendania.A55.ERechnung.TaxRate;
+
     [Description("Beleg")]
     [CustomValidation(typeof(Invoice), nameof(XRechnungValidation))]
     public class Invoice
@@ -607,7 +608,7 @@ namespace Zendania.A58.WebApplication.Entities
                 (validationErrors as List<string>).AddRange(validationResult.Errors.Select(e => $"{e.Message} => {e.Location}"));
                 // A PDF is embedded only for recipients with ExportType XRechnung. The file's
                 // Content is overwritten in place.
-                if (file != null && file.IsPdf() && Recipient.ExportType == ExportType.XRechnung)
+                if (file != null && file.IsPdf() && Recipient.ExportType == InvoiceExportType.XRechung)
                 {
                     file.Content = document.AttachToPdf(file.Content);
                 }

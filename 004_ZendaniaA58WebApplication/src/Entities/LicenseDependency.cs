@@ -4,7 +4,6 @@ namespace Zendania.A58.WebApplication.Entities
     using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Linq;
-    using PervasiveEntities;
     using System.Threading.Tasks;
     using PervasiveEntities.Entities;
 
@@ -38,10 +37,10 @@ namespace Zendania.A58.WebApplication.Entities
         public static Dictionary<Type, ProductItem> ProductItems { get; } = new Dictionary<Type, ProductItem>
         {
             {typeof(Organization), new ProductItem(MAINPRODUCT, (context, id) => { return false; }, "Hauptprodukt")},
-            {typeof(CashBook), new ProductItem("C296", (context, id) => { return context.CashBooks.Any(e => e.CompanyId == id); }, Module.CashBook.GetDisplay())},
-            {typeof(Document), new ProductItem("C297", (context, id) => { return context.Documents.Any(e => e.CompanyId == id); }, Module.Document.GetDisplay())},
-            {typeof(Dashboard), new ProductItem("C304", (context, id) => { return context.Dashboards.Any(e => e.CompanyId == id); }, Module.Dashboard.GetDisplay())},
-            {typeof(Invoice), new ProductItem("C321", (context, id) => { return context.Invoices.Any(e => e.CompanyId == id); }, Module.Invoice.GetDisplay())},
+            {typeof(CashBook), new ProductItem("C296", (context, id) => { return context.CashBooks.Any(e => e.CompanyId == id); }, Zendania.A58.WebApplication.Module.CashBook.GetDisplay())},
+            {typeof(Document), new ProductItem("C297", (context, id) => { return context.Documents.Any(e => e.CompanyId == id); }, Zendania.A58.WebApplication.Module.Document.GetDisplay())},
+            {typeof(Dashboard), new ProductItem("C304", (context, id) => { return context.Dashboards.Any(e => e.CompanyId == id); }, Zendania.A58.WebApplication.Module.Dashboard.GetDisplay())},
+            {typeof(Invoice), new ProductItem("C321", (context, id) => { return context.Invoices.Any(e => e.CompanyId == id); }, Zendania.A58.WebApplication.Module.Invoice.GetDisplay())},
         };
 
         /// <summary>
@@ -126,7 +125,7 @@ namespace Zendania.A58.WebApplication.Entities
             }
         }
 
-        private static bool TryGetProductItem(this Module value, out ProductItem productItem)
+        private static bool TryGetProductItem(this Zendania.A58.WebApplication.Module value, out ProductItem productItem)
         {
             productItem = null;
             // Type.GetType with throwOnError false returns null for an unknown name, which is
@@ -135,7 +134,7 @@ namespace Zendania.A58.WebApplication.Entities
             return type != null && LicenseDependency.ProductItems.TryGetValue(type, out productItem);
         }
 
-        public static bool HasLicenseDependency(Module module)
+        public static bool HasLicenseDependency(Zendania.A58.WebApplication.Module module)
         {
             return module.TryGetProductItem(out _);
         }
@@ -186,12 +185,12 @@ namespace Zendania.A58.WebApplication.Entities
             return validIds;
         }
 
-        public static bool IsLicensed(int organizationId, int consultantId, int companyId, Module module)
+        public static bool IsLicensed(int organizationId, int consultantId, int companyId, Zendania.A58.WebApplication.Module module)
         {
             return IsLicensed(organizationId, consultantId, companyId, module, out _);
         }
 
-        public static bool IsLicensed(int organizationId, int consultantId, int companyId, Module module, out DateTime? expiryDate)
+        public static bool IsLicensed(int organizationId, int consultantId, int companyId, Zendania.A58.WebApplication.Module module, out DateTime? expiryDate)
         {
             expiryDate = null;
             // A module with no product entry counts as licensed.
@@ -297,7 +296,7 @@ namespace Zendania.A58.WebApplication.Entities
             return isLicensed;
         }
 
-        public static bool IsNotLicensed(Module module, out string message, out DateTime? expiryDate)
+        public static bool IsNotLicensed(Zendania.A58.WebApplication.Module module, out string message, out DateTime? expiryDate)
         {
             if (module.TryGetProductItem(out ProductItem productItem))
             {

@@ -85,7 +85,7 @@ namespace Zendania.A58.WebApplication.Entities
             // sign flip, e.g. 19.99 * 3 - 5 = 54.97. Any invoice type other than Invoice makes the
             // total negative; without a loaded Invoice the sign stays positive.
             var result = Math.Round(this.Article != null ? (this.Article.Price * this.Quantity) - this.Discount : decimal.Zero, decimals);
-            result *= (this.Invoice == null || this.Invoice.InvoiceType == ECommerceInvoiceType.Invoice) ? 1 : -1;
+            result *= (this.Invoice == null || this.Invoice.InvoiceType == InvoiceType.Invoice) ? 1 : -1;
             return result;
         }
 
