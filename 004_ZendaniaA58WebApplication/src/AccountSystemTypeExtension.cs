@@ -36,7 +36,7 @@ namespace Zendania.A58.WebApplication
                 case AccountSystemType.zendaniaCodeSteuerberaterPro:
                 case AccountSystemType.zendaniaCodeBiogasPro:
                 case AccountSystemType.zendaniaEinheitscodePro:
-                    return "D2";
+                    return "{0:D2}";
             }
 
             return string.Empty;

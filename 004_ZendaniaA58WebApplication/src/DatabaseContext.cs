@@ -56,7 +56,7 @@ namespace Zendania.A58.WebApplication
         {
         }
 
-        public DatabaseContext(bool triggersEnabled) : base("name=DatabaseContext")
+        public DatabaseContext(bool triggersEnabled) : base("DatabaseContext")
         {
             TriggersEnabled = triggersEnabled;
             // Soft delete of IDeleted entities goes through CustomDbSet.Remove; EF does not create that set type itself.

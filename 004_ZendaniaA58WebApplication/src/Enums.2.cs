@@ -84,7 +84,7 @@ namespace Zendania.A58.WebApplication {
         SquareMetre,
         [Display(Name = "Quadratkilometer", Order = 2)] [Description("km²|KMK")] [Category("Flächen")]
         SquareKiloMetre,
-        [Display(Name = "Hektar", Order = 3)] [Description("h|H18")] [Category("Flächen")]
+        [Display(Name = "Hektar", Order = 3)] [Description("ha|H18")] [Category("Flächen")]
         HectoMetre,
         [Display(Name = "Sekunde(n)", Order = 1)] [Description("Sekunde(n)|SEC")] [Category("Zeiten")]
         Second,
@@ -92,7 +92,7 @@ namespace Zendania.A58.WebApplication {
         Minute,
         [Display(Name = "Stunde(n)", Order = 3)] [Description("Stunde(n)|HUR")] [Category("Zeiten")]
         Hour,
-        [Display(Name = "Tag(e)", Order = 4)] [Description("Tage(e)|DAY")] [Category("Zeiten")]
+        [Display(Name = "Tag(e)", Order = 4)] [Description("Tag(e)|DAY")] [Category("Zeiten")]
         Day,
         [Display(Name = "Woche(n)", Order = 5)] [Description("Woche(n)|WEE")] [Category("Zeiten")]
         Week,
@@ -112,7 +112,7 @@ namespace Zendania.A58.WebApplication {
         MegaByte,
         [Display(Name = "Gigabyte(s)", Order = 2)] [Description("GB|E34")] [Category("Speicher")]
         GigaByte,
-        [Display(Name = "Terrabyte(s)", Order = 3)] [Description("TB|E35")] [Category("Speicher")]
+        [Display(Name = "Terabyte(s)", Order = 3)] [Description("TB|E35")] [Category("Speicher")]
         TeraByte,
         [Display(Name = "Joule", Order = 1)] [Description("j|JOU")] [Category("Arbeit")]
         Joule,

@@ -299,7 +299,8 @@ namespace Zendania.A58.WebApplication
                 // Only the first entry of the forwarded chain is kept.
                 result = result.Split(new[] { ',' })[0];
             }
-            result = result.Split(new[] { ':' })[0];
+            // Only an IPv4 address carries a port after a single ':'; an IPv6 address is kept whole.
+            result = result.Count(c => c == ':') == 1 ? result.Split(new[] { ':' })[0] : result;
             return result;
         }
 
@@ -323,7 +324,8 @@ namespace Zendania.A58.WebApplication
                 result = prop?.Address;
             }
             result = result.Split(new[] { ',' })[0];
-            result = result.Split(new[] { ':' })[0];
+            // Only an IPv4 address carries a port after a single ':'; an IPv6 address is kept whole.
+            result = result.Count(c => c == ':') == 1 ? result.Split(new[] { ':' })[0] : result;
             return result;
         }
 

@@ -266,7 +266,7 @@ namespace Zendania.A58.WebApplication.Entities
                 Folders.Add(new Folders_Documents(af.FolderId, Id));
             }
 
-            Links.Where(l => value.Links.All(vl => vl.DocumentId != l.DocumentId && vl.Type != l.Type && vl.DataFolderId != l.DataFolderId)).ToList().ForEach(rl => Links.Remove(rl));
+            Links.Where(l => !value.Links.Any(vl => vl.DocumentId == l.DocumentId && vl.Type == l.Type && vl.DataFolderId == l.DataFolderId)).ToList().ForEach(rl => Links.Remove(rl));
             foreach (var sourceLink in value.Links)
             {
                 var targetLink = Links.FirstOrDefault(l => l.DocumentId == sourceLink.DocumentId && l.Type == sourceLink.Type && l.DataFolderId == sourceLink.DataFolderId);

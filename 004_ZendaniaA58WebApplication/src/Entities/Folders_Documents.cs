@@ -124,12 +124,11 @@ namespace Zendania.A58.WebApplication.Entities
             var document = Document ?? context.Documents.Find(DocumentId);
 
             changeTrack.Properties.Add(new ChangeTrackProperty(changeTrack.Id, "__Document_Id", DocumentId, DocumentId));
-            // The old value comes from the looked-up document and the new value from the
-            // navigation property. When the navigation is not loaded, the new value is null.
-            changeTrack.Properties.Add(new ChangeTrackProperty(changeTrack.Id, "__Document_InternalId", document?.InternalId, Document?.InternalId));
-            changeTrack.Properties.Add(new ChangeTrackProperty(changeTrack.Id, "__Document_Label", document?.Label, Document?.Label));
-            changeTrack.Properties.Add(new ChangeTrackProperty(changeTrack.Id, "__Document_Type", document?.Type, Document?.Type));
-            changeTrack.Properties.Add(new ChangeTrackProperty(changeTrack.Id, "__Document_FinancialYear", document?.FinancialYear, Document?.FinancialYear));
+            // Snapshot values, the same as old and new, from the document found above.
+            changeTrack.Properties.Add(new ChangeTrackProperty(changeTrack.Id, "__Document_InternalId", document?.InternalId, document?.InternalId));
+            changeTrack.Properties.Add(new ChangeTrackProperty(changeTrack.Id, "__Document_Label", document?.Label, document?.Label));
+            changeTrack.Properties.Add(new ChangeTrackProperty(changeTrack.Id, "__Document_Type", document?.Type, document?.Type));
+            changeTrack.Properties.Add(new ChangeTrackProperty(changeTrack.Id, "__Document_FinancialYear", document?.FinancialYear, document?.FinancialYear));
 
             return true;
         }

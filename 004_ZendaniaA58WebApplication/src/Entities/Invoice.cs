@@ -373,6 +373,8 @@ namespace Zendania.A58.WebApplication.Entities
             bool result = false;
             xml = new byte[0];
             validationErrors = new List<string>();
+            // A correction's net totals are negative (Position.NetTotal); its discounts take the same sign here.
+            decimal discountSign = InvoiceType == InvoiceType.Invoice ? 1 : -1;
             try
             {
                 // The Extended profile is used. Missing Company, Recipient or AddressData throws
@@ -416,8 +418,8 @@ namespace Zendania.A58.WebApplication.Entities
                     IssueDate = DateOfInvoice,
                     DeliveryDate = DateOfService,
                     DueDate = DueDate,
-                    LineTotalAmount = NetTotal + DiscountTotal,
-                    AllowanceTotalAmount = DiscountTotal,
+                    LineTotalAmount = NetTotal + discountSign * DiscountTotal,
+                    AllowanceTotalAmount = discountSign * DiscountTotal,
                     TaxTotal = TaxTotal,
                     TaxBasisTotal = NetTotal,
                     GrandTotal = GrossTotal
@@ -541,10 +543,10 @@ namespace Zendania.A58.WebApplication.Entities
                         QuantityUnit = p.Article.UnitOfMeasure.GetUnitCode(),
                         TradePrice = p.Article.Price,
                         TaxRate = new TaxRate(TaxCategory.StandardRated, p.Article.TaxRate),
-                        Total = p.NetTotal + p.Discount
+                        Total = p.NetTotal + discountSign * p.Discount
                     };
                     // An allowance is added even when Discount is 0.
-                    item.AddAllowance(amount: p.Discount, "", "");
+                    item.AddAllowance(amount: discountSign * p.Discount, "", "");
                     document.AddLine(item);
                 }
 
@@ -578,7 +580,7 @@ namespace Zendania.A58.WebApplication.Entities
                     {
                         TaxRate = g.First().Article.TaxRate,
 
-                        Amount = g.Sum(p => p.Discount)
+                        Amount = discountSign * g.Sum(p => p.Discount)
                     })
                     .ToList()
                     .ForEach(o => document.AddAllowance(o.Amount, "", "", new TaxRate(TaxCategory.StandardRated, o.TaxRate)));

@@ -276,9 +276,9 @@ namespace Zendania.A58.WebApplication.Entities
                             if (function.Invoke(context, connectionInfoCompanies.CompanyId))
                             {
                                 // Returns early, so the new answer is not cached and a locally
-                                // created context is not disposed. The result is AddLicense's
-                                // success flag, with no expiry date.
-                                return LicenseDependency.AddLicense(organizationId, consultantId, companyId, product, null);
+                                // created context is not disposed. The new product licence has no
+                                // expiry date of its own, so the main licence's expiry still counts.
+                                return LicenseDependency.AddLicense(organizationId, consultantId, companyId, product, null) && (!expiryDate.HasValue || expiryDate.Value >= DateTime.Now.Date);
                             }
                         }
                         if (webapplicationContext == null)
@@ -290,9 +290,11 @@ namespace Zendania.A58.WebApplication.Entities
                     // is against today's date and not the current time.
                     isLicensed = expiryDate.HasValue ? expiryDate.Value >= DateTime.Now.Date : true;
                 }
+
+                // Only a computed answer is stored; a cached one keeps its time, so it runs out.
+                isLicensedItem.Update(expiryDate, firstTime, isLicensed);
             }
 
-            isLicensedItem.Update(expiryDate, firstTime, isLicensed);
             return isLicensed;
         }
 

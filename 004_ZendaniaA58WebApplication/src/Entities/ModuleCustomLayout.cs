@@ -15,6 +15,7 @@ namespace Zendania.A58.WebApplication.Entities
         [Column(Order = 2)]
         public Guid ModuleId { get; set; }
 
+        [Column("Layout")]
         public string Value { get; set; }
 
         /// <summary>

@@ -138,7 +138,7 @@ namespace Zendania.A58.WebApplication.Entities
         public bool IsValid(out List<ValidationResult> validationResults)
         {
             validationResults = new List<ValidationResult>();
-            return Validator.TryValidateObject(this, new ValidationContext(this), validationResults);
+            return Validator.TryValidateObject(this, new ValidationContext(this), validationResults, validateAllProperties: true);
         }
 
         public static ValidationResult TypeValidation(PositionType a, ValidationContext validationContext)

@@ -16,21 +16,25 @@ namespace Zendania.A58.WebApplication.Entities
             get;
             set;
         }
+        [Column("Subject")]
         public string Name
         {
             get;
             set;
         }
+        [Column("IssuedUtc")]
         public DateTime Issued
         {
             get;
             set;
         }
+        [Column("ExpiresUtc")]
         public DateTime Expires
         {
             get;
             set;
         }
+        [Column("ProtectedTicket")]
         public byte[] Ticket
         {
             get;
@@ -99,9 +103,21 @@ namespace Zendania.A58.WebApplication.Entities
             return Convert.ToBase64String(result);
         }
 
+        /// <summary>
+        /// FNV-1a over the token's fields, the same in every process (a tuple's hash is seeded per process), so a
+        /// token string made by one process is accepted by another.
+        /// </summary>
         public override int GetHashCode()
         {
-            return (Id, Issued, Expires, Name).GetHashCode();
+            unchecked
+            {
+                int hash = (int)2166136261;
+                foreach (byte b in Id.ToByteArray().Concat(BitConverter.GetBytes(Issued.ToBinary())).Concat(BitConverter.GetBytes(Expires.ToBinary())).Concat(Encoding.UTF8.GetBytes(Name ?? string.Empty)))
+                {
+                    hash = (hash ^ b) * 16777619;
+                }
+                return hash;
+            }
         }
 
         static private byte[] EncryptDecrypt(IEnumerable<byte> bytes, int key = 53)
