@@ -48,9 +48,8 @@ namespace Zendania.A58.WebApplication
                         }
 
                         string consultantId = context.Session["SelectedConsultantId"] as string;
-                        // A null entity from the previous check makes GetValue throw whenever the
-                        // type has this property.
-                        string consultantValue = type.GetProperty("ConsultantId")?.GetValue(entity).ToString();
+                        // An entity refused by a previous check stays refused.
+                        string consultantValue = entity == null ? null : type.GetProperty("ConsultantId")?.GetValue(entity).ToString();
                         if (!string.IsNullOrEmpty(consultantValue))
                         {
                             if (!consultantId.Equals(consultantValue))
@@ -60,7 +59,7 @@ namespace Zendania.A58.WebApplication
                         }
 
                         string companyId = context.Session["SelectedCompanyId"] as string;
-                        string companyValue = type.GetProperty("CompanyId")?.GetValue(entity).ToString();
+                        string companyValue = entity == null ? null : type.GetProperty("CompanyId")?.GetValue(entity).ToString();
                         if (!string.IsNullOrEmpty(companyValue))
                         {
                             if (!companyId.Equals(companyValue))

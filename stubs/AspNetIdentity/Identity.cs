@@ -56,7 +56,7 @@ namespace Microsoft.AspNet.Identity
             identity.AddClaim(new Claim(ClaimTypes.NameIdentifier, user.Id));
             identity.AddClaim(new Claim(ClaimTypes.Name, user.UserName ?? string.Empty));
             var roleIds = user.Roles.Select(r => r.RoleId).ToList();
-            foreach (var role in store.Context.Set<EntityFramework.IdentityRole>().Where(r => roleIds.Contains(r.Id)).ToList())
+            foreach (var role in roleIds.Count == 0 ? new List<EntityFramework.IdentityRole>() : store.Context.Set<EntityFramework.IdentityRole>().Where(r => roleIds.Contains(r.Id)).ToList())
             {
                 identity.AddClaim(new Claim(ClaimTypes.Role, role.Name));
             }
