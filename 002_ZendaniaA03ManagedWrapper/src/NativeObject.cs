@@ -106,7 +106,7 @@ namespace Zendania.A03.ManagedWrapper
         #region OverridedMethod
         public override string ToString()
         {
-            return $"NativeClass: {NativeClass} | ObjectReference: {Reference})";
+            return $"NativeClass: {NativeClass} | ObjectReference: {Reference}";
         }
         #endregion
 
