@@ -32,7 +32,7 @@ namespace Zendania.A05.Service.BAnz
 				{
 					// Keeps only info entries with message "PROD" whose additional text contains
 					// "IstRechnung: True", case-insensitively, ordered by fiscal-year start.
-					var da = databaseContext.GetLogger(LogEntryArea.Products).Where(x => x.Message == PROD && x.Type == LogEntryType.Info && x.Date.Year == searchDate.Year && x.Date.Month == searchDate.Month && x.Additional.IndexOf("IstRechnung: True", StringComparison.OrdinalIgnoreCase) >= 0).OrderBy(x => x.Metadata.FinancialYearBeginning);
+					var da = databaseContext.GetLogger(LogEntryArea.Products).Where(x => x.Message == PROD && x.Type == LogEntryType.Information && x.Date.Year == searchDate.Year && x.Date.Month == searchDate.Month && x.Additional?.IndexOf("IstRechnung: True", StringComparison.OrdinalIgnoreCase) >= 0).OrderBy(x => x.Metadata.FinancialYearBeginning);
 
 					// The query runs while the context is open, so items must be copied out before
 					// disposal.

@@ -56,7 +56,7 @@ namespace Zendania.A05.Service.C042
                     // after the sender is validated.
                     var validationResult = client.Execute<PervasiveEntities.ValidationResult>(assemblyFile, ASSEMBLYCLASS, nameof(Entries.Authenticate), parameters);
 
-                    if (validationResult == PervasiveEntities.ValidationResult.VALIDATED)
+                    if (validationResult == PervasiveEntities.ValidationResult.Successfull)
                     {
                         /* show dialogs */
                         client.ProgressDialogOptions.Enabled = true;
@@ -79,9 +79,9 @@ namespace Zendania.A05.Service.C042
                     else
                         switch (validationResult)
                         {
-                            case PervasiveEntities.ValidationResult.IDENTIFICATION_FAILED: return ResultCode.AuthenticationFailedSenderPassword;
-                            case PervasiveEntities.ValidationResult.FUNCTIONAL_DESIGNATION_FAILED: return ResultCode.AuthenticationFailedProduct;
-                            case PervasiveEntities.ValidationResult.PROCESS_ABORTED:
+                            case PervasiveEntities.ValidationResult.SenderPasswordValidationFailed: return ResultCode.AuthenticationFailedSenderPassword;
+                            case PervasiveEntities.ValidationResult.ProductValidationFailed: return ResultCode.AuthenticationFailedProduct;
+                            case PervasiveEntities.ValidationResult.Failed:
                             default: return ResultCode.AuthenticationFailed;
                         }
                 }

@@ -11,12 +11,12 @@ namespace Zendania.A05.Service.C042
     public class Entries : IServiceAssembly
     {
         /// <summary>
-        /// Defaults to PROCESS_ABORTED when parameters are missing or invalid. The password is
+        /// Defaults to Failed when parameters are missing or invalid. The password is
         /// masked before logging.
         /// </summary>
         public static ValidationResult Authenticate(Dictionary<string, object> parameters)
         {
-            ValidationResult validationResult = ValidationResult.PROCESS_ABORTED;
+            ValidationResult validationResult = ValidationResult.Failed;
 
             /* parameters - required */
             if (Helpers.GetParameters(parameters, out int senderId, out string password, out bool isTestEnvironment))

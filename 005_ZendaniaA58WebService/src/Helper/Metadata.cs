@@ -54,8 +54,16 @@ namespace Zendania.A58.WebService.Helper
             MachineName = Environment.MachineName;
             SystemUserName = Environment.UserName;
             Platform = Environment.OSVersion.ToString();
-            // Any link of the identity chain may be null, leaving the SID null rather than empty.
-            AccountDomainSid = WindowsIdentity.GetCurrent()?.User?.AccountDomainSid?.Value;
+            // Any link of the identity chain may be null, leaving the SID null rather than empty;
+            // so does a runtime without Windows identities (Mono).
+            try
+            {
+                AccountDomainSid = WindowsIdentity.GetCurrent()?.User?.AccountDomainSid?.Value;
+            }
+            catch (NotImplementedException)
+            {
+                AccountDomainSid = null;
+            }
         }
 
         /// <summary>

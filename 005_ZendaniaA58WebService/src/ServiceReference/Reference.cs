@@ -65,4 +65,106 @@ namespace Zendania.A58.WebService.ServiceReference {
             this.stream = stream;
         }
     }
+
+    /// <remarks/>
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName = "IsClientVersionCompatible", WrapperNamespace = "http://tempuri.org/", IsWrapped = true)]
+    public class IsClientVersionCompatibleRequest
+    {
+        /// <remarks/>
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://tempuri.org/", Order = 0)]
+        public string version;
+    }
+
+    /// <remarks/>
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName = "IsClientVersionCompatibleResponse", WrapperNamespace = "http://tempuri.org/", IsWrapped = true)]
+    public class IsClientVersionCompatibleResponse
+    {
+        /// <remarks/>
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://tempuri.org/", Order = 0)]
+        public bool IsClientVersionCompatibleResult;
+    }
+
+    /// <remarks/>
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName = "WcfUpload", WrapperNamespace = "http://tempuri.org/", IsWrapped = true)]
+    public class WcfUpload
+    {
+        /// <remarks/>
+        [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://tempuri.org/")]
+        public string assemblyClass;
+
+        /// <remarks/>
+        [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://tempuri.org/")]
+        public string assemblyFile;
+
+        /// <remarks/>
+        [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://tempuri.org/")]
+        public long length;
+
+        /// <remarks/>
+        [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://tempuri.org/")]
+        public string metadata;
+
+        /// <remarks/>
+        [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://tempuri.org/")]
+        public string method;
+
+        /// <remarks/>
+        [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://tempuri.org/")]
+        public string parameters;
+
+        /// <remarks/>
+        [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://tempuri.org/")]
+        public StreamingType streamingType;
+
+        /// <remarks/>
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://tempuri.org/", Order = 0)]
+        public System.IO.Stream stream;
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public interface IServiceChannel : IService, System.ServiceModel.IClientChannel {
+    }
+
+    /// <remarks/>
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class ServiceClient : System.ServiceModel.ClientBase<IService>, IService {
+
+        public ServiceClient() {
+        }
+
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        IsClientVersionCompatibleResponse IService.IsClientVersionCompatible(IsClientVersionCompatibleRequest request) {
+            return base.Channel.IsClientVersionCompatible(request);
+        }
+
+        public bool IsClientVersionCompatible(string version) {
+            IsClientVersionCompatibleRequest inValue = new IsClientVersionCompatibleRequest();
+            inValue.version = version;
+            IsClientVersionCompatibleResponse retVal = ((IService)(this)).IsClientVersionCompatible(inValue);
+            return retVal.IsClientVersionCompatibleResult;
+        }
+
+        public System.Threading.Tasks.Task<IsClientVersionCompatibleResponse> IsClientVersionCompatibleAsync(IsClientVersionCompatibleRequest request) {
+            return base.Channel.IsClientVersionCompatibleAsync(request);
+        }
+
+        public WcfDownload Interchange(WcfUpload request) {
+            return base.Channel.Interchange(request);
+        }
+
+        public System.Threading.Tasks.Task<WcfDownload> InterchangeAsync(WcfUpload request) {
+            return base.Channel.InterchangeAsync(request);
+        }
+    }
 }

@@ -20,7 +20,11 @@ namespace PervasiveEntities.Entities
 
         DiFin,
         NWAA,
-        Bundesanzeiger
+        Bundesanzeiger,
+
+        Global,
+        Transfer,
+        Products
     }
 
     public enum LogEntryType
