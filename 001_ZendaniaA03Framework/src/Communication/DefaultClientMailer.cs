@@ -20,8 +20,7 @@ namespace Zendania.A03.Framework.Communication
         private const string ZendaniaMailCallProgram64 = "Zendania.A03.Framework.Communication64.4a.exe";
 
         /// <summary>
-        /// Once set by SendFromCobol, this stays true for the process, so the COBOL empty-body
-        /// check is skipped for every later send.
+        /// Set while SendFromCobol sends, so the COBOL empty-body check is skipped for that send.
         /// </summary>
         private static bool fromCobol;
 
@@ -173,7 +172,7 @@ namespace Zendania.A03.Framework.Communication
 
             // A dot among the last two characters means the top-level part is shorter than two
             // letters.
-            if (b.Substring(b.Length - 2).Contains('.'))
+            if (b.Substring(Math.Max(0, b.Length - 2)).Contains('.'))
             {
                 return MailAddressResult.TopLevelDomainMissing;
             }
@@ -207,7 +206,14 @@ namespace Zendania.A03.Framework.Communication
             }
 
             fromCobol = true;
-            result = Send(mailAddress, subject, body, attachList);
+            try
+            {
+                result = Send(mailAddress, subject, body, attachList);
+            }
+            finally
+            {
+                fromCobol = false;
+            }
 
             // 0, 1 (user abort) and the external-component code get no message box; every other
             // code is shown with its text, or as Unknown if it is not defined.

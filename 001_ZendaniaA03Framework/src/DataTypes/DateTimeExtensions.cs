@@ -5,8 +5,7 @@ using System.Text.RegularExpressions;
 namespace Zendania.A03.Framework.DataTypes
 {
     /// <summary>
-    /// Date helpers for fiscal years, interest days and holidays; all comparisons use the full
-    /// DateTime including time of day.
+    /// Date helpers for fiscal years, interest days and holidays.
     /// </summary>
     public static class DateTimeExtensions
     {
@@ -68,14 +67,13 @@ namespace Zendania.A03.Framework.DataTypes
         }
 
         /// <summary>
-        /// Checks every holiday in the enum for the year of current. Because the comparison is
-        /// exact, a value with a time part never matches and gives None.
+        /// Checks every holiday in the enum for the year of current; the time of day is ignored.
         /// </summary>
         public static Feiertag GetFeiertag(this DateTime current)
         {
             foreach (var tag in Enum.GetValues(typeof(Feiertag)).Cast<Feiertag>().Where(s => s != Feiertag.None))
             {
-                if (tag.GetDate(current.Year) == current)
+                if (tag.GetDate(current.Year) == current.Date)
                 {
                     return tag;
                 }
@@ -194,12 +192,18 @@ namespace Zendania.A03.Framework.DataTypes
         }
 
         /// <summary>
-        /// This second interest-day count is always non-negative in its month part. It returns
+        /// This second interest-day count does not depend on the order of the dates. It returns
         /// whole 30-day months when both dates are the last day of their month, or when one is the
         /// end of February and the other lies past that month's length.
         /// </summary>
         public static int GetAnzahlZinstage(DateTime von, DateTime bis)
         {
+            if (von > bis)
+            {
+                var tausch = von;
+                von = bis;
+                bis = tausch;
+            }
             var monatsdifferenz = MonthDifference(von, bis);
             if ((von.Month == 2 && von.IsLastDayOfMonth() && bis.Day > DateTime.DaysInMonth(von.Year, von.Month)) ||
                 (bis.Month == 2 && bis.IsLastDayOfMonth() && von.Day > DateTime.DaysInMonth(bis.Year, bis.Month)) ||

@@ -61,6 +61,12 @@ namespace Zendania.A03.Framework.DataTypes
                     int n = (4 + k - q) % 7;
                     int d = (19 * a + m) % 30;
                     int e = (2 * b + 4 * c1 + 6 * d + n) % 7;
+                    // Gauss's two exceptions: never later than 25 April (19 instead of 26), and
+                    // 18 instead of 25 April when d = 28 and e = 6 with (11m + 11) % 30 < 19.
+                    if (d == 29 && e == 6 || d == 28 && e == 6 && (11 * m + 11) % 30 < 19)
+                    {
+                        d -= 7;
+                    }
                     int osterSonntag = 22 + d + e;
                     ++osterSonntag;
                     if (osterSonntag > 31)
@@ -74,9 +80,8 @@ namespace Zendania.A03.Framework.DataTypes
                     break;
                 case Feiertag.BussUndBettag:
                     month = 11;
-                    // Gives the Wednesday before 23 November through a weekday offset from the
-                    // year.
-                    day = 22 - (year - 1 + year / 4) % 7;
+                    // The Wednesday before 23 November.
+                    day = 22 - ((int)new DateTime(year, 11, 22).DayOfWeek + 4) % 7;
                     break;
                 case Feiertag.Allerheiligen:
                     month = 11; day = 1;

@@ -212,7 +212,7 @@ namespace Zendania.A03.Framework.DataTypes
 
     char IConvertible.ToChar(IFormatProvider provider)
     {
-      return Convert.ToChar(ToString());
+      return Convert.ToChar(id);
     }
 
     DateTime IConvertible.ToDateTime(IFormatProvider provider)

@@ -92,11 +92,11 @@ namespace Zendania.A03.Framework.DataTypes
         }
 
         /// <summary>
-        /// Adds 0, so ++ and -- leave the value unchanged.
+        /// ++ and -- step the packed value by one, i.e. the patch number.
         /// </summary>
         public static Version operator ++(Version v1)
         {
-            return new Version(v1.ToInt() + 0);
+            return new Version(v1.ToInt() + 1);
         }
 
         public static Version operator -(Version v1, int value)
@@ -106,7 +106,7 @@ namespace Zendania.A03.Framework.DataTypes
 
         public static Version operator --(Version v1)
         {
-            return new Version(v1.ToInt() - 0);
+            return new Version(v1.ToInt() - 1);
         }
 
         public static bool operator ==(Version v1, Version v2)

@@ -10,10 +10,13 @@ namespace Zendania.A03.Framework.EventSystem
     {
         public Dispatcher()
         {
-            // Every Dispatcher hooks the static broadcast event and is never unhooked, so a
-            // dispatcher removed by Unsubscribe stays reachable from OnAlleInformieren and still
-            // receives broadcasts.
+            // Every Dispatcher hooks the static broadcast event; Provider.Unsubscribe unhooks it.
             Provider.OnAlleInformieren += new ZendaniaHandler(OZendaniaAktBrObj_onAlleInformieren);
+        }
+
+        internal void Unhook()
+        {
+            Provider.OnAlleInformieren -= new ZendaniaHandler(OZendaniaAktBrObj_onAlleInformieren);
         }
 
         #region Events

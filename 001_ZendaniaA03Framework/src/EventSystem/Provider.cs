@@ -156,8 +156,8 @@ namespace Zendania.A03.Framework.EventSystem
         {
             if (senderColl.ContainsKey(programKey))
             {
-                // Setting the entry to null before Remove has no effect of its own. The dispatcher
-                // stays hooked to OnAlleInformieren.
+                // The dispatcher is unhooked from OnAlleInformieren, so it gets no more broadcasts.
+                senderColl[programKey].Unhook();
                 senderColl[programKey] = null;
                 senderColl.Remove(programKey);
             }
@@ -193,14 +193,14 @@ namespace Zendania.A03.Framework.EventSystem
                 // Any other value is copied as a marshalled struct, one byte per char. A type that
                 // cannot be marshalled makes SizeOf throw.
                 int size = Marshal.SizeOf(source);
-                char[] temp = new char[size];
+                byte[] temp = new byte[size];
                 IntPtr buffer = Marshal.AllocHGlobal(size);
 
-                Marshal.StructureToPtr(source, buffer, true);
+                Marshal.StructureToPtr(source, buffer, false);
                 Marshal.Copy(buffer, temp, 0, size);
                 Marshal.FreeHGlobal(buffer);
 
-                return new string(temp, 0, temp.Length);
+                return new string(Array.ConvertAll(temp, b => (char)b));
             }
         }
     }
@@ -250,7 +250,8 @@ namespace Zendania.A03.Framework.EventSystem
             else
             {
                 programKey.Program = splittedProgram[0].Trim();
-                programKey.ClassName = splittedProgram[1].Trim();
+                // An empty segment is how ToString writes a null class name.
+                programKey.ClassName = splittedProgram[1].Trim() == string.Empty ? null : splittedProgram[1].Trim();
                 if (splittedProgram[2] != string.Empty)
                 {
                     programKey.Rolle = Convert.ToInt16(splittedProgram[2].Trim());

@@ -1,4 +1,3 @@
-using Zendania.A03.Framework.BusinessObjects;
 
 namespace Zendania.A03.Framework.Globals
 {

@@ -1,5 +1,4 @@
 using System;
-using Zendania.A21.Global;
 
 namespace Zendania.A03.Framework.Globals
 {

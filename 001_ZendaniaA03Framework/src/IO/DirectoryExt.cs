@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Zendania.A3.Common;
 using Zendania.A3.Dbms;
 using Zendania.A03.Framework.Security;
@@ -77,13 +78,13 @@ namespace Zendania.A03.Framework.IO
         }
 
         /// <summary>
-        /// Compares by position, so it relies on both listings coming back in the same order;
-        /// contents are not compared, only names and lengths.
+        /// Compares the sorted listings by position; contents are not compared, only names and
+        /// lengths.
         /// </summary>
         private static bool AreEqual(string left, string right)
         {
-            string[] leftFiles = Directory.GetFiles(left);
-            string[] rightFiles = Directory.GetFiles(right);
+            string[] leftFiles = Directory.GetFiles(left).OrderBy(f => f, StringComparer.Ordinal).ToArray();
+            string[] rightFiles = Directory.GetFiles(right).OrderBy(f => f, StringComparer.Ordinal).ToArray();
             if (leftFiles.Length == rightFiles.Length)
             {
                 for (int i = 0; i < leftFiles.Length; i++)
@@ -108,8 +109,8 @@ namespace Zendania.A03.Framework.IO
             {
                 return false;
             }
-            string[] leftFolders = Directory.GetDirectories(left);
-            string[] righFolders = Directory.GetDirectories(right);
+            string[] leftFolders = Directory.GetDirectories(left).OrderBy(f => f, StringComparer.Ordinal).ToArray();
+            string[] righFolders = Directory.GetDirectories(right).OrderBy(f => f, StringComparer.Ordinal).ToArray();
             if (leftFolders.Length == righFolders.Length)
             {
                 for (int i = 0; i < leftFolders.Length; i++)
@@ -166,9 +167,8 @@ namespace Zendania.A03.Framework.IO
         {
             string DirName = string.Empty;
             Zendania.A3.Common.DirectoryExt.GetTempPath(ref DirName);
-            // Appends an 8-character random name, e.g. "C:\Temp" + "\" + "a1B2c3D4"; leading
-            // backslashes are trimmed too.
-            DirName = DirName.Trim(new char[] { '\\' }) + "\\" + Randomizer.GenerateStringToken(8);
+            // Appends an 8-character random name, e.g. "C:\Temp" + "a1B2c3D4".
+            DirName = Path.Combine(DirName, Randomizer.GenerateStringToken(8));
             Directory.CreateDirectory(DirName);
             return DirName;
         }
@@ -186,7 +186,7 @@ namespace Zendania.A03.Framework.IO
         private static string AddBackslashIfNeeded(string path)
 		{
 			char c = path[path.Length - 1];
-			return c == '\\' || c == '/' ? path : path + @"\";
+			return c == '\\' || c == '/' ? path : path + Path.DirectorySeparatorChar;
 		}
 	}
 }

@@ -34,7 +34,7 @@ namespace Zendania.A03.Framework.IO
 			Zendania.A3.Common.DirectoryExt.GetTempPath(ref result);
 
 			// Ggf. im Unterordner ablegen
-            result = result.Trim(new char[] {'\\'}) + "\\" + subFolder;
+            result = Path.Combine(result, subFolder);
             if (!Directory.Exists(result))
             {
                 Directory.CreateDirectory(result);

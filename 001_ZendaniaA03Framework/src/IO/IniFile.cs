@@ -50,16 +50,17 @@ namespace Zendania.A03.Framework.IO
 		}
 
         /// <summary>
-        /// Any failure from Get, including an empty value, leaves value at defaultValue and returns
-        /// false.
+        /// Any failure from Get, including an empty value or a null from an override, leaves value
+        /// at defaultValue and returns false.
         /// </summary>
         public bool TryGet(string section, string key, string defaultValue, out string value)
 		{
 			value = defaultValue;
 			try
 			{
-				value = Get(section, key);
-				return true;
+				string result = Get(section, key);
+				value = result ?? defaultValue;
+				return result != null;
 			}
 			catch
 			{
@@ -82,8 +83,8 @@ namespace Zendania.A03.Framework.IO
 
 			// The buffer holds strings separated by a zero byte; each step moves past one string
 			// plus its terminator.
-			int currentLinePtr = buffer.ToInt32();
-			int bufferEndPtr = currentLinePtr + (int)returned;
+			long currentLinePtr = buffer.ToInt64();
+			long bufferEndPtr = currentLinePtr + returned;
 			while (currentLinePtr < bufferEndPtr)
 			{
 				string line = Marshal.PtrToStringAnsi(new IntPtr(currentLinePtr));

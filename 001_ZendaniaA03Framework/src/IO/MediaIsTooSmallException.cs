@@ -9,7 +9,7 @@ namespace Zendania.A03.Framework.IO
 	public class MediaIsTooSmallException : ArgumentOutOfRangeException
 	{
 		public MediaIsTooSmallException(OpticalDiscWriter sender)
-		: base("Das Medium in Laufwerk " + sender.DriveInfo.Name + " ist nicht groß genug, um die übergebenen Daten zu fassen.")
+		: base(null, "Das Medium in Laufwerk " + sender.DriveInfo.Name + " ist nicht groß genug, um die übergebenen Daten zu fassen.")
 		{
 		}
 	}

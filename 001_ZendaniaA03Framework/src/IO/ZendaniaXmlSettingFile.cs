@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Dynamic;
+using System.IO;
 using Zendania.A03.Framework.Info;
 
 namespace Zendania.A03.Framework.IO
@@ -86,9 +87,7 @@ namespace Zendania.A03.Framework.IO
                             Zendania.A3.Common.Netzwerkfunktionen.StationIdRegistration.User);
                     break;
             }
-            // Trailing backslashes are trimmed first so exactly one separator precedes the file
-            // name.
-            this.settingFileFullName = dataLocation.C0144PfadOhneDateiname.Trim('\\') + @"\as7a.xml";
+            this.settingFileFullName = Path.Combine(dataLocation.C0144PfadOhneDateiname, "as7a.xml");
             this.settingFile = new DynamicXmlFile("as7a", settingFileFullName);
         }
 

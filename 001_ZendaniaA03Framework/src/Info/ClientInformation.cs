@@ -1,5 +1,4 @@
 using Zendania.A03.Framework.DataTypes;
-using Zendania.A03.Framework.Statics;
 using Zendania.A03.ManagedWrapper;
 using Zendania.A03.ManagedWrapper.Structures;
 using System;
@@ -131,12 +130,22 @@ namespace Zendania.A03.Framework.Info
     }
 
     /// <summary>
-    /// Explicit values keep the chart type stable wherever it is stored as a number.
+    /// Verschiedene Typen von Kontenrahmen. Explicit values keep the chart type stable wherever it
+    /// is stored as a number.
     /// </summary>
     public enum KontenrahmenTyp
     {
+        /// <summary>
+        /// Default for any number outside the ranges and codes handled in GetKontenrahmenTyp.
+        /// </summary>
         None = 0,
+        /// <summary>
+        /// 2 - 9
+        /// </summary>
         DreiStellig = 1,
+        /// <summary>
+        /// 11 - 19
+        /// </summary>
         VierStellig = 2,
         Gewerbe103 = 3,
         Gewerbe104 = 4,

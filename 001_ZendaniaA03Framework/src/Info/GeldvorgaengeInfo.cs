@@ -1,4 +1,3 @@
-using Bo0039;
 using Zendania.A03.ManagedWrapper;
 
 

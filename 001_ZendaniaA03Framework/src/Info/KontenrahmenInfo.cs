@@ -1,30 +1,8 @@
 using System;
-using Bo0039;
 using Zendania.A03.ManagedWrapper;
 
 namespace Zendania.A03.Framework.Info
 {
-    /// <summary>
-    /// Verschiedene Typen von Kontenrahmen
-    /// </summary>
-    public enum KontenrahmenTyp
-    {
-        /// <summary>
-        /// Default for any number outside the ranges and codes handled in GetKontenrahmenTyp.
-        /// </summary>
-        None,
-        /// <summary>
-        /// 2 - 9
-        /// </summary>
-        DreiStellig,
-        /// <summary>
-        /// 11 - 19
-        /// </summary>
-        VierStellig,
-        Gewerbe103,
-        Gewerbe104
-    }
-
     /// <summary>
     /// Info zu Kontenrahmen
     /// </summary>

@@ -1,4 +1,3 @@
-using Zendania.A03.Anwendung.IO;
 using Zendania.A03.Framework.DataTypes;
 using Zendania.A03.Framework.IO;
 using Zendania.A03.ManagedWrapper;

@@ -1,5 +1,4 @@
 using System;
-using Bo0039;
 using Zendania.A03.ManagedWrapper;
 
 

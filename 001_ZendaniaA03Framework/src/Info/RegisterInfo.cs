@@ -1,5 +1,8 @@
 namespace Zendania.A03.Framework.Info;
 
+using System;
+using System.Linq;
+
 using Zendania.A03.ManagedWrapper;
 using Zendania.A03.ManagedWrapper.Structures;
 

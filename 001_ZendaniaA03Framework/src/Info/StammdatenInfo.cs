@@ -1,5 +1,7 @@
 namespace Zendania.A03.Framework.Info;
 
+using System;
+
 using Zendania.A03.ManagedWrapper;
 
 using System.Diagnostics;

@@ -89,7 +89,7 @@ namespace Zendania.A03.Framework.Info
         public static TaxVersion GetTaxVersion(string unternehmensID, string wjKZ)
         {
             // Builds an enum-style name by dropping the dots, e.g. version "6.5" becomes "V65".
-            var taxonomieVersion = string.Format("V{0}", GetTaxonomieVersion(unternehmensID, wjKZ).Replace(".", ""));
+            var taxonomieVersion = string.Format("V{0}", GetTaxonomieVersion(unternehmensID, wjKZ).Trim().Replace(".", ""));
             // Takes the first enum member whose name contains that text, so the order of the
             // TaxVersion members decides ties. With no match, FirstOrDefault gives the enum's zero
             // value, not an error.

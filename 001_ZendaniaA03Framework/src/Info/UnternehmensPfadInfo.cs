@@ -1,5 +1,4 @@
 using System.IO;
-using Bo0039;
 using Zendania.A03.ManagedWrapper;
 
 

@@ -1,4 +1,3 @@
-using Zendania.A03.Framework.DataTypes.Interface;
 using System;
 
 namespace Zendania.A03.Framework.Interop
@@ -27,6 +26,7 @@ namespace Zendania.A03.Framework.Interop
         Pic_X_4 = 11,
         Pic_9_4_Comp_5 = 12,
         Pic_S9_4_Comp_5 = 13,
+        ObjectReference = 14,
         Pic_X_1 = 15,
         Pic_X_24 = 16,
         Pic_9_2_Comp_5 = 17,

@@ -1,4 +1,3 @@
-using Zendania.A03.Framework.Cob_Helper;
 using System;
 using System.Text;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Zendania.A03.ManagedWrapper;
+using Structures = Zendania.A03.ManagedWrapper.Structures;
 
 namespace Zendania.A03.Framework.Static;
 
@@ -758,10 +759,10 @@ public static class Kontenerfassung
         {
             // The company ID is built from advisor number and business number, both read from the
             // same native object; GetBeraterBetriebsNr is called once for each field.
-            var unternehmensID = Info.UnternehmensInfo.GetUnternehmensID(Info.UnternehmensInfo.GetBeraterBetriebsNr(buchhaltungsInfoCobol).BeraterNummer, Info.UnternehmensInfo.GetBeraterBetriebsNr(buchhaltungsInfoCobol).BetriebsNummer).ToString();
+            var unternehmensID = Info.UnternehmensInfo.GetUnternehmensID(Info.UnternehmensInfo.GetBeraterBetriebsNr(buchhaltungsInfoCobol).Item1, Info.UnternehmensInfo.GetBeraterBetriebsNr(buchhaltungsInfoCobol).Item2).ToString();
             // The fiscal year marker needs the company ID again together with the start date of
             // the fiscal year taken from the same native object.
-            var wirtschaftsjahrID = Info.WirtschaftsjahrInfo.GetWjKennzeichen(Info.UnternehmensInfo.GetUnternehmensID(Info.UnternehmensInfo.GetBeraterBetriebsNr(buchhaltungsInfoCobol).BeraterNummer, Info.UnternehmensInfo.GetBeraterBetriebsNr(buchhaltungsInfoCobol).BetriebsNummer), Info.WirtschaftsjahrInfo.GetWJBeginnEnde(buchhaltungsInfoCobol).StartDatum);
+            var wirtschaftsjahrID = Info.WirtschaftsjahrInfo.GetWjKennzeichen(Info.UnternehmensInfo.GetUnternehmensID(Info.UnternehmensInfo.GetBeraterBetriebsNr(buchhaltungsInfoCobol).Item1, Info.UnternehmensInfo.GetBeraterBetriebsNr(buchhaltungsInfoCobol).Item2), Info.WirtschaftsjahrInfo.GetWJBeginnEnde(buchhaltungsInfoCobol).Item1);
             // The wj1610 object opened here is disposed once the field is read; if GetFeld or the
             // conversion throws, Dispose is not reached.
             Wrapper.Invoke(NativeClass.Wj1610, "new", out NativeObject wj1610, unternehmensID, wirtschaftsjahrID);
