@@ -1,13 +1,12 @@
-using System.Configuration;
 using System.IO;
 
 namespace Zendania.A3.Dbms
 {
     /// <summary>
     /// The place of one of the product's data files. The root is the data path of the Zendania
-    /// environment (appSetting "ZendaniaDatenpfad", else "Zendania" in the user's local application
-    /// data); below it one folder per key the dependency uses, then company and fiscal year where
-    /// they are set.
+    /// environment (environment variable ZENDANIA_DATENPFAD, else "Zendania" in the user's local
+    /// application data); below it one folder per key the dependency uses, then company and fiscal
+    /// year where they are set.
     /// </summary>
     public class DataLocation
     {
@@ -36,7 +35,7 @@ namespace Zendania.A3.Dbms
         {
             get
             {
-                var pfad = ConfigurationManager.AppSettings["ZendaniaDatenpfad"];
+                var pfad = System.Environment.GetEnvironmentVariable("ZENDANIA_DATENPFAD");
                 if (string.IsNullOrEmpty(pfad))
                 {
                     pfad = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "Zendania");
