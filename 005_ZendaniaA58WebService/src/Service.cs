@@ -10,6 +10,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Zendania.A03.Framework.DataTypes;
 using Zendania.A58.WebService.Helper;
+using Version = System.Version;
 
 namespace Zendania.A58.WebService
 {
@@ -17,6 +18,9 @@ namespace Zendania.A58.WebService
     /// The service: checks client versions and dispatches Interchange calls to the static methods of
     /// IServiceAssembly classes in the assemblies under AssemblyRoot. Settings come from App.config.
     /// </summary>
+    // Mono sends a fault's reason only with exception details; Interchange throws nothing but its
+    // own FaultException, whose details name no more than this class.
+    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
     public class Service : IService
     {
         /// <summary>
@@ -72,7 +76,8 @@ namespace Zendania.A58.WebService
             catch (Exception e) when (!(e is FaultException))
             {
                 // The caller gets the method's own exception, with its inner messages.
-                throw new FaultException((e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).GetFullMessage());
+                Exception x = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                throw new FaultException($"{x.GetType().Name}: {x.GetFullMessage()}");
             }
         }
 

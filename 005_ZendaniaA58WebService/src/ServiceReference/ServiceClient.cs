@@ -36,7 +36,8 @@ namespace Zendania.A58.WebService.ServiceReference
         /// <summary>
         /// Builds the client from the endpoint configuration "ServiceReference.IService" and asks the
         /// service whether it still serves this client's version. Returns null when the service
-        /// refuses or cannot be reached, telling the user so when showDialogs is set.
+        /// refuses (unless checkClientVersion is false) or cannot be reached, telling the user so
+        /// when showDialogs is set.
         /// </summary>
         public static ServiceClient Connect(bool showDialogs, bool checkClientVersion)
         {
@@ -44,8 +45,8 @@ namespace Zendania.A58.WebService.ServiceReference
             string message;
             try
             {
-                client.Open();
-                if (!checkClientVersion || client.IsClientVersionCompatible(typeof(ServiceClient).Assembly.GetName().Version.ToString()))
+                // The version call also shows that the service is there, so it is made either way.
+                if (client.IsClientVersionCompatible(typeof(ServiceClient).Assembly.GetName().Version.ToString()) || !checkClientVersion)
                     return client;
                 message = "Diese Programmversion wird vom Dienst nicht mehr unterstützt. Bitte aktualisieren Sie das Programm.";
             }
