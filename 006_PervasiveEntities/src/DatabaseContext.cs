@@ -25,8 +25,11 @@ namespace PervasiveEntities
         {
         }
 
+        private readonly bool isTestEnvironment;
+
         public DatabaseContext(bool isTestEnvironment) : base(isTestEnvironment ? "PervasiveEntitiesTest" : "PervasiveEntities")
         {
+            this.isTestEnvironment = isTestEnvironment;
             Database.SetInitializer(new MigrateDatabaseToLatestVersion<DatabaseContext, Configuration>());
         }
 
@@ -273,7 +276,8 @@ namespace PervasiveEntities
             try
             {
                 LOGA entity = new LOGA(area, type, message, parameters, callerMemberName, callerFilePath);
-                using (DatabaseContext context = new DatabaseContext())
+                // The entry goes into the database of this context's environment.
+                using (DatabaseContext context = new DatabaseContext(isTestEnvironment))
                 {
                     context.LOGA.Add(entity);
                     context.SaveChanges();
