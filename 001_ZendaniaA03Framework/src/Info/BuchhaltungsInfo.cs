@@ -50,8 +50,8 @@ namespace Zendania.A03.Framework.Info
             UnternehmensId = unternehmensId;
             WirtschaftsjahresKennzeichen = wirtschaftsjahresKennzeichen;
 
-            var unternehmensIdCobolParameter = new CobolParameter<String>(UnternehmensId.ToString(), CobolFieldType.Pic_X_5);
-            var wirtschaftsjahresKennzeichenCobolParameter = new CobolParameter<String>(WirtschaftsjahresKennzeichen, CobolFieldType.Pic_X_5);
+            var unternehmensIdCobolParameter = new CobolParameter<String>(UnternehmensId.ToString(), CobolFieldType.Pic_X_4);
+            var wirtschaftsjahresKennzeichenCobolParameter = new CobolParameter<String>(WirtschaftsjahresKennzeichen, CobolFieldType.Pic_X_1);
             // Fills cobolBuchaltungsInfo in place; a "NULL" type afterwards means the backend
             // found no such company or year.
             CobolClass.Invoke("BuchhaltungsInfo", "getNeueInstA", unternehmensIdCobolParameter, wirtschaftsjahresKennzeichenCobolParameter, cobolBuchaltungsInfo);
@@ -137,8 +137,7 @@ namespace Zendania.A03.Framework.Info
 
                     if (nativeObject.Type != "NULL")
                     {
-                        // Filled with 4 and 1 characters here, whereas initalizeNewInstance uses 5
-                        // and 5 for the same native call.
+                        // Filled with 4 and 1 characters, as everywhere for this native call.
                         var unternehmensId = new CobolParameter<String>(CobolFieldType.Pic_X_4);
                         var wirtschaftsjahresKennzeichen = new CobolParameter<String>(CobolFieldType.Pic_X_1);
 
@@ -272,8 +271,8 @@ namespace Zendania.A03.Framework.Info
             if (cobolBuchaltungsInfo.Type == "NULL")
                 throw new ZendaniaException("Buchhaltung konnte nicht erstellt werden");
 
-            var unternehmensId = new CobolParameter<String>(CobolFieldType.Pic_X_5);
-            var wirtschaftsjahresKennzeichen = new CobolParameter<String>(CobolFieldType.Pic_X_5);
+            var unternehmensId = new CobolParameter<String>(CobolFieldType.Pic_X_4);
+            var wirtschaftsjahresKennzeichen = new CobolParameter<String>(CobolFieldType.Pic_X_1);
             cobolBuchaltungsInfo.Invoke("getLfdUntNrUndWjKennung", unternehmensId, wirtschaftsjahresKennzeichen, new CobolNullParameter());
 
             this.UnternehmensId = new UnternehmensId(unternehmensId.Value);

@@ -98,6 +98,8 @@ public class StammdatenInfo : IDisposable
     public void Dispose()
     {
         FinalizeObjects();
+        // The files are closed; a second Dispose has none left to close.
+        DLGArt = DlgArt.None;
     }
 
     /// <summary>

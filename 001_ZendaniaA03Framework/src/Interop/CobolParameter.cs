@@ -73,7 +73,7 @@ namespace Zendania.A03.Framework.Interop
                     ValueCobolPrepared = new StringBuilder((splitedValue[0] + splitedValue[1]), 512);
                 }
                 else if (typeof(T) == typeof(DateTime))
-                    ValueCobolPrepared = new StringBuilder((value.ToString().Substring(0, 10)), 512);
+                    ValueCobolPrepared = new StringBuilder(Convert.ToDateTime(value).ToShortDateString(), 512);
                 else if (typeof(T) == typeof(long))
                 {
                     // The eight bytes of the value travel as Default-encoded text; the getter
