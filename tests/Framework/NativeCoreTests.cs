@@ -229,7 +229,8 @@ namespace Zendania.Tests.Framework
 
             Assert.Equal(new DateTime(2024, 7, 1), buchhaltung.WirtschaftsjahresBeginn);
             Assert.Equal(42, buchhaltung.BetriebsNr);
-            Assert.Equal(new[] { "0042", "A" }, core.Messages.First().Value.Select(v => (string)v));
+            object[] gesendet = core.Messages.First(m => m.Key == "BuchhaltungsInfo.getNeueInstA").Value;
+            Assert.Equal("0042|A", string.Join("|", gesendet).Replace('\0', '~'));
             Assert.Null(buchhaltung.Vorjahr);
             Assert.Equal(new ProgramKey("Zendania.A58", "Beleg", 1, buchhaltung), new ProgramKey("Zendania.A58_Beleg_1:0042A"));
             buchhaltung.NativeObject.Dispose();
