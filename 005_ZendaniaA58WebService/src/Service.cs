@@ -49,13 +49,15 @@ namespace Zendania.A58.WebService
                 // Newtonsoft defaults: integers arrive as long, ISO dates as DateTime, objects as JObject.
                 Dictionary<string, object> args = JsonConvert.DeserializeObject<Dictionary<string, object>>(upload.parameters) ?? new Dictionary<string, object>();
 
-                // The metadata keeps its CLR types (Guid, int, DateTime?), as LOGA maps the keys onto its metadata.
+                // The metadata fills the keys the caller left out (D29A's LicenseKey is the caller's), with
+                // their CLR types (Guid, int, DateTime?), as LOGA maps the keys onto its metadata.
                 JObject metadata = JObject.Parse(upload.metadata);
                 foreach (PropertyInfo property in typeof(IMetadata).GetProperties())
-                    args[property.Name] = metadata[property.Name]?.ToObject(property.PropertyType);
+                    if (!args.ContainsKey(property.Name))
+                        args[property.Name] = metadata[property.Name]?.ToObject(property.PropertyType);
                 args["UserHostAddress"] = (OperationContext.Current?.IncomingMessageProperties[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty)?.Address;
 
-                ForInternalUseOnlyAttribute.ThrowIfNotAllowed(method, DefaultDomainSid, args["AccountDomainSid"] as string);
+                ForInternalUseOnlyAttribute.ThrowIfNotAllowed(method, DefaultDomainSid, (string)metadata["AccountDomainSid"]);
 
                 object result;
                 ParameterInfo[] parameters = method.GetParameters();

@@ -68,15 +68,16 @@ namespace Zendania.Tests.Service
         {
             using (ServiceClient client = ServiceClient.Connect(false))
             {
-                var parameters = new Dictionary<string, object> { { "SenderId", 12345 }, { "date", new DateTime(2024, 5, 1) }, { "Password", "geheim" } };
+                var parameters = new Dictionary<string, object> { { "SenderId", 12345 }, { "date", new DateTime(2024, 5, 1) }, { "Password", "geheim" }, { "LicenseKey", 4711 } };
                 Dictionary<string, string> types = client.Execute<Dictionary<string, string>, object>(TestAssembly, typeof(EchoEntries).FullName, nameof(EchoEntries.Types), new { Label = "a.txt" }, parameters);
 
                 Assert.Equal("Int64", types["SenderId"]);
                 Assert.Equal("DateTime", types["date"]);
                 Assert.Equal("String", types["Password"]);
                 Assert.Equal("a.txt", types["data"]);
+                Assert.Equal("Int64", types["LicenseKey"]);
                 Assert.Equal("Guid", types["ServiceClientId"]);
-                Assert.Equal("Int32", types["LicenseKey"]);
+                Assert.Equal("Int32", types["CompanyId"]);
                 Assert.Null(types["FinancialYearBeginning"]);
                 Assert.Equal("String", types["UserHostAddress"]);
 
