@@ -109,17 +109,22 @@ namespace Zendania.Tests.Framework
             int result = DefaultClientMailer.Send("kunde@example.org", subject, "<p>Guten Tag</p>", new List<string> { attachment }, false);
 
             Assert.Equal((int)MailSendResult.Ok, result);
-            string mail = File.ReadAllText(FindMail(subject));
+            string mail = TakeMail(subject);
             Assert.Contains("kunde@example.org", mail);
             Assert.Contains(Path.GetFileName(attachment), mail);
         }
 
         /// <summary>
-        /// The mail client stand-in drops each mail as an .eml file into its folder.
+        /// The mail client stand-in drops each mail as an .eml file into its folder; this takes it out.
         /// </summary>
-        internal static string FindMail(string subject) =>
-            Directory.GetFiles(Path.Combine(Path.GetTempPath(), "ZendaniaMail"), "*.eml")
+        internal static string TakeMail(string subject)
+        {
+            string file = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "ZendaniaMail"), "*.eml")
                 .Single(f => File.ReadAllText(f).Contains(subject));
+            string mail = File.ReadAllText(file);
+            File.Delete(file);
+            return mail;
+        }
 
         [Fact]
         public void ValidateMailAddress_NamesTheFirstLikelyDefect()

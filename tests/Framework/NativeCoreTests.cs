@@ -264,7 +264,7 @@ namespace Zendania.Tests.Framework
 
             Assert.Equal(0, DefaultClientMailer.Send("kunde@example.org", subject, "Vertraulicher Text"));
 
-            Assert.DoesNotContain("Vertraulicher", File.ReadAllText(MailTests.FindMail(subject)));
+            Assert.DoesNotContain("Vertraulicher", MailTests.TakeMail(subject));
         }
     }
 }
