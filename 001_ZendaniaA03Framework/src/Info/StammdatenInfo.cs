@@ -1,5 +1,7 @@
 namespace Zendania.A03.Framework.Info;
 
+using System;
+
 using Zendania.A03.ManagedWrapper;
 
 using System.Diagnostics;
@@ -96,6 +98,8 @@ public class StammdatenInfo : IDisposable
     public void Dispose()
     {
         FinalizeObjects();
+        // The files are closed; a second Dispose has none left to close.
+        DLGArt = DlgArt.None;
     }
 
     /// <summary>
