@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Web;
@@ -26,7 +27,7 @@ namespace Zendania.Tests.WebApplication
             Assert.Contains(CountryCode.AvailableCodes, c => c.Code == "DE");
         }
 
-        private class Request : SimpleWorkerRequest
+        public class Request : SimpleWorkerRequest
         {
             private readonly string address;
 
@@ -35,14 +36,19 @@ namespace Zendania.Tests.WebApplication
             public override string GetRemoteAddress() => address;
         }
 
-        [Theory]
-        [InlineData("192.168.1.7", "192.168.1.7")]
-        [InlineData("::1", "::1")]
-        [InlineData("2001:db8::1", "2001:db8::1")]
-        public void ClientAddress_KeepsIPv6(string remote, string expected)
+        public class AddressProbe : MarshalByRefObject
         {
-            var request = new HttpContext(new Request(remote)).Request;
-            Assert.Equal(expected, request.GetUserHostAddress());
+            public string Of(string remote) => new HttpContext(new Request(remote)).Request.GetUserHostAddress();
+        }
+
+        [Fact]
+        public void ClientAddress_KeepsIPv6()
+        {
+            using (var domain = new WebRequestDomain())
+            {
+                var probe = domain.Create<AddressProbe>();
+                Assert.Equal(new[] { "192.168.1.7", "::1", "2001:db8::1" }, new[] { "192.168.1.7", "::1", "2001:db8::1" }.Select(probe.Of));
+            }
         }
     }
 }

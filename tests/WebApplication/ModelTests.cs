@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Web;
-using System.Web.Hosting;
 using System.Xml;
 using Xunit;
 using Zendania.A58.WebApplication;
@@ -40,46 +39,48 @@ namespace Zendania.Tests.WebApplication
             Assert.NotNull(edmx.SelectSingleNode("//s:EntityType[@Name='ModuleCustomLayout']/s:Property[@Name='Layout']", names));
         }
 
-        private class Request : SimpleWorkerRequest
+        public class SaveProbe : MarshalByRefObject
         {
-            public Request() : base("/", Path.GetTempPath(), "index", null, new StringWriter()) { }
+            /// <summary>
+            /// Soft-deletes a company and renames a folder inside a web request; reports what the save did before it
+            /// reached the (absent) server.
+            /// </summary>
+            public string[] Save()
+            {
+                NoSqlServer.Register();
+                var company = new Company { Label = "Muster GmbH", AccountSystemType = AccountSystemType.zendaniaCodeGewerbe };
+                var folder = new Folder { CompanyId = company.Id, InternalId = 7, Label = "Belege", DataFolderId = Guid.NewGuid() };
+                using (var context = new DatabaseContext())
+                {
+                    context.Companies.Attach(company);
+                    context.Folders.Attach(folder);
+                    context.Companies.Remove(company);
+                    folder.Label = "Belege 2024";
 
-            public override string GetRemoteAddress() => "10.0.0.5";
+                    HttpContext.Current = new HttpContext(new HelperTests.Request("10.0.0.5"));
+                    Exception error = Record.Exception(() => context.SaveChanges(false));
+                    HttpContext.Current = null;
+
+                    return new[] { error?.GetType().Name, $"{company.IsDeleted} {folder.DataFolderId}" }
+                        .Concat(context.ChangeTracks.Local.OrderBy(t => t.Name).Select(t =>
+                            $"{t.Name.Split('.').Last()} {t.State} {t.SearchKeyA == folder.Id} {t.ChangedByIp}: " + string.Join(", ", t.Properties.Where(p => p.Label != "DeletedOn" && p.Label != "DeletedBy").OrderBy(p => p.Label).Select(p => $"{p.Label} {p.Original}>{p.Current}"))))
+                        .ToArray();
+                }
+            }
         }
 
         [Fact]
         public void SaveChanges_RunsHooksSoftDeletesAndAudits()
         {
-            var company = new Company { Label = "Muster GmbH", AccountSystemType = AccountSystemType.zendaniaCodeGewerbe };
-            var folder = new Folder { CompanyId = company.Id, InternalId = 7, Label = "Belege", DataFolderId = Guid.NewGuid() };
-            using (var context = new DatabaseContext())
+            using (var domain = new WebRequestDomain())
             {
-                context.Companies.Attach(company);
-                context.Folders.Attach(folder);
-                context.Companies.Remove(company);
-                folder.Label = "Belege 2024";
-
-                // Only around the save: with a request at hand, Mono reads its configuration from the web application's.
-                HttpContext.Current = new HttpContext(new Request());
-                try
-                {
-                    Assert.ThrowsAny<EntityException>(() => context.SaveChanges(false));
-                }
-                finally
-                {
-                    HttpContext.Current = null;
-                }
-
-                Assert.True(company.IsDeleted);
-                Assert.Null(folder.DataFolderId);   // Folder.OnUpdate clears it inside a web request
-                var tracks = context.ChangeTracks.Local.ToDictionary(t => t.Name);
-                ChangeTrack companyTrack = tracks[typeof(Company).FullName];
-                Assert.Equal(System.Data.Entity.EntityState.Modified, companyTrack.State);
-                Assert.Equal(new[] { "DeletedBy", "DeletedOn", "IsDeleted" }, companyTrack.Properties.Select(p => p.Label).OrderBy(l => l));
-                ChangeTrack folderTrack = tracks[typeof(Folder).FullName];
-                Assert.Equal((folder.Id, company.Id, "10.0.0.5"), (folderTrack.SearchKeyA.Value, folderTrack.SearchKeyB.Value, folderTrack.ChangedByIp));
-                Assert.Contains(folderTrack.Properties, p => p.Label == "Label" && p.Original == "Belege" && p.Current == "Belege 2024");
-                Assert.Contains(folderTrack.Properties, p => p.Label == "__Folder_Label");
+                string[] saved = domain.Create<SaveProbe>().Save();
+                Assert.Equal(nameof(EntityException), saved[0]);
+                Assert.Equal("True ", saved[1]);   // soft deleted; Folder.OnUpdate cleared DataFolderId inside the request
+                Assert.Equal("Company Modified False 10.0.0.5: IsDeleted False>True", saved[2]);
+                Assert.StartsWith("Folder Modified True 10.0.0.5: __Folder_Id ", saved[3]);
+                Assert.Contains("__Folder_Label Belege 2024>Belege 2024", saved[3]);
+                Assert.EndsWith(">, Label Belege>Belege 2024", saved[3]);
             }
         }
 

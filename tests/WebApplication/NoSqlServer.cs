@@ -20,13 +20,26 @@ namespace Zendania.Tests.WebApplication
     {
         internal const string ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1;User ID=test;Password=test";
 
+        private static bool registered;
+
+        /// <summary>
+        /// Runs when the test assembly is loaded; a second application domain may call it again before it uses EF.
+        /// </summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void Register() => DbConfiguration.Loaded += (sender, e) =>
+        internal static void Register()
         {
-            e.ReplaceService<IDbConnectionFactory>((factory, key) => new SqlConnectionFactory(ConnectionString));
-            e.ReplaceService<IManifestTokenResolver>((resolver, key) => new FixedToken(resolver));
-            e.ReplaceService<IDatabaseInitializer<DatabaseContext>>((initializer, key) => new NullDatabaseInitializer<DatabaseContext>());
-        };
+            if (registered)
+            {
+                return;
+            }
+            registered = true;
+            DbConfiguration.Loaded += (sender, e) =>
+            {
+                e.ReplaceService<IDbConnectionFactory>((factory, key) => new SqlConnectionFactory(ConnectionString));
+                e.ReplaceService<IManifestTokenResolver>((resolver, key) => new FixedToken(resolver));
+                e.ReplaceService<IDatabaseInitializer<DatabaseContext>>((initializer, key) => new NullDatabaseInitializer<DatabaseContext>());
+            };
+        }
 
         private class FixedToken : IManifestTokenResolver
         {
