@@ -24,14 +24,7 @@ namespace Zendania.A58.WebApplication
 				// its own migration, not the final schema.
 				migrator.Update(pendingMigration);
 
-				// Migration ids have the form timestamp_Name. The text after the last underscore
-				// is taken as the class name.
-				string migrationName = pendingMigration.Split('_').Last();
-
-				// The class is looked up only in the namespace of the configuration type. A
-				// migration class in another namespace is not found and its seed is silently
-				// skipped.
-				Type migrationType = Type.GetType(typeof(TMigrationsConfiguration).Namespace + "." + migrationName);
+				Type migrationType = GetMigrationType(pendingMigration);
 				if (migrationType != null)
 				{
 					// The interface is matched by its generic type name only, without the type
@@ -46,6 +39,18 @@ namespace Zendania.A58.WebApplication
 					}
 				}
 			}
+		}
+
+		internal static Type GetMigrationType(string migrationId)
+		{
+			// Migration ids have the form timestamp_Name, and Name may hold underscores itself. The text after the
+			// first underscore is taken as the class name.
+			string migrationName = migrationId.Substring(migrationId.IndexOf('_') + 1);
+
+			// The class is looked up only in the namespace of the configuration type. A
+			// migration class in another namespace is not found and its seed is silently
+			// skipped.
+			return Type.GetType(typeof(TMigrationsConfiguration).Namespace + "." + migrationName);
 		}
 	}
 }

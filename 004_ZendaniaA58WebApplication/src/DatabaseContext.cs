@@ -59,6 +59,7 @@ namespace Zendania.A58.WebApplication
         public DatabaseContext(bool triggersEnabled) : base("DatabaseContext")
         {
             TriggersEnabled = triggersEnabled;
+            Database.SetInitializer(new CheckAndMigrateDatabaseToLatestVersion<DatabaseContext, Migrations.Configuration>());
             // Soft delete of IDeleted entities goes through CustomDbSet.Remove; EF does not create that set type itself.
             CashBooks = new CustomDbSet<CashBook>(Set<CashBook>());
             Companies = new CustomDbSet<Company>(Set<Company>());

@@ -30,7 +30,7 @@ namespace PervasiveEntities
         public DatabaseContext(bool isTestEnvironment) : base(isTestEnvironment ? "PervasiveEntitiesTest" : "PervasiveEntities")
         {
             this.isTestEnvironment = isTestEnvironment;
-            Database.SetInitializer(new MigrateDatabaseToLatestVersion<DatabaseContext, Configuration>());
+            Database.SetInitializer(new MigrateDatabaseToLatestVersion<DatabaseContext, Configuration>(true));
         }
 
         public DatabaseContext(string connectionString) : base(connectionString)

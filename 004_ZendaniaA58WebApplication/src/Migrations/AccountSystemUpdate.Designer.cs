@@ -156,7 +156,7 @@ namespace Zendania.A58.WebApplication.Migrations
 
         string IMigrationMetadata.Target
         {
-            get { return this.Resources.GetString("Target"); }
+            get { return PervasiveEntities.Migrations.ModelSnapshot.Current<DatabaseContext>(); }
         }
     }
 }

@@ -10,7 +10,6 @@ namespace Zendania.A58.WebApplication.Migrations
     /// <summary>
     /// Set data types alpha num
     /// </summary>
-    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
     public sealed partial class AlphaNum : DbMigration, IDbMigrationSeed<DatabaseContext>
     {
         public override void Up()

@@ -88,6 +88,6 @@ namespace Zendania.A58.WebApplication.Migrations
 
         string IMigrationMetadata.Source => default;
 
-        string IMigrationMetadata.Target => Resources.GetString("Target");
+        string IMigrationMetadata.Target => PervasiveEntities.Migrations.ModelSnapshot.Current<DatabaseContext>();
     }
 }

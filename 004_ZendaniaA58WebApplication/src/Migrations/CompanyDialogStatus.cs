@@ -45,6 +45,6 @@ namespace Zendania.A58.WebApplication.Migrations
         /// <value>
         /// The resource string.
         /// </value>
-        string IMigrationMetadata.Target => this.Resources.GetString("Target");
+        string IMigrationMetadata.Target => PervasiveEntities.Migrations.ModelSnapshot.Current<DatabaseContext>();
     }
 }

@@ -28,7 +28,7 @@ namespace Zendania.A58.WebApplication.Migrations
 
         string IMigrationMetadata.Target
         {
-            get { return Resources.GetString("Target"); }
+            get { return PervasiveEntities.Migrations.ModelSnapshot.Current<DatabaseContext>(); }
         }
 
         public override void Up()
@@ -184,7 +184,7 @@ namespace Zendania.A58.WebApplication.Migrations
                 module = new Entities.Module
                 {
                     Label = "Dashboard",
-                    Description = Module.Dashboard.GetDescription()
+                    Description = WebApplication.Module.Dashboard.GetDescription()
                 };
                 context.Modules.Add(module);
                 var functions = context.Functions.Where(f => f.Label == "Read" || f.Label == "Update").ToList();

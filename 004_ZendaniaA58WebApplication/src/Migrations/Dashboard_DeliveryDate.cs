@@ -1,6 +1,5 @@
 namespace Zendania.A58.WebApplication.Migrations
 {
-    using DbContextModel;
     using System;
     using System.Data.Entity;
     using System.Data.Entity.Migrations;

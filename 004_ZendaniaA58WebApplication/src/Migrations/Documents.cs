@@ -73,7 +73,7 @@ namespace Zendania.A58.WebApplication.Migrations
                     DocumentStatus = c.Int(nullable: false),
                     Dirty = c.Boolean(nullable: false),
                     Deleted = c.Boolean(nullable: false),
-                    CompanyId = c.Int(nullable: false),
+                    CompanyId = c.Guid(nullable: false),
                     FinancialYearId = c.Guid(),
                     DeletedOn = c.DateTime(),
                     DeletedBy = c.String(),

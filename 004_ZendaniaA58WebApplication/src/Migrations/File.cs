@@ -11,7 +11,6 @@ namespace Zendania.A58.WebApplication.Migrations
     using System.Data.Entity.Migrations.Model;
     using System.Resources;
     
-    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
     public sealed partial class File : DbMigration, IDbMigrationSeed<DatabaseContext>, IMigrationMetadata
     {
         public override void Up()
@@ -90,7 +89,7 @@ namespace Zendania.A58.WebApplication.Migrations
 
         string IMigrationMetadata.Target
         {
-            get { return Resources.GetString("Target"); }
+            get { return PervasiveEntities.Migrations.ModelSnapshot.Current<DatabaseContext>(); }
         }
     }
 }

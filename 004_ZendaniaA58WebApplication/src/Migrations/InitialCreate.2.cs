@@ -144,5 +144,20 @@ namespace Zendania.A58.WebApplication.Migrations
               return  new bj<System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel>(c.Guid(nullable: false, identity: true, storeType: (string)(null), annotations: (System.Collections.Generic.IDictionary<string,System.Data.Entity.Infrastructure.Annotations.AnnotationValues>)(null)), c.Int(nullable: false, identity: false, storeType: (string)(null), annotations: (System.Collections.Generic.IDictionary<string,System.Data.Entity.Infrastructure.Annotations.AnnotationValues>)(null)), c.String(nullable: false, storeType: (string)(null), annotations: (System.Collections.Generic.IDictionary<string,System.Data.Entity.Infrastructure.Annotations.AnnotationValues>)(null)), c.String(storeType: (string)(null), annotations: (System.Collections.Generic.IDictionary<string,System.Data.Entity.Infrastructure.Annotations.AnnotationValues>)(null)), c.DateTime(nullable: false, storeType: (string)(null), annotations: (System.Collections.Generic.IDictionary<string,System.Data.Entity.Infrastructure.Annotations.AnnotationValues>)(null)));
             }
         }
+
+        // The anonymous types of the lost Up(), under the names the decompiler gave them: one argument per column.
+        private sealed class ay<T1, T2, T3> { public ay(T1 p1, T2 p2, T3 p3) { } }
+        private sealed class at<T1, T2, T3> { public at(T1 p1, T2 p2, T3 p3) { } }
+        private sealed class az<T1, T2, T3, T4, T5, T6, T7, T8, T9> { public az(T1 p1, T2 p2, T3 p3, T4 p4, T5 p5, T6 p6, T7 p7, T8 p8, T9 p9) { } }
+        private sealed class ba<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15, T16, T17, T18, T19> { public ba(T1 p1, T2 p2, T3 p3, T4 p4, T5 p5, T6 p6, T7 p7, T8 p8, T9 p9, T10 p10, T11 p11, T12 p12, T13 p13, T14 p14, T15 p15, T16 p16, T17 p17, T18 p18, T19 p19) { } }
+        private sealed class bb<T1, T2, T3, T4> { public bb(T1 p1, T2 p2, T3 p3, T4 p4) { } }
+        private sealed class bc<T1, T2, T3> { public bc(T1 p1, T2 p2, T3 p3) { } }
+        private sealed class bd<T1, T2, T3, T4> { public bd(T1 p1, T2 p2, T3 p3, T4 p4) { } }
+        private sealed class bf<T1, T2> { public bf(T1 p1, T2 p2) { } }
+        private sealed class bg<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11> { public bg(T1 p1, T2 p2, T3 p3, T4 p4, T5 p5, T6 p6, T7 p7, T8 p8, T9 p9, T10 p10, T11 p11) { } }
+        private sealed class bh<T1, T2, T3, T4, T5> { public bh(T1 p1, T2 p2, T3 p3, T4 p4, T5 p5) { } }
+        private sealed class bi<T1, T2, T3, T4, T5> { public bi(T1 p1, T2 p2, T3 p3, T4 p4, T5 p5) { } }
+        private sealed class k<T1, T2> { public k(T1 p1, T2 p2) { } }
+        private sealed class bj<T1, T2, T3, T4, T5> { public bj(T1 p1, T2 p2, T3 p3, T4 p4, T5 p5) { } }
     }
 }

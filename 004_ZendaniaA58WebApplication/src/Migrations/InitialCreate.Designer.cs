@@ -7,6 +7,15 @@ namespace Zendania.A58.WebApplication.Migrations
     
     internal sealed partial class InitialCreate : IMigrationMetadata
     {
+        // The Id of the first migration is lost with its Up(); a null Id makes Entity Framework skip this class.
+        string IMigrationMetadata.Id => null;
+        string IMigrationMetadata.Source => null;
+        string IMigrationMetadata.Target => null;
+
+        public void Seed(DatabaseContext context)
+        {
+        }
+
         private sealed partial class ColumnDefinitions {
             internal object HelpTitleColumns(global::System.Data.Entity.Migrations.Builders.ColumnBuilder c) {
                 return new { 

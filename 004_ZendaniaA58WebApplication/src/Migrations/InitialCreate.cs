@@ -50,10 +50,10 @@ namespace Zendania.A58.WebApplication.Migrations
                         ValidationDate = c.DateTime(),
                         PasswordHash = c.String(),
                         SecurityStamp = c.String(),
-                    },
-                c => new
+                    })
+                .PrimaryKey(t => new
                     {
-                        c.GUID
+                        t.GUID
                     })
                 .ForeignKey("dbo.GemeinsamGenutzteListen", t => t.UserGroupID)
                 .Index(t => t.UserGroupID);
@@ -71,10 +71,10 @@ namespace Zendania.A58.WebApplication.Migrations
                         Benutzergruppenname = c.String(maxLength: 4000),
                         Benutzergruppenleiter = c.String(maxLength: 4000),
                         Status = c.Int(nullable: false),
-                    },
-                c => new
+                    })
+                .PrimaryKey(t => new
                     {
-                        c.GUID
+                        t.GUID
                     });
             
             CreateTable(
@@ -84,12 +84,12 @@ namespace Zendania.A58.WebApplication.Migrations
                         GUID = c.Guid(nullable: false),
                         ListenBenutzergruppenGUID = c.Guid(nullable: false),
                         UserGUID = c.Guid(nullable: false),
-                    },
-                c => new
+                    })
+                .PrimaryKey(t => new
                     {
-                        c.GUID,
-                        c.ListenBenutzergruppenGUID,
-                        c.UserGUID
+                        t.GUID,
+                        t.ListenBenutzergruppenGUID,
+                        t.UserGUID
                     })
                 .ForeignKey("dbo.GemeinsamGenutzteListen", t => t.ListenBenutzergruppenGUID, cascadeDelete: true)
                 .ForeignKey("dbo.User", t => t.UserGUID, cascadeDelete: true)
@@ -109,12 +109,12 @@ namespace Zendania.A58.WebApplication.Migrations
                         Aenderungsdatum = c.DateTime(),
                         Aenderer = c.String(maxLength: 4000),
                         Status = c.Int(nullable: false),
-                    },
-                c => new
+                    })
+                .PrimaryKey(t => new
                     {
-                        c.GUID,
-                        c.Code,
-                        c.FmCode
+                        t.GUID,
+                        t.Code,
+                        t.FmCode
                     });
             
             CreateTable(
@@ -127,15 +127,15 @@ namespace Zendania.A58.WebApplication.Migrations
                         UserGUID_FK = c.Guid(nullable: false),
                         ParentKostenstelleGUID_FK = c.Guid(),
                         Sortierung = c.Int(nullable: false),
-                    },
-                c => new
+                    })
+                .PrimaryKey(t => new
                     {
-                        c.GUID,
-                        c.KostenstelleGUID_FK,
-                        c.ParentGuid,
-                        c.UserGUID_FK,
-                        c.ParentKostenstelleGUID_FK,
-                        c.Sortierung
+                        t.GUID,
+                        t.KostenstelleGUID_FK,
+                        t.ParentGuid,
+                        t.UserGUID_FK,
+                        t.ParentKostenstelleGUID_FK,
+                        t.Sortierung
                     })
                 .ForeignKey("dbo.Kostenstelle", t => t.KostenstelleGUID_FK, cascadeDelete: true)
                 .ForeignKey("dbo.KostenstellenPool", t => t.ParentKostenstelleGUID_FK)
@@ -160,12 +160,12 @@ namespace Zendania.A58.WebApplication.Migrations
                         Aenderer = c.String(maxLength: 4000),
                         GemeinsameListeGUID = c.Guid(),
                         GemeinsamGenutzteListen_GUID = c.Guid(),
-                    },
-                c => new
+                    })
+                .PrimaryKey(t => new
                     {
-                        c.GUID,
-                        c.ListenBenutzergruppenGUID,
-                        c.Name
+                        t.GUID,
+                        t.ListenBenutzergruppenGUID,
+                        t.Name
                     })
                 .ForeignKey("dbo.GemeinsamGenutzteListen", t => t.GemeinsamGenutzteListen_GUID)
                 .Index(t => t.GemeinsamGenutzteListen_GUID);

@@ -3,7 +3,7 @@ namespace Zendania.A58.WebApplication.Migrations
     using System;
     using System.Data.Entity.Migrations;
     
-    public partial class Invoicing : DbMigration
+    public partial class InvoicingBusinessPartners : DbMigration
     {
         /// <summary>
         /// Every table here uses ItemId as its primary key, while RecordId is a second Guid that

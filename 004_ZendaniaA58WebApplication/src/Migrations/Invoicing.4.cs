@@ -2,7 +2,7 @@ namespace Zendania.A58.WebApplication.Migrations {
     using System;
     using System.Data.Entity.Migrations;
     
-    public sealed partial class Invoicing : DbMigration, IDbMigrationSeed<DatabaseContext> {
+    public sealed partial class InvoicingColumnLimits : DbMigration {
         /// <summary>
         /// Narrows several cash book text columns to 50 characters and the invoice-data columns to
         /// fixed limits; existing rows with longer values must be shortened before this runs, or

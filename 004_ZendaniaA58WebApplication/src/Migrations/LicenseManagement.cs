@@ -11,7 +11,6 @@ namespace Zendania.A58.WebApplication.Migrations
     /// <summary>
     /// Data migration to seed the database with module and permissions.
     /// </summary>
-    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
     public sealed partial class LicenseManagement : DbMigration, IDbMigrationSeed<DatabaseContext>
     {
         public override void Up()
@@ -30,7 +29,7 @@ namespace Zendania.A58.WebApplication.Migrations
                 var license = new Entities.Module
                 {
                     Label = "LicenseManagement",
-                    Description = Module.LicenseManagement.GetDescription()
+                    Description = WebApplication.Module.LicenseManagement.GetDescription()
                 };
                 context.Modules.Add(license);
 

@@ -39,7 +39,7 @@ namespace Zendania.A58.WebApplication.Migrations
             {
                 foreach (var cmia in companyMailImportAddress)
                 {
-                    context.MailImportAddresses.Add(new MailImportAddress(cmia.Id, cmia.MailImportAddress));
+                    context.MailImportAddresses.Add(new Entities.MailImportAddress(cmia.Id, cmia.MailImportAddress));
                 }
                 context.SaveChanges(false);
             }
@@ -58,7 +58,7 @@ namespace Zendania.A58.WebApplication.Migrations
 
         string IMigrationMetadata.Target
         {
-            get { return Resources.GetString("Target"); }
+            get { return PervasiveEntities.Migrations.ModelSnapshot.Current<DatabaseContext>(); }
         }
     }
 }

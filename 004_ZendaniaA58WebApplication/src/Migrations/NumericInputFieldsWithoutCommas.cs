@@ -9,7 +9,6 @@ namespace Zendania.A58.WebApplication.Migrations
     /// <summary>
     /// Added field "NumericInputFieldsWithoutCommas" to the cash book.
     /// </summary>
-    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
     public sealed partial class NumericInputFieldsWithoutCommas : DbMigration, IDbMigrationSeed<DatabaseContext>
     {
         public override void Up()

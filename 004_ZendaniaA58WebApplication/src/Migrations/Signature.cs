@@ -1,6 +1,5 @@
 namespace Zendania.A58.WebApplication.Migrations
 {
-    using DbContextModel;
     using System.Data.Entity.Migrations;
     
     public partial class Signature : DbMigration, IDbMigrationSeed<DatabaseContext>

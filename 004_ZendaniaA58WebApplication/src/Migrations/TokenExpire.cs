@@ -12,7 +12,6 @@ namespace Zendania.A58.WebApplication.Migrations
     /// <summary>
     /// Added field "TokenExpire" to the users.
     /// </summary>
-    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
     public sealed partial class TokenExpire : DbMigration, IDbMigrationSeed<DatabaseContext>
     {
         public override void Up()

@@ -5,7 +5,6 @@ namespace Zendania.A58.WebApplication.Migrations
     using System.Data.Entity.Migrations.Infrastructure;
     using System.Resources;
 
-    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
     public sealed partial class ValueAddedTax_9_5_Percent : DbMigration, IDbMigrationSeed<DatabaseContext>
     {
         public override void Up()

@@ -18,7 +18,7 @@ namespace Zendania.A58.WebApplication.Migrations {
         }
         
         string IMigrationMetadata.Target {
-            get { return Resources.GetString("Target"); }
+            get { return PervasiveEntities.Migrations.ModelSnapshot.Current<DatabaseContext>(); }
         }
     }
 }

@@ -17,12 +17,12 @@ namespace PervasiveEntities.Migrations
         
         string IMigrationMetadata.Source
         {
-            get { return Resources.GetString("Source"); }
+            get { return ModelSnapshot.Current<DatabaseContext>(); }
         }
         
         string IMigrationMetadata.Target
         {
-            get { return Resources.GetString("Target"); }
+            get { return ModelSnapshot.Current<DatabaseContext>(); }
         }
     }
 }
