@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Migrations;
 using System.Data.Entity.Migrations.Infrastructure;
 using System.Linq;
@@ -6,6 +10,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 using Zendania.A58.WebApplication;
+using Zendania.Tests.WebApplication;
 
 namespace Zendania.Tests.Migrations
 {
@@ -60,6 +65,40 @@ namespace Zendania.Tests.Migrations
             // The memory-usage procedures get their bodies, which take the company from the procedure's parameter.
             Assert.Matches(@"CREATE PROCEDURE \[GetInvoicingMemoryUsage\]\s+@CompanyId \[nvarchar\]\(36\)\s+AS\s+BEGIN\s+SELECT ISNULL\(SUM\(CAST\(DATALENGTH", script);
             Assert.Contains("WHERE [CashBook].[CompanyId] = @ObjectId", script);
+        }
+
+        public class PervasiveProbe : MarshalByRefObject, IManifestTokenResolver
+        {
+            private readonly List<string> servers = new List<string>();
+
+            public string ResolveManifestToken(DbConnection connection)
+            {
+                servers.Add(connection.DataSource);
+                return "2008";
+            }
+
+            /// <summary>
+            /// Initializes a test-environment licence database context; answers the servers whose model Entity Framework
+            /// built on the way (the test configuration: PervasiveEntitiesTest on port 14330, PervasiveEntities on 14331).
+            /// </summary>
+            public string[] InitializeTestDatabase()
+            {
+                DbConfiguration.Loaded += (sender, e) => e.ReplaceService<IManifestTokenResolver>((resolver, key) => this);
+                using (var context = new global::PervasiveEntities.DatabaseContext(true))
+                {
+                    Assert.ThrowsAny<Exception>(() => context.Database.Initialize(force: true));   // no SQL Server answers
+                }
+                return servers.Distinct().ToArray();
+            }
+        }
+
+        [Fact]
+        public void PervasiveInitializer_MigratesTheTestDatabaseOfATestContext()
+        {
+            using (var domain = new WebRequestDomain())
+            {
+                Assert.Equal(new[] { "127.0.0.1,14330" }, domain.Create<PervasiveProbe>().InitializeTestDatabase());
+            }
         }
     }
 }

@@ -3,6 +3,7 @@ namespace Zendania.A58.WebApplication.Migrations
     using System;
     using System.Data.Entity.Migrations;
     
+    // A migration against tables of another schema: without migration metadata, so Entity Framework never runs it here.
     public partial class InvoicingBusinessPartners : DbMigration
     {
         /// <summary>

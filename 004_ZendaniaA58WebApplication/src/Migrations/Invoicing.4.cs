@@ -2,6 +2,7 @@ namespace Zendania.A58.WebApplication.Migrations {
     using System;
     using System.Data.Entity.Migrations;
     
+    // A migration against tables of another schema: without migration metadata, so Entity Framework never runs it here.
     public sealed partial class InvoicingColumnLimits : DbMigration {
         /// <summary>
         /// Narrows several cash book text columns to 50 characters and the invoice-data columns to
