@@ -145,7 +145,7 @@ namespace Zendania.A55.ERechnung
         /// <summary>
         /// Name of the attached invoice file in the PDF (Factur-X 1.0 / ZUGFeRD 2.x).
         /// </summary>
-        internal const string AttachmentName = "factur-x.xml";
+        private const string AttachmentName = "factur-x.xml";
 
         private const string Currency = "EUR";
 

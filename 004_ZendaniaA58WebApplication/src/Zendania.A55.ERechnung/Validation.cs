@@ -1,7 +1,8 @@
 // Zendania.A55.ERechnung.Validation: the e-invoice library's validator, missing from the fragment; written from the
 // members Entities/Invoice.cs calls. It checks the Cross Industry Invoice that ERechnung writes against the EN 16931
 // business rules that the invoice's data can break (parties, addresses, identifiers, dates, line, document and VAT
-// sums) and reports each failure with the rule's message and the XPath of the element it concerns.
+// sums), and the address rules of the German CIUS (XRechnung: city and post code of seller and buyer), and reports
+// each failure with the rule's message and the XPath of the element it concerns.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -62,7 +63,18 @@ namespace Zendania.A55.ERechnung.Validation
             Check(!Has(seller, "ram:PostalTradeAddress") || Has(seller, "ram:PostalTradeAddress/ram:CountryID"), Find(seller, "ram:PostalTradeAddress"), "BR-09", "The Seller postal address (BG-5) shall contain a Seller country code (BT-40).");
             Check(Has(buyer, "ram:PostalTradeAddress"), buyer ?? agreement, "BR-10", "An Invoice shall contain the Buyer postal address (BG-8).");
             Check(!Has(buyer, "ram:PostalTradeAddress") || Has(buyer, "ram:PostalTradeAddress/ram:CountryID"), Find(buyer, "ram:PostalTradeAddress"), "BR-11", "The Buyer postal address shall contain a Buyer country code (BT-55).");
-            Check(Has(seller, "ram:ID") || Has(seller, "ram:SpecifiedLegalOrganization") || Has(seller, "ram:SpecifiedTaxRegistration/ram:ID[@schemeID='VA']"), seller ?? agreement, "BR-CO-26",
+
+            void CheckAddress(XElement party, string role, string cityRule, string cityTerm, string postcodeRule, string postcodeTerm)
+            {
+                // German CIUS: an address given names its city and post code.
+                XElement address = Find(party, "ram:PostalTradeAddress");
+                Check(address == null || Has(address, "ram:CityName"), address, cityRule, $"Das Element \"{role} city\" ({cityTerm}) muss übermittelt werden.");
+                Check(address == null || Has(address, "ram:PostcodeCode"), address, postcodeRule, $"Das Element \"{role} post code\" ({postcodeTerm}) muss übermittelt werden.");
+            }
+
+            CheckAddress(seller, "Seller", "BR-DE-3", "BT-37", "BR-DE-4", "BT-38");
+            CheckAddress(buyer, "Buyer", "BR-DE-8", "BT-52", "BR-DE-9", "BT-53");
+            Check(Has(seller, "ram:ID") || Has(seller, "ram:SpecifiedTaxRegistration/ram:ID[@schemeID='VA']"), seller ?? agreement, "BR-CO-26",
                 "In order for the buyer to automatically identify a supplier, the Seller identifier (BT-29), the Seller legal registration identifier (BT-30) and/or the Seller VAT identifier (BT-31) shall be present.");
 
             List<XElement> lines = transaction.Elements(ERechnung.RamNs + "IncludedSupplyChainTradeLineItem").ToList();
