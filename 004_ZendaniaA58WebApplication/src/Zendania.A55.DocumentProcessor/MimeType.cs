@@ -1,14 +1,12 @@
 // Zendania.A55.DocumentProcessor: the product's document processor library, missing from the fragment.
-// Declared here with the members Entities/File.cs calls; the work is done by the document processor issue.
-using System;
+// The content type of a file from its extension (MediaTypeMap.Core); unknown extensions give application/octet-stream.
+using System.IO;
+using MimeTypes;
 
 namespace Zendania.A55.DocumentProcessor.MimeType
 {
     public static class Processor
     {
-        public static string GetMimeType(string path)
-        {
-            throw new NotImplementedException();
-        }
+        public static string GetMimeType(string path) => MimeTypeMap.GetMimeType(Path.GetExtension(path));
     }
 }
