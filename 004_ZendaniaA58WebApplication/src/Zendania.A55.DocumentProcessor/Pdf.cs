@@ -44,8 +44,7 @@ namespace Zendania.A55.DocumentProcessor.Pdf
         }
 
         /// <summary>
-        /// A file PDFsharp cannot read (e.g. a broken cross-reference table) is read by PdfPig, which repairs
-        /// what it can, and its pages are written into a new file that PDFsharp opens.
+        /// A file PDFsharp cannot read (e.g. a broken cross-reference table) is opened from its repaired copy.
         /// </summary>
         static PdfDocument Open(byte[] content, PdfDocumentOpenMode mode = PdfDocumentOpenMode.Import)
         {
@@ -53,26 +52,34 @@ namespace Zendania.A55.DocumentProcessor.Pdf
             {
                 return PdfReader.Open(new MemoryStream(content), mode);
             }
-            catch (Exception exception)
+            catch (Exception) when (TryRepair(content, out byte[] repaired))
             {
-                byte[] repaired;
-                try
-                {
-                    using (var document = UglyToad.PdfPig.PdfDocument.Open(content, new UglyToad.PdfPig.ParsingOptions { UseLenientParsing = true }))
-                    using (var builder = new UglyToad.PdfPig.Writer.PdfDocumentBuilder())
-                    {
-                        for (int i = 1; i <= document.NumberOfPages; i++)
-                        {
-                            builder.AddPage(document, i);
-                        }
-                        repaired = builder.Build();
-                    }
-                }
-                catch
-                {
-                    throw exception;
-                }
                 return PdfReader.Open(new MemoryStream(repaired), mode);
+            }
+        }
+
+        /// <summary>
+        /// PdfPig reads the file leniently, repairing what it can, and its pages are written into a new file.
+        /// </summary>
+        static bool TryRepair(byte[] content, out byte[] repaired)
+        {
+            repaired = null;
+            try
+            {
+                using (var document = UglyToad.PdfPig.PdfDocument.Open(content, new UglyToad.PdfPig.ParsingOptions { UseLenientParsing = true }))
+                using (var builder = new UglyToad.PdfPig.Writer.PdfDocumentBuilder())
+                {
+                    for (int i = 1; i <= document.NumberOfPages; i++)
+                    {
+                        builder.AddPage(document, i);
+                    }
+                    repaired = builder.Build();
+                    return true;
+                }
+            }
+            catch
+            {
+                return false;
             }
         }
 
