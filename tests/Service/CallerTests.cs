@@ -175,8 +175,14 @@ namespace Zendania.Tests.Service
                     AnsweringService.Answers["CheckForNewerLicense"] = new Zendania.A05.Service.D29A.D29A { IsNewer = true, DatFile = new byte[] { 1 }, TxtFile = new byte[] { 2 } };
                     Zendania.A05.Service.D29A.Caller.CheckForNewerLicenseAsync(Write("Lizenz.DAT", "alt"), 4711, "5.2");
 
-                    for (int i = 0; i < 100 && !core.Calls.Any(c => c.Message == "UIProcedures.DateienUmkopieren"); i++)
+                    // The worker thread records its calls meanwhile, so the list is read under its lock.
+                    for (int i = 0; i < 100; i++)
+                    {
+                        lock (core.Calls)
+                            if (core.Calls.Any(c => c.Message == "UIProcedures.DateienUmkopieren"))
+                                break;
                         Thread.Sleep(100);
+                    }
                 }
 
                 object[] arguments = core.Calls.Single(c => c.Message == "UIProcedures.DateienUmkopieren").Arguments;
