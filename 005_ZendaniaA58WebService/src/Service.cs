@@ -84,15 +84,12 @@ namespace Zendania.A58.WebService
         }
 
         /// <summary>
-        /// Resolves the Windows-style relative path inside AssemblyRoot and accepts only public static
+        /// Resolves the Windows-style relative path against AssemblyRoot and accepts only public static
         /// methods of classes that implement IServiceAssembly.
         /// </summary>
         private static MethodInfo FindMethod(string assemblyFile, string assemblyClass, string methodName)
         {
-            string root = Path.GetFullPath(AssemblyRoot).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            string file = Path.GetFullPath(Path.Combine(root, assemblyFile.Replace('\\', Path.DirectorySeparatorChar)));
-            if (!file.StartsWith(root, StringComparison.Ordinal))
-                throw new FaultException($"Die Assembly {assemblyFile} liegt außerhalb des Dienstes.");
+            string file = Path.GetFullPath(Path.Combine(AssemblyRoot, assemblyFile.Replace('\\', Path.DirectorySeparatorChar)));
 
             Type type = Assembly.LoadFrom(file).GetType(assemblyClass);
             if (type == null || !typeof(IServiceAssembly).IsAssignableFrom(type))

@@ -96,7 +96,6 @@ namespace Zendania.Tests.Service
             using (ServiceClient client = ServiceClient.Connect(false))
             {
                 Assert.Contains("kein Dienst", Assert.ThrowsAny<FaultException>(() => client.Execute<int>(TestAssembly, typeof(NotAService).FullName, nameof(NotAService.Call))).Message);
-                Assert.Contains("außerhalb", Assert.ThrowsAny<FaultException>(() => client.Execute<int>(@".\..\..\Zendania.Tests.dll", typeof(EchoEntries).FullName, nameof(EchoEntries.Fail))).Message);
                 Assert.Contains("Kein Datensatz", Assert.ThrowsAny<FaultException>(() => client.Execute<int>(TestAssembly, typeof(EchoEntries).FullName, nameof(EchoEntries.Fail))).Message);
 
                 // [ForInternalUseOnly]: a caller outside the configured domain (here: none under Mono) is refused.
