@@ -131,11 +131,6 @@ namespace Zendania.A58.WebService.ServiceReference {
     }
 
     /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    public interface IServiceChannel : IService, System.ServiceModel.IClientChannel {
-    }
-
-    /// <remarks/>
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class ServiceClient : System.ServiceModel.ClientBase<IService>, IService {
