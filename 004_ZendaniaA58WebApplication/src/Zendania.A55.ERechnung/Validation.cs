@@ -179,9 +179,7 @@ namespace Zendania.A55.ERechnung.Validation
         private static XmlNamespaceManager CreateNamespaces()
         {
             var namespaces = new XmlNamespaceManager(new NameTable());
-            namespaces.AddNamespace("rsm", ERechnung.RsmNs.NamespaceName);
             namespaces.AddNamespace("ram", ERechnung.RamNs.NamespaceName);
-            namespaces.AddNamespace("udt", ERechnung.UdtNs.NamespaceName);
             return namespaces;
         }
     }
