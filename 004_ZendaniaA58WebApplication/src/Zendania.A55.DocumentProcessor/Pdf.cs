@@ -31,11 +31,11 @@ namespace Zendania.A55.DocumentProcessor.Pdf
         /// <summary>
         /// Null when the content cannot be read as a PDF: damaged beyond repair, not a PDF, or it needs a password to open.
         /// </summary>
-        static PdfDocument TryOpen(byte[] content, PdfDocumentOpenMode mode = PdfDocumentOpenMode.Import)
+        static PdfDocument TryOpen(byte[] content)
         {
             try
             {
-                return Open(content, mode);
+                return Open(content);
             }
             catch
             {
