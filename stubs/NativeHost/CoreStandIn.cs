@@ -18,7 +18,7 @@ namespace NativeHost
     /// </summary>
     public sealed class CoreStandIn : INativeCore
     {
-        private static readonly string[] LicenceClasses = { "ClassLiz", "BWebW" };
+        private static readonly string[] LicenceClasses = { "ClassLiz", "BWebW", "_C1241_CSchutzProUnternehmen" };
         private static readonly string[] LicenceMethods = { "istZENDANIAStecker", "GetSteckerNr" };
         private static readonly string[] ReleaseMethods = { "Finalize", "deepFinalize" };
 
