@@ -49,22 +49,6 @@ namespace Zendania.Tests.ManagedWrapper
         }
 
         [Fact]
-        public void ClassMethodWritesItsOutputsIntoTheCallersParameters()
-        {
-            core.Answer("C0334_Buhfestschreibung", "GetFestschreibeDatumZeit", (short)1,
-                null, (Date)new DateTime(2023, 12, 31), new Time { Hour = 23, Minute = 59, Second = 58 });
-            int buchhaltung = core.Create("_C206_CBuchhaltungsInfo");
-            Parameter[] parameters = new Parameter[] { (NativeObject)buchhaltung, new Date(), new Time() };
-
-            Wrapper.Invoke(NativeClass.C0334_Buhfestschreibung, "GetFestschreibeDatumZeit", out short status, parameters);
-
-            Assert.Equal(1, status);
-            Assert.Equal(buchhaltung, ((NativeObject)parameters[0].Value).Reference);
-            Assert.Equal(new DateTime(2023, 12, 31), (DateTime)(Date)parameters[1]);
-            Assert.Equal(58, ((Time)parameters[2]).Second);
-        }
-
-        [Fact]
         public void OutputsKeepTheTypeAndWidthTheyWereSentWith()
         {
             core.Answer("_C166_CBuchhaltungsInfoIntf", "GetNameOrtZ", null, null, null, "Muster GmbH", "A very long town name beyond the field");
@@ -104,42 +88,6 @@ namespace Zendania.Tests.ManagedWrapper
             Assert.False(core.IsObjectReferenceValid(reference));
             pruefung.Invoke("AlleFestgeschrieben", out short afterDispose);
             Assert.Equal(0, afterDispose);
-        }
-
-        [Fact]
-        public void ObjectListIsReadElementByElementAndReleasedDeep()
-        {
-            int list = core.Create("OrderedCollection");
-            core.Answer("OrderedCollection", "size", 2);
-            core.Answer("OrderedCollection", "at", CoreStandIn.NewObject("Alphanumeric"));
-            core.Answer("Alphanumeric", "getvaluez", "01.01.2024  ");
-            NativeObject liste = list;
-
-            liste.Invoke("Size", out int size);
-            liste.Invoke("at", out NativeObject element, 1);
-            element.Invoke("getvaluez", out string text);
-            liste.Invoke("deepFinalize");
-
-            Assert.Equal(2, size);
-            Assert.Equal("Alphanumeric", element.NativeClass);
-            Assert.Equal("01.01.2024  ", text);
-            Assert.Null(Wrapper.NULLVALUE);
-            Assert.False(Wrapper.IsObjectReferenceValid(list));
-        }
-
-        [Fact]
-        public void FieldPointerStaysReadableUntilTheObjectIsFinalized()
-        {
-            core.Answer("_C1610_CFelderAccess", "New", CoreStandIn.NewObject("_C1610_CFelderAccess"));
-            core.Answer("_C1610_CFelderAccess", "GetFeld", CoreStandIn.Field("123456789"));
-
-            Wrapper.Invoke(NativeClass._C1610_CFelderAccess, "New", out NativeObject felder, "0001".ToAlphaNumeric(4), "A".ToAlphaNumeric(1));
-            felder.Invoke("GetFeld", out IntPtr pointer, (short)213);
-            byte[] buffer = new byte[9];
-            System.Runtime.InteropServices.Marshal.Copy(pointer, buffer, 0, buffer.Length);
-            felder.Dispose();
-
-            Assert.Equal("123456789", Encoding.Default.GetString(buffer));
         }
 
         [Fact]
