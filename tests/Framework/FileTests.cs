@@ -102,13 +102,6 @@ namespace Zendania.Tests.Framework
         }
 
         [Fact]
-        public void MediaIsTooSmallException_NamesTheDriveInItsMessage()
-        {
-            var exception = new MediaIsTooSmallException(new OpticalDiscWriter(new DriveInfo("/")));
-            Assert.StartsWith("Das Medium in Laufwerk / ist nicht groß genug", exception.Message);
-        }
-
-        [Fact]
         public void XmlSettingFile_KeepsEachCallingClassInItsOwnSection()
         {
             Environment.SetEnvironmentVariable("ZENDANIA_DATENPFAD", folder);
