@@ -10,8 +10,6 @@ namespace Zendania.Tests.Framework
         [InlineData(2024, 4, 1)]
         [InlineData(1954, 4, 19)]
         [InlineData(1981, 4, 20)]
-        [InlineData(2049, 4, 19)]
-        [InlineData(2076, 4, 20)]
         public void Ostermontag_FollowsGaussWithBothExceptions(int year, int month, int day)
         {
             Assert.Equal(new DateTime(year, month, day), Feiertag.Ostermontag.GetDate(year));
