@@ -229,51 +229,55 @@ namespace Zendania.A03.Framework.Interop
                     // The flag is set for the whole time the native call runs, so other code can
                     // see that a library call is in progress.
                     cobAufrufLaeuft = true;
-
-                    // Only the lengths 5, 7, 9, 11, 13, 15, 25 and 35 reach an entry point with
-                    // parameters. Every other length, such as 3 or 17, falls through to the
-                    // no-parameter entry point.
-                    if (param.Length == 5)
+                    try
                     {
-                        RunMethodeRPara(className, ref methodType, methodName, returningParameter, ref returningParameterFieldType);
+                        // Only the lengths 5, 7, 9, 11, 13, 15, 25 and 35 reach an entry point with
+                        // parameters. Every other length, such as 3 or 17, falls through to the
+                        // no-parameter entry point.
+                        if (param.Length == 5)
+                        {
+                            RunMethodeRPara(className, ref methodType, methodName, returningParameter, ref returningParameterFieldType);
+                        }
+                        else if (param.Length == 7)
+                        {
+                            RunMethode1Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, returningParameter, ref returningParameterFieldType);
+                        }
+                        else if (param.Length == 9)
+                        {
+                            RunMethode2Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, returningParameter, ref returningParameterFieldType);
+                        }
+                        else if (param.Length == 11)
+                        {
+                            RunMethode3Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, returningParameter, ref returningParameterFieldType);
+                        }
+                        else if (param.Length == 13)
+                        {
+                            RunMethode4Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, returningParameter, ref returningParameterFieldType);
+                        }
+                        else if (param.Length == 15)
+                        {
+                            RunMethode5Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, returningParameter, ref returningParameterFieldType);
+                        }
+                        else if (param.Length == 25)
+                        {
+                            RunMethode10Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, usingParameter6, ref usingParameter6FieldType, usingParameter7, ref usingParameter7FieldType, usingParameter8, ref usingParameter8FieldType, usingParameter9, ref usingParameter9FieldType, usingParameter10, ref usingParameter10FieldType, returningParameter, ref returningParameterFieldType);
+                        }
+                        else if (param.Length == 35)
+                        {
+                            RunMethode15Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, usingParameter6, ref usingParameter6FieldType, usingParameter7, ref usingParameter7FieldType, usingParameter8, ref usingParameter8FieldType, usingParameter9, ref usingParameter9FieldType, usingParameter10, ref usingParameter10FieldType, usingParameter11, ref usingParameter11FieldType, usingParameter12, ref usingParameter12FieldType, usingParameter13, ref usingParameter13FieldType, usingParameter14, ref usingParameter14FieldType, usingParameter15, ref usingParameter15FieldType, returningParameter, ref returningParameterFieldType);
+                        }
+                        else
+                        {
+                            // Any parameters read above are not passed on this path. Only class name,
+                            // method type and method name reach the library.
+                            RunMethode0Para(className, ref methodType, methodName);
+                        }
                     }
-                    else if (param.Length == 7)
+                    finally
                     {
-                        RunMethode1Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, returningParameter, ref returningParameterFieldType);
+                        // The flag is cleared however the native call ends.
+                        cobAufrufLaeuft = false;
                     }
-                    else if (param.Length == 9)
-                    {
-                        RunMethode2Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, returningParameter, ref returningParameterFieldType);
-                    }
-                    else if (param.Length == 11)
-                    {
-                        RunMethode3Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, returningParameter, ref returningParameterFieldType);
-                    }
-                    else if (param.Length == 13)
-                    {
-                        RunMethode4Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, returningParameter, ref returningParameterFieldType);
-                    }
-                    else if (param.Length == 15)
-                    {
-                        RunMethode5Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, returningParameter, ref returningParameterFieldType);
-                    }
-                    else if (param.Length == 25)
-                    {
-                        RunMethode10Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, usingParameter6, ref usingParameter6FieldType, usingParameter7, ref usingParameter7FieldType, usingParameter8, ref usingParameter8FieldType, usingParameter9, ref usingParameter9FieldType, usingParameter10, ref usingParameter10FieldType, returningParameter, ref returningParameterFieldType);
-                    }
-                    else if (param.Length == 35)
-                    {
-                        RunMethode15Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, usingParameter6, ref usingParameter6FieldType, usingParameter7, ref usingParameter7FieldType, usingParameter8, ref usingParameter8FieldType, usingParameter9, ref usingParameter9FieldType, usingParameter10, ref usingParameter10FieldType, usingParameter11, ref usingParameter11FieldType, usingParameter12, ref usingParameter12FieldType, usingParameter13, ref usingParameter13FieldType, usingParameter14, ref usingParameter14FieldType, usingParameter15, ref usingParameter15FieldType, returningParameter, ref returningParameterFieldType);
-                    }
-                    else
-                    {
-                        // Any parameters read above are not passed on this path. Only class name,
-                        // method type and method name reach the library.
-                        RunMethode0Para(className, ref methodType, methodName);
-                    }
-
-                    // The flag is cleared only when the native call returns normally.
-                    cobAufrufLaeuft = false;
                 }
             }
         }
@@ -292,10 +296,14 @@ namespace Zendania.A03.Framework.Interop
                     {
                     };
                     cobAufrufLaeuft = true;
-
-                    RunMethode0Para(className, ref methodType, methodName);
-
-                    cobAufrufLaeuft = false;
+                    try
+                    {
+                        RunMethode0Para(className, ref methodType, methodName);
+                    }
+                    finally
+                    {
+                        cobAufrufLaeuft = false;
+                    }
                 }
             }
         }
@@ -315,10 +323,14 @@ namespace Zendania.A03.Framework.Interop
                     {
                     };
                     cobAufrufLaeuft = true;
-
-                    RunMethodeRPara(className, ref methodType, methodName, returningParameter, ref returningParameterFieldType);
-
-                    cobAufrufLaeuft = false;
+                    try
+                    {
+                        RunMethodeRPara(className, ref methodType, methodName, returningParameter, ref returningParameterFieldType);
+                    }
+                    finally
+                    {
+                        cobAufrufLaeuft = false;
+                    }
                 }
             }
         }
@@ -337,10 +349,14 @@ namespace Zendania.A03.Framework.Interop
                     {
                     };
                     cobAufrufLaeuft = true;
-
-                    RunMethode1Para(className, ref methodType, methodName, usingParameter, ref usingParameterFieldType, returningParameter, ref returningParameterFieldType);
-
-                    cobAufrufLaeuft = false;
+                    try
+                    {
+                        RunMethode1Para(className, ref methodType, methodName, usingParameter, ref usingParameterFieldType, returningParameter, ref returningParameterFieldType);
+                    }
+                    finally
+                    {
+                        cobAufrufLaeuft = false;
+                    }
                 }
             }
         }
@@ -355,10 +371,14 @@ namespace Zendania.A03.Framework.Interop
                     {
                     };
                     cobAufrufLaeuft = true;
-
-                    RunMethode2Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, returningParameter, ref returningParameterFieldType);
-
-                    cobAufrufLaeuft = false;
+                    try
+                    {
+                        RunMethode2Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, returningParameter, ref returningParameterFieldType);
+                    }
+                    finally
+                    {
+                        cobAufrufLaeuft = false;
+                    }
                 }
             }
         }
@@ -373,10 +393,14 @@ namespace Zendania.A03.Framework.Interop
                     {
                     };
                     cobAufrufLaeuft = true;
-
-                    RunMethode3Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, returningParameter, ref returningParameterFieldType);
-
-                    cobAufrufLaeuft = false;
+                    try
+                    {
+                        RunMethode3Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, returningParameter, ref returningParameterFieldType);
+                    }
+                    finally
+                    {
+                        cobAufrufLaeuft = false;
+                    }
                 }
             }
         }
@@ -391,10 +415,14 @@ namespace Zendania.A03.Framework.Interop
                     {
                     };
                     cobAufrufLaeuft = true;
-
-                    RunMethode4Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, returningParameter, ref returningParameterFieldType);
-
-                    cobAufrufLaeuft = false;
+                    try
+                    {
+                        RunMethode4Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, returningParameter, ref returningParameterFieldType);
+                    }
+                    finally
+                    {
+                        cobAufrufLaeuft = false;
+                    }
                 }
             }
         }
@@ -409,10 +437,14 @@ namespace Zendania.A03.Framework.Interop
                     {
                     };
                     cobAufrufLaeuft = true;
-
-                    RunMethode5Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, returningParameter, ref returningParameterFieldType);
-
-                    cobAufrufLaeuft = false;
+                    try
+                    {
+                        RunMethode5Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, returningParameter, ref returningParameterFieldType);
+                    }
+                    finally
+                    {
+                        cobAufrufLaeuft = false;
+                    }
                 }
             }
         }
@@ -432,10 +464,14 @@ namespace Zendania.A03.Framework.Interop
                         
                     };
                     cobAufrufLaeuft = true;
-
-                    RunMethode10Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, usingParameter6, ref usingParameter6FieldType, usingParameter7, ref usingParameter7FieldType, usingParameter8, ref usingParameter8FieldType, usingParameter9, ref usingParameter9FieldType, usingParameter10, ref usingParameter10FieldType, returningParameter, ref returningParameterFieldType);
-
-                    cobAufrufLaeuft = false;
+                    try
+                    {
+                        RunMethode10Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, usingParameter6, ref usingParameter6FieldType, usingParameter7, ref usingParameter7FieldType, usingParameter8, ref usingParameter8FieldType, usingParameter9, ref usingParameter9FieldType, usingParameter10, ref usingParameter10FieldType, returningParameter, ref returningParameterFieldType);
+                    }
+                    finally
+                    {
+                        cobAufrufLaeuft = false;
+                    }
                 }
             }
         }
@@ -455,10 +491,14 @@ namespace Zendania.A03.Framework.Interop
 
                     };
                     cobAufrufLaeuft = true;
-
-                    RunMethode15Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, usingParameter6, ref usingParameter6FieldType, usingParameter7, ref usingParameter7FieldType, usingParameter8, ref usingParameter8FieldType, usingParameter9, ref usingParameter9FieldType, usingParameter10, ref usingParameter10FieldType, usingParameter11, ref usingParameter11FieldType, usingParameter12, ref usingParameter12FieldType, usingParameter13, ref usingParameter13FieldType, usingParameter14, ref usingParameter14FieldType, usingParameter15, ref usingParameter15FieldType, returningParameter, ref returningParameterFieldType);
-
-                    cobAufrufLaeuft = false;
+                    try
+                    {
+                        RunMethode15Para(className, ref methodType, methodName, usingParameter1, ref usingParameter1FieldType, usingParameter2, ref usingParameter2FieldType, usingParameter3, ref usingParameter3FieldType, usingParameter4, ref usingParameter4FieldType, usingParameter5, ref usingParameter5FieldType, usingParameter6, ref usingParameter6FieldType, usingParameter7, ref usingParameter7FieldType, usingParameter8, ref usingParameter8FieldType, usingParameter9, ref usingParameter9FieldType, usingParameter10, ref usingParameter10FieldType, usingParameter11, ref usingParameter11FieldType, usingParameter12, ref usingParameter12FieldType, usingParameter13, ref usingParameter13FieldType, usingParameter14, ref usingParameter14FieldType, usingParameter15, ref usingParameter15FieldType, returningParameter, ref returningParameterFieldType);
+                    }
+                    finally
+                    {
+                        cobAufrufLaeuft = false;
+                    }
                 }
             }
         }
