@@ -14,7 +14,12 @@ namespace Zendania.A58.WebApplication
 		{
 			if (softDelete && entity is Entities.IDeleted deleted)
 			{
-				InternalSet.Attach(entity);
+				// Attach only an entity the context does not track yet: Attach would reset a tracked one to Unchanged and
+				// drop its pending changes.
+				if (!InternalSet.Local.Contains(entity))
+				{
+					InternalSet.Attach(entity);
+				}
 				if (deleted.IsDeleted && entity is Entities.IPermanentlyDeleted permanentlyDeleted)
 				{
 					permanentlyDeleted.IsPermanentlyDeleted = true;

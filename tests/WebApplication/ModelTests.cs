@@ -42,8 +42,8 @@ namespace Zendania.Tests.WebApplication
         public class SaveProbe : MarshalByRefObject
         {
             /// <summary>
-            /// Soft-deletes a company and renames a folder inside a web request; reports what the save did before it
-            /// reached the (absent) server.
+            /// Renames and soft-deletes a company and renames a folder inside a web request; reports what the save did
+            /// before it reached the (absent) server.
             /// </summary>
             public string[] Save()
             {
@@ -54,6 +54,7 @@ namespace Zendania.Tests.WebApplication
                 {
                     context.Companies.Attach(company);
                     context.Folders.Attach(folder);
+                    company.Label = "Muster AG";
                     context.Companies.Remove(company);
                     folder.Label = "Belege 2024";
 
@@ -77,7 +78,7 @@ namespace Zendania.Tests.WebApplication
                 string[] saved = domain.Create<SaveProbe>().Save();
                 Assert.Equal(nameof(EntityException), saved[0]);
                 Assert.Equal("True ", saved[1]);   // soft deleted; Folder.OnUpdate cleared DataFolderId inside the request
-                Assert.Equal("Company Modified False 10.0.0.5: IsDeleted False>True", saved[2]);
+                Assert.Equal("Company Modified False 10.0.0.5: IsDeleted False>True, Label Muster GmbH>Muster AG", saved[2]);   // an edit before the removal is kept
                 Assert.StartsWith("Folder Modified True 10.0.0.5: __Folder_Id ", saved[3]);
                 Assert.Contains("__Folder_Label Belege 2024>Belege 2024", saved[3]);
                 Assert.EndsWith(">, Label Belege>Belege 2024", saved[3]);
