@@ -132,7 +132,7 @@ namespace Zendania.A58.WebApplication
         private ChangeTrack CreateChangeTrack(ObjectStateEntry entry, MethodBase caller)
         {
             Type type = ObjectContext.GetObjectType(entry.Entity.GetType());
-            if (typeof(ChangeTrack).IsAssignableFrom(type) || typeof(ChangeTrackBase).IsAssignableFrom(type) || type.GetCustomAttribute<ChangeTrackingAttribute>()?.Enabled == false)
+            if (typeof(ChangeTrack).IsAssignableFrom(type) || typeof(ChangeTrackBase).IsAssignableFrom(type))
             {
                 return null;
             }
