@@ -22,7 +22,7 @@ namespace Zendania.A58.WebApplication
     /// </summary>
     public class DatabaseContext : IdentityDbContext<ApplicationUser>
     {
-        public bool TriggersEnabled { get; }
+        private readonly bool triggersEnabled;
 
         public DbSet<AccountSystem> AccountSystems { get; set; }
         public DbSet<ApiKey> ApiKeys { get; set; }
@@ -58,7 +58,7 @@ namespace Zendania.A58.WebApplication
 
         public DatabaseContext(bool triggersEnabled) : base("DatabaseContext")
         {
-            TriggersEnabled = triggersEnabled;
+            this.triggersEnabled = triggersEnabled;
             Database.SetInitializer(new CheckAndMigrateDatabaseToLatestVersion<DatabaseContext, Migrations.Configuration>());
             // Soft delete of IDeleted entities goes through CustomDbSet.Remove; EF does not create that set type itself.
             CashBooks = new CustomDbSet<CashBook>(Set<CashBook>());
@@ -86,7 +86,7 @@ namespace Zendania.A58.WebApplication
             ObjectStateManager stateManager = ((IObjectContextAdapter)this).ObjectContext.ObjectStateManager;
             ChangeTracker.DetectChanges();
 
-            if (TriggersEnabled)
+            if (triggersEnabled)
             {
                 foreach (var entry in GetChangedEntries(stateManager).Where(e => e.Entity is IEventData).ToList())
                 {

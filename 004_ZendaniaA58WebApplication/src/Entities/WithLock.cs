@@ -13,7 +13,7 @@ namespace Zendania.A58.WebApplication.Entities
         /// <summary>
         /// ASP.NET's default session timeout: a lock outlives its session by no more than that.
         /// </summary>
-        public const int LOCK_MINUTES = 20;
+        private const int LOCK_MINUTES = 20;
 
         public string LockedBySessionId { get; set; }
 
