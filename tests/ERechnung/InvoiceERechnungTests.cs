@@ -159,6 +159,21 @@ namespace Zendania.Tests.ERechnung
         }
 
         [Fact]
+        public void TaxRoundedPerLine_MayDifferByACentFromTheBreakdownsBasisTimesRate()
+        {
+            Invoice invoice = NewInvoice();
+            invoice.Positions.Clear();
+            for (int i = 1; i <= 4; i++)
+                invoice.Positions.Add(new Position { Invoice = invoice, VisibleIndex = i, PositionType = PositionType.Article, Quantity = 1, Article = new Article { ArticleNumber = "S-1", Label = "Schraube", Price = 1.15m, TaxRate = 19, UnitOfMeasure = UnitOfMeasure.Piece } });
+
+            Assert.True(invoice.TryGetZUGFeRD(out byte[] bytes), System.Text.Encoding.UTF8.GetString(bytes));
+
+            XElement tax = XDocument.Load(new MemoryStream(bytes)).Descendants(Ram + "ApplicableHeaderTradeSettlement").Elements(Ram + "ApplicableTradeTax").Single();
+            Assert.Equal((4.60m, 0.88m), (Amount(tax, "BasisAmount"), Amount(tax, "CalculatedAmount")));
+            Assert.Equal(System.ComponentModel.DataAnnotations.ValidationResult.Success, Invoice.XRechnungValidation(invoice, new ValidationContext(invoice) { MemberName = nameof(Invoice) }));
+        }
+
+        [Fact]
         public void Validator_ReportsSumsThatDoNotAddUp()
         {
             var document = new Zendania.A55.ERechnung.ERechnung(Profile.Extended)
@@ -168,14 +183,15 @@ namespace Zendania.Tests.ERechnung
                 DueDate = new DateTime(2024, 3, 31),
                 Seller = new TradeParty { Id = "12/345/67890", Name = "Muster GmbH", Country = "DE", City = "Berlin", Postcode = "10115" },
                 Buyer = new TradeParty { Name = "Kunde AG", Country = "DE", City = "München", Postcode = "80331" },
-                LineTotalAmount = 100, TaxBasisTotal = 100, TaxTotal = 19, GrandTotal = 119, DuePayable = 119
+                LineTotalAmount = 100, TaxBasisTotal = 100, TaxTotal = 20, GrandTotal = 120, DuePayable = 120
             };
             document.AddLine(new LineItem { LineId = "1", ProductName = "Beratung", Quantity = 1, TradePrice = 90, Total = 90, TaxRate = new TaxRate(TaxCategory.StandardRated, 19) });
-            document.AddTax(new Tax { TaxRate = new TaxRate(TaxCategory.StandardRated, 19), BasisAmount = 100, Amount = 19 });
+            document.AddTax(new Tax { TaxRate = new TaxRate(TaxCategory.StandardRated, 19), BasisAmount = 100, Amount = 20 });
 
             var errors = new ERechnungValidator().Validate(document).Errors.Select(e => e.Message.Substring(0, e.Message.IndexOf(']') + 1)).ToList();
 
-            Assert.Equal(new[] { "[BR-CO-10]", "[BR-CO-13]", "[BR-S-08]" }, errors);
+            // the tax is 1 off basis x rate (19.00): past the tolerance of BR-S-09
+            Assert.Equal(new[] { "[BR-CO-10]", "[BR-CO-13]", "[BR-S-08]", "[BR-S-09]" }, errors);
         }
     }
 }

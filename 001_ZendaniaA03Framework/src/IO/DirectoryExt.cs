@@ -167,7 +167,7 @@ namespace Zendania.A03.Framework.IO
         {
             string DirName = string.Empty;
             Zendania.A3.Common.DirectoryExt.GetTempPath(ref DirName);
-            // Appends an 8-character random name, e.g. "C:\Temp" + "a1B2c3D4".
+            // Appends an 8-character random folder name, e.g. "C:\Temp" gives "C:\Temp\a1B2c3D4".
             DirName = Path.Combine(DirName, Randomizer.GenerateStringToken(8));
             Directory.CreateDirectory(DirName);
             return DirName;

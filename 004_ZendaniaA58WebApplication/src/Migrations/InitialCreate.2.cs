@@ -145,7 +145,7 @@ namespace Zendania.A58.WebApplication.Migrations
             }
         }
 
-        // The anonymous types of the lost Up(), under the names the decompiler gave them: one argument per column.
+        // The anonymous types of the lost Up(), under the names the first commit gives them: one argument per column.
         private sealed class ay<T1, T2, T3> { public ay(T1 p1, T2 p2, T3 p3) { } }
         private sealed class at<T1, T2, T3> { public at(T1 p1, T2 p2, T3 p3) { } }
         private sealed class az<T1, T2, T3, T4, T5, T6, T7, T8, T9> { public az(T1 p1, T2 p2, T3 p3, T4 p4, T5 p5, T6 p6, T7 p7, T8 p8, T9 p9) { } }

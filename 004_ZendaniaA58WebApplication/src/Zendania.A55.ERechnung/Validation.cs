@@ -105,7 +105,8 @@ namespace Zendania.A55.ERechnung.Validation
             Check(breakdown.Count > 0, settlement, "BR-CO-18", "An Invoice shall at least have one VAT breakdown group (BG-23).");
 
             // VAT breakdown: one per category and rate used, its basis the lines less the allowances of that category
-            // and rate, its tax the basis times the rate (zero where not subject to VAT).
+            // and rate, its tax the basis times the rate (less than 1 off either way where standard rated, as the lines' tax
+            // is rounded line by line; zero where not subject to VAT).
             var used = lines.Select(l => Find(l, "ram:SpecifiedLineTradeSettlement/ram:ApplicableTradeTax")).Concat(allowances.Select(a => Find(a, "ram:CategoryTradeTax")));
             foreach (string key in used.Select(TaxKey).Where(k => k != null).Distinct())
             {
@@ -124,7 +125,8 @@ namespace Zendania.A55.ERechnung.Validation
                     - allowances.Where(a => TaxKey(Find(a, "ram:CategoryTradeTax")) == key).Sum(a => Amount(a, "ram:ActualAmount") ?? 0);
                 Check(basis == expectedBasis, group, $"BR-{category}-08", "The VAT category taxable amount (BT-116) in a VAT breakdown (BG-23) shall equal the sum of Invoice line net amounts (BT-131) minus the sum of Document level allowance amounts (BT-92) of that VAT category code and VAT rate.");
                 decimal rate = category == "S" ? Amount(group, "ram:RateApplicablePercent") ?? 0 : 0;
-                Check((Amount(group, "ram:CalculatedAmount") ?? 0) == Math.Round(basis * rate / 100, 2, MidpointRounding.AwayFromZero), group, $"BR-{category}-09",
+                decimal tax = Amount(group, "ram:CalculatedAmount") ?? 0, expectedTax = Math.Round(basis * rate / 100, 2, MidpointRounding.AwayFromZero);
+                Check(category == "S" ? Math.Abs(tax - expectedTax) < 1 : tax == expectedTax, group, $"BR-{category}-09",
                     category == "S" ? "The VAT category tax amount (BT-117) in a VAT breakdown (BG-23) where VAT category code (BT-118) is \"Standard rated\" shall equal the VAT category taxable amount (BT-116) multiplied by the VAT category rate (BT-119)."
                                     : $"The VAT category tax amount (BT-117) in a VAT breakdown (BG-23) where the VAT category code (BT-118) is \"{category}\" shall be 0 (zero).");
             }
