@@ -118,6 +118,20 @@ namespace Zendania.Tests.Framework
             Assert.Contains("<Zendania.Tests.Framework.FileTests>", xml);
             Directory.Delete(folder, true);
         }
+
+        [Fact]
+        public void XmlSettingFile_Indexer_WritesAndReadsBackTheSetting()
+        {
+            Environment.SetEnvironmentVariable("ZENDANIA_DATENPFAD", folder);
+            var settings = new ZendaniaXmlSettingFile(DateiAbhaengigkeit.Zendania);
+            settings["Farbe"] = "blau";
+            settings.Save();
+
+            var again = new ZendaniaXmlSettingFile(DateiAbhaengigkeit.Zendania);
+            Assert.Equal("blau", again["Farbe"].ToString());
+            Assert.Equal("", again["Fehlt"].ToString());
+            Directory.Delete(folder, true);
+        }
     }
 
     [Collection("NativeCore")]

@@ -177,6 +177,29 @@ namespace Zendania.Tests.Framework
         }
 
         [Fact]
+        public void SessionInfo_IsBuiltFromTheCoresAnswers()
+        {
+            OpenWirtschaftsjahr();
+            Answer("BuchhaltungsInfo", "getNewInstance", CoreStandIn.NewObject("_C206_CBuchhaltungsInfo"));
+            Answer("_C431_CBuchhaltungsInfoVCListe", "GetAktUntWj", null, "0042", "A");
+            Answer("_C206_CBuchhaltungsInfo", "getUntBezUntOrt", null, "Hof Muster", "Celle");
+            Answer("C0127", "GetProgrammModus", "2");
+            Answer("A03HostFct", "LiefereMitarbeiterID", (short)7);
+            Answer("A03HostFct", "KurznameErmitteln1", "mm  ");
+
+            // internal: the production layer creates it
+            var session = (SessionInfo)Activator.CreateInstance(typeof(SessionInfo), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { "C109", new Zendania.A03.Framework.DataTypes.Version("3.1.45") }, null);
+            Provider.Instance.Unsubscribe(new ProgramKey("Zendania.A03.Framework.4a", "SessionInfo", 0));
+            GC.SuppressFinalize(session.AktuelleBuchhaltung);
+
+            Assert.Equal(("C109", "03.01.045", Aktionsmodus.Demo), (session.ProduktInfo.Nummer, session.ProduktInfo.ZendaniaVersion.ToString(), session.ProduktInfo.Aktionsmodus));
+            Assert.Equal((7, "mm"), (session.ProgramUserId, session.AngemeldeterBenutzer.Kurzname));
+            Assert.Equal((12345, 42, "Hof Muster"), (session.AktuellesUnternehmen.BeraterNr, session.AktuellesUnternehmen.BetriebsNr, session.AktuellesUnternehmen.Name));
+            Assert.Equal((new DateTime(2024, 7, 1), new DateTime(2025, 6, 30)), (session.AktuelleBuchhaltung.WirtschaftsjahresBeginn, session.AktuelleBuchhaltung.WirtschaftsjahresEnde));
+            Assert.False(session.ProduktInfo.IsZendaniaLizenz);
+        }
+
+        [Fact]
         public void BenutzerInfo_NamesTheUserAndHisGroups()
         {
             Answer("A03HostFct", "LiefereMitarbeiterID", (short)7);

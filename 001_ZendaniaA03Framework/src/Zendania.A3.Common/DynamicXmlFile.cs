@@ -26,10 +26,10 @@ namespace Zendania.A3.Common
         /// The main node of this name (created when missing); setting it replaces its content by
         /// the value.
         /// </summary>
-        public dynamic this[string mainNodeName]
+        public dynamic this[object mainNodeName]
         {
-            get { return new DynamicXmlNode(DynamicXmlNode.Child(document.Root, mainNodeName)); }
-            set { DynamicXmlNode.SetValue(DynamicXmlNode.Child(document.Root, mainNodeName), value); }
+            get { return new DynamicXmlNode(DynamicXmlNode.Child(document.Root, mainNodeName.ToString())); }
+            set { DynamicXmlNode.SetValue(DynamicXmlNode.Child(document.Root, mainNodeName.ToString()), value); }
         }
 
         public void Save()
