@@ -28,7 +28,7 @@ namespace Zendania.A03.Framework.IO.BurnInternal.MediaItem
     {
         public nint hIcon;
 
-        public nint iIcon;
+        public int iIcon;
 
         public uint dwAttributes;
 
