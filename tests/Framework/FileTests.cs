@@ -135,6 +135,27 @@ namespace Zendania.Tests.Framework
     }
 
     [Collection("NativeCore")]
+    public class FileRowsTests : NativeCoreTest
+    {
+        [Fact]
+        public void GetRowsFromFile_AddsEachLineToTheCoresCollection()
+        {
+            Answer("OrderedCollection", "ofReferences", CoreStandIn.NewObject("OrderedCollection"));
+            Answer("Alphanumeric", "withValue", CoreStandIn.NewObject("Alphanumeric"));
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "Konto 1200;\nKonto 1400;");
+
+            Assert.True(FileExt.GetRowsFromFile(file).IsAvailable);
+            Assert.Equal(2, core.Count("OrderedCollection.add"));
+
+            File.WriteAllText(file, "");
+            Assert.True(FileExt.GetRowsFromFile(file).IsAvailable);   // an empty file gives an empty collection
+            Assert.Equal(0, core.Count("OrderedCollection.Finalize"));
+            File.Delete(file);
+        }
+    }
+
+    [Collection("NativeCore")]
     public class ZendaniaIniFileTests : IDisposable
     {
         private readonly CoreStandIn core = new CoreStandIn();

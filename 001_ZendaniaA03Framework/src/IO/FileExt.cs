@@ -82,6 +82,10 @@ namespace Zendania.A03.Framework.IO
 
             Wrapper.Invoke<NativeObject>(NativeClass.OrderedCollection, "ofReferences", out sendRows, 2);
             string completeText = File.ReadAllText(fullFilePath);
+            if (completeText.Length == 0)
+            {
+                return sendRows;
+            }
             try
             {
                 CreateCobolColl(FileCheck.Decompress(completeText));
