@@ -79,13 +79,16 @@ namespace Zendania.A03.Framework.Info
         {
             // The finalizer runs on the GC thread. In critical state the native handle is queued
             // instead of finalized right away, and the queue is emptied when CriticalState is
-            // reset. The Add here runs without threadLock.
+            // reset. The check and the Add here run under threadLock.
             if (!cobolBuchaltungsInfo.IsNull())
             {
-                if (BuchhaltungsInfo.criticalState)
-                    BuchhaltungsInfo.toFinalizeObejects.Add(this.cobolBuchaltungsInfo);
-                else
-                    cobolBuchaltungsInfo.Invoke("Finalize", cobolBuchaltungsInfo);
+                lock (threadLock)
+                {
+                    if (BuchhaltungsInfo.criticalState)
+                        BuchhaltungsInfo.toFinalizeObejects.Add(this.cobolBuchaltungsInfo);
+                    else
+                        cobolBuchaltungsInfo.Invoke("Finalize", cobolBuchaltungsInfo);
+                }
             }
         }
 
