@@ -145,6 +145,8 @@ namespace Zendania.Tests.Framework
             Answer("WirtschaftsjahrInfo", "New", CoreStandIn.NewObject("WirtschaftsjahrInfo"));
             Answer("WirtschaftsjahrInfo", "GetFeld", CoreStandIn.Field("Amtsgericht Celle".PadRight(100)));
             Assert.Equal("Amtsgericht Celle", wj.UnternehmensRegister.Gericht);
+            Answer("WirtschaftsjahrInfo", "GetFeld", CoreStandIn.Field("  "));
+            Assert.Equal(0, wj.UnternehmensRegister.RegisterArt);   // no register entry
 
             Assert.Null(wj.GetVorherigesWJ());
             Answer("C0206_BuMan", "getNeueInstA", null);

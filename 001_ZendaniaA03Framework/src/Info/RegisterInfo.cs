@@ -244,8 +244,11 @@ public class RegisterInfo
 
         wjInfo.Dispose();
 
-        // Convert.ToInt32 throws on blanks or non-digits, so an empty register type from the
-        // backend raises a FormatException instead of returning 0.
+        // An empty register type from the backend yields 0; Convert.ToInt32 still throws on
+        // non-digits.
+        if (result.Trim() == string.Empty)
+            return 0;
+
         return Convert.ToInt32(result);
     }
 
