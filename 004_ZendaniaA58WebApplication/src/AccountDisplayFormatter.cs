@@ -51,8 +51,8 @@ namespace Zendania.A58.WebApplication
         public string Format(string format, object arg, IFormatProvider formatProvider)
         {
             // Returning null makes string.Format fall back to default formatting. This happens
-            // when another provider is used and for null arguments.
-            if (!Equals(formatProvider) || arg == null)
+            // when another provider is used, for null arguments and for placeholders without a format.
+            if (!Equals(formatProvider) || arg == null || format == null)
             {
                 return null;
             }
