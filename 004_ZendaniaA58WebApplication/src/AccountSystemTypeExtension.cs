@@ -297,6 +297,7 @@ namespace Zendania.A58.WebApplication
                 case AccountSystemType.zendaniaCodeGartenbau:
                 case AccountSystemType.zendaniaCodeGenossenschaft:
                 case AccountSystemType.zendaniaCodeSteuerberater:
+                case AccountSystemType.zendaniaCodeWeinbau:
                     return "19.097";
                 case AccountSystemType.zendaniaCodeBiogasPro:
                 case AccountSystemType.zendaniaEinheitscodePro:
@@ -304,6 +305,7 @@ namespace Zendania.A58.WebApplication
                 case AccountSystemType.zendaniaCodeGartenbauPro:
                 case AccountSystemType.zendaniaCodeGenossenschaftPro:
                 case AccountSystemType.zendaniaCodeSteuerberaterPro:
+                case AccountSystemType.zendaniaCodeWeinbauPro:
                     return "19.0970";
                 case AccountSystemType.Gewerbe103:
                     return "01369";
