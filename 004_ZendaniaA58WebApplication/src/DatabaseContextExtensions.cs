@@ -105,7 +105,7 @@ namespace Zendania.A58.WebApplication
                   where
                       e.IsRelationship
                    select e)
-             where key == null || (getValue(e, 1) as EntityKey).EntityKeyValues == null || key.Equals(getValue(e, 0) as EntityKey) || (getValue(e, 1) as EntityKey).EntityKeyValues == null || key.Equals(getValue(e, 1) as EntityKey)
+             where key == null || (getValue(e, 0) as EntityKey).EntityKeyValues == null || key.Equals(getValue(e, 0) as EntityKey) || (getValue(e, 1) as EntityKey).EntityKeyValues == null || key.Equals(getValue(e, 1) as EntityKey)
              select new Relationship { Name = e.EntitySet.Name, State = e.State, Left = objectContext.GetObjectByKey((EntityKey)getValue(e, 0)), Right = objectContext.GetObjectByKey((EntityKey)getValue(e, 1)) });
         }
     }
