@@ -59,14 +59,14 @@ namespace Zendania.A58.WebApplication.Entities
         [Display(Name = "Gegenkonto"), CustomValidation(typeof(CashBookItem), "CounterAccountValidation")]
         public string CounterAccount { get; set; }
         /// <summary>
-        /// Range checks the string as a number from 0 to 999. The format "000;;#" pads positive
-        /// values to three digits (7 shows as "007") and shows zero as empty.
+        /// Range checks the string as a number from 0 to 999. The format "{0:000;;#}" pads numeric
+        /// values only; a string value is shown as stored.
         /// </summary>
-        [Display(Name = "Inventarnummer"), Range(0, 999), DisplayFormat(DataFormatString = "000;;#", ApplyFormatInEditMode = true), CustomValidation(typeof(CashBookItem), "InventoryNumberValidation")]
+        [Display(Name = "Inventarnummer"), Range(0, 999), DisplayFormat(DataFormatString = "{0:000;;#}", ApplyFormatInEditMode = true), CustomValidation(typeof(CashBookItem), "InventoryNumberValidation")]
         public string InventoryNumber { get; set; }
         [Display(Name = "Kostenstelle 1"), CustomValidation(typeof(CashBookItem), "CostCentreValidation_1")]
         public string CostCentre_1 { get; set; }
-        [Display(Name = "Kostenstelle 2"), Range(0, 999), DisplayFormat(DataFormatString = "000;;#", ApplyFormatInEditMode = true), CustomValidation(typeof(CashBookItem), "CostCentreValidation_2")]
+        [Display(Name = "Kostenstelle 2"), Range(0, 999), DisplayFormat(DataFormatString = "{0:000;;#}", ApplyFormatInEditMode = true), CustomValidation(typeof(CashBookItem), "CostCentreValidation_2")]
         public string CostCentre_2 { get; set; }
         [Display(Name = "Umsatzsteuer"), CustomValidation(typeof(CashBookItem), "ValueAddedTaxKeyValidation")]
         public string ValueAddedTaxKey { get; set; }
@@ -74,9 +74,9 @@ namespace Zendania.A58.WebApplication.Entities
         /// The pattern allows up to four decimals with either '.' or ',' as the separator, matching
         /// the "####" fraction in the display format. Null skips both Range and the pattern.
         /// </summary>
-        [Display(Name = "Menge 1"), DisplayFormat(DataFormatString = "#,###,##0.####;;#", ApplyFormatInEditMode = true), Range(0, 999999999), RegularExpression(@"\d+([.,]\d{0,4})?", ErrorMessage = "Menge 1 ungültig.")]
+        [Display(Name = "Menge 1"), DisplayFormat(DataFormatString = "{0:#,###,##0.####;;#}", ApplyFormatInEditMode = true), Range(0, 999999999), RegularExpression(@"\d+([.,]\d{0,4})?", ErrorMessage = "Menge 1 ungültig.")]
         public Nullable<double> Quantity_1 { get; set; }
-        [Display(Name = "Menge 2"), DisplayFormat(DataFormatString = "#,###,##0.####;;#", ApplyFormatInEditMode = true), Range(0, 999999999), RegularExpression(@"\d+([.,]\d{0,4})?", ErrorMessage = "Menge 2 ungültig.")]
+        [Display(Name = "Menge 2"), DisplayFormat(DataFormatString = "{0:#,###,##0.####;;#}", ApplyFormatInEditMode = true), Range(0, 999999999), RegularExpression(@"\d+([.,]\d{0,4})?", ErrorMessage = "Menge 2 ungültig.")]
         public Nullable<double> Quantity_2 { get; set; }
         [Display(Name = "Rechnungsnummer"), RegularExpression(@"^[a-zA-Z0-9$&%*+-\/]*$", ErrorMessage = "Die Eingabe darf nur folgende Zeichen enthalten: \"a-z|A-Z|0-9|$&%*+-/\""), StringLength(36)]
         public string InvoiceNumber { get; set; }
@@ -100,11 +100,11 @@ namespace Zendania.A58.WebApplication.Entities
         /// The "{0}" in the display name is a placeholder for the serial number. The format "#"
         /// renders zero as empty.
         /// </summary>
-        [Display(Name = "Storniert die laufende Nummer {0}."), DisplayFormat(DataFormatString = "#")]
+        [Display(Name = "Storniert die laufende Nummer {0}."), DisplayFormat(DataFormatString = "{0:#}")]
         public int CanceledSerialNumber { get; set; }
         [Display(Name = "Storniert durch Eintrag")]
         public Guid? CanceledById { get; set; }
-        [Display(Name = "Storniert durch die laufende Nummer {0}."), DisplayFormat(DataFormatString = "#")]
+        [Display(Name = "Storniert durch die laufende Nummer {0}."), DisplayFormat(DataFormatString = "{0:#}")]
         public int CanceledBySerialNumber { get; set; }
         [Display(Name = "Bearbeiten")]
         public bool CanEdit { get; set; }
