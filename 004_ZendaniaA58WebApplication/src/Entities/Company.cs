@@ -242,8 +242,12 @@ namespace Zendania.A58.WebApplication.Entities
                 // remaining character outside letters, digits, underscore, dot and hyphen.
                 REPLACEMENTS.ForEach(r => emailAddress = emailAddress.Replace(r.Item1, r.Item2));
                 emailAddress = Regex.Replace(emailAddress, "[^a-zA-Z0-9_.-]", string.Empty, RegexOptions.IgnoreCase);
-                // Collapses one level of doubled dots only: "a...b" becomes "a..b".
-                emailAddress = emailAddress.Replace("..", ".").Trim();
+                // Collapses every run of dots to one dot and removes dots at either end.
+                emailAddress = Regex.Replace(emailAddress, @"\.{2,}", ".").Trim('.');
+                if (string.IsNullOrEmpty(emailAddress))
+                {
+                    emailAddress = DateTime.Now.Ticks.ToString();
+                }
             }
             using (var context = new DatabaseContext(false))
             {
