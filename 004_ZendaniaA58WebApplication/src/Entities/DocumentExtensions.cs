@@ -8,8 +8,8 @@ namespace Zendania.A58.WebApplication.Entities
     public static class DocumentExtensions
     {
         /// <summary>
-        /// A single shared Random is used. System.Random is not thread-safe, so concurrent calls
-        /// from parallel requests can corrupt its state.
+        /// A single shared Random is used. System.Random is not thread-safe, so calls to it
+        /// from parallel requests are serialised with a lock.
         /// </summary>
         private static readonly Random _Random = new Random();
 
@@ -28,7 +28,10 @@ namespace Zendania.A58.WebApplication.Entities
             // can be any other Int64, including negative values.
             do
             {
-                _Random.NextBytes(buffer);
+                lock (_Random)
+                {
+                    _Random.NextBytes(buffer);
+                }
 
                 randomValue = BitConverter.ToInt64(buffer, 0);
             }
