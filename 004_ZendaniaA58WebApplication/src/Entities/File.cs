@@ -380,7 +380,7 @@ namespace Zendania.A58.WebApplication.Entities
 
         public static bool operator !=(File first, File second) => !(first == second);
 
-        public override int GetHashCode() => this.Content.GetHashCode();
+        public override int GetHashCode() => this.Content == null ? 0 : this.Content.Aggregate(17, (hash, b) => unchecked(hash * 31 + b));
 
         public bool CheckForViruses() => CheckForViruses(this);
 
