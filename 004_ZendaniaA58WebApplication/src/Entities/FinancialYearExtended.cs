@@ -58,12 +58,13 @@ namespace Zendania.A58.WebApplication.Entities
                 using (DatabaseContext context = new DatabaseContext(false))
                 {
                     // Flags a clash when this year's Begin or End falls inside another year of the
-                    // same company, excluding the year itself by Id. A year that fully encloses an
-                    // existing one has neither end inside it and is not caught here.
+                    // same company, excluding the year itself by Id, or when this year fully
+                    // encloses an existing one.
                     if (context.FinancialYears.AsNoTracking().Where(fy => fy.CompanyId == financialYear.CompanyExtended.Id &&
                         fy.Id != financialYear.Id &&
                         ((financialYear.Begin >= fy.Begin && financialYear.Begin <= fy.End) ||
-                        (financialYear.End >= fy.Begin && financialYear.End <= fy.End))).Any())
+                        (financialYear.End >= fy.Begin && financialYear.End <= fy.End) ||
+                        (financialYear.Begin <= fy.Begin && financialYear.End >= fy.End))).Any())
                     {
                         return new ValidationResult("Der gewählte Zeitraum überschneidet sich mit einem bereits bestehenden Wirtschaftsjahr.");
                     }
