@@ -35,8 +35,11 @@ namespace Zendania.Tests.WebApplication
             invoice.InvoiceType = InvoiceType.Correction;
             Assert.Equal(-74.97m, invoice.NetTotal);
 
+            int index = 0;
+            foreach (Position p in invoice.Positions) p.VisibleIndex = ++index;
             Invoice copy = invoice.Copy();
             Assert.Equal(("0000-00000", 3), (copy.InvoiceNumber, copy.Positions.Count));
+            Assert.Equal(new[] { 1, 2, 3 }, copy.Positions.Select(p => p.VisibleIndex).OrderBy(i => i));   // the order, and the e-invoice's line ids
             Assert.DoesNotContain(copy.Positions, p => invoice.Positions.Any(o => o.Id == p.Id));
             invoice.Update(new List<Position> { first });
             Assert.Equal(54.97m, -invoice.NetTotal);

@@ -327,10 +327,11 @@ namespace Zendania.A58.WebApplication.Entities
 
             foreach (Position p in Positions)
             {
-                // Copied positions get fresh Ids and keep ArticleComplex, but not VisibleIndex.
+                // Copied positions get fresh Ids and keep ArticleComplex and VisibleIndex.
                 copy.Positions.Add(new Position
                 {
                     InvoiceId = copy.Id,
+                    VisibleIndex = p.VisibleIndex,
 
                     PositionType = p.PositionType,
                     Description = p.Description,
