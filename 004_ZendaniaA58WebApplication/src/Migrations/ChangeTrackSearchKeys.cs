@@ -39,6 +39,8 @@ namespace Zendania.A58.WebApplication.Migrations
 
             while (count > 0)
             {
+                long previous = count;
+
                 using (DatabaseContext contextReset = new DatabaseContext())
                 {
                     System.Threading.Tasks.Parallel.ForEach(
@@ -81,6 +83,11 @@ namespace Zendania.A58.WebApplication.Migrations
                         (ct.Name.Equals(typeof(CashBook).FullName) ||
                          ct.Name.Equals(typeof(CashBookItem).FullName)) &&
                         ct.SearchKeyA == default);
+
+                if (count >= previous)
+                {
+                    break;
+                }
             }
         }
 
