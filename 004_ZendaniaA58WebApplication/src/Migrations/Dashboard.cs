@@ -160,7 +160,7 @@ namespace Zendania.A58.WebApplication.Migrations
         
         public override void Down()
         {
-            DropForeignKey("dbo.Dashboard", "Id", "dbo.Company");
+            DropForeignKey("dbo.Dashboard", "CompanyId", "dbo.Company");
             DropForeignKey("dbo.DashboardData", "DashboardId", "dbo.Dashboard");
             DropForeignKey("dbo.DashboardGroup", "DashboardDataId", "dbo.DashboardData");
             DropIndex("dbo.DashboardGroup", new[] { "DashboardDataId" });
