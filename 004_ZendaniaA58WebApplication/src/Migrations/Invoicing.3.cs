@@ -31,7 +31,7 @@ namespace Zendania.A58.WebApplication.Migrations
                         BusinessPartnerNr = c.Int(nullable: false),
                         IBAN = c.String(maxLength: 44),
                         BIC = c.String(maxLength: 12),
-                        BankName = c.String(maxLength: 12),
+                        BankName = c.String(),
                         Street = c.String(maxLength: 100),
                         Street2 = c.String(maxLength: 100),
                         HouseNumber = c.String(maxLength: 100),
