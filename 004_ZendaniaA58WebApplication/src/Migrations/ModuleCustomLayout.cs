@@ -23,6 +23,11 @@ namespace Zendania.A58.WebApplication.Migrations
                 .PrimaryKey(t => new { t.UserId, t.ModuleId });
         }
 
+        public override void Down()
+        {
+            DropTable("dbo.ModuleCustomLayout");
+        }
+
         [ChangeTracking(false)]
         public void Seed(DatabaseContext context)
         {
