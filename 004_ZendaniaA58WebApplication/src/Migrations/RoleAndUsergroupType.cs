@@ -25,6 +25,12 @@ namespace Zendania.A58.WebApplication.Migrations
             Sql("UPDATE [dbo].[UserGroup] SET Type = 2 WHERE [Label] = 'Benutzergruppe (Standard)' AND [Description] = 'Eine vordefinierte Benutzergruppe.';");
         }
 
+        public override void Down()
+        {
+            DropColumn("dbo.UserGroup", "Type");
+            DropColumn("dbo.Role", "Type");
+        }
+
         [ChangeTracking(false)]
         public void Seed(DatabaseContext context)
         {
