@@ -16,6 +16,7 @@ namespace Zendania.Tests.PervasiveEntities
                 { "ServiceClientId", clientId },
                 { "LicenseKey", 4711L },
                 { "FinancialYearBeginning", new DateTime(2024, 1, 1, 14, 5, 0) },
+                { "FinancialYearEnd", "2024-12-31" },
                 { "SenderId", 12345L },
                 { "IsTestEnvironment", true }
             };
@@ -27,6 +28,7 @@ namespace Zendania.Tests.PervasiveEntities
             Assert.Equal(clientId, loga.Metadata.ServiceClientId);
             Assert.Equal(4711, loga.Metadata.LicenseKey);
             Assert.Equal(new DateTime(2024, 1, 1), loga.Metadata.FinancialYearBeginning);
+            Assert.Equal(new DateTime(2024, 12, 31), loga.Metadata.FinancialYearEnd);
             Assert.Equal("SenderId: 12345" + Environment.NewLine + "IsTestEnvironment: True" + Environment.NewLine, loga.Additional);
             Assert.Null(new LOGA("C042", "no parameters").Additional);
         }

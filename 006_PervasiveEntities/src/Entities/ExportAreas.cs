@@ -105,7 +105,7 @@ namespace PervasiveEntities.Entities
                         {
                             // A null value for a matching key is skipped silently and is not added
                             // to Additional.
-                            object value = Convert.ChangeType(keyValuePair.Value, propertyInfo.PropertyType);
+                            object value = Convert.ChangeType(keyValuePair.Value, Nullable.GetUnderlyingType(propertyInfo.PropertyType) ?? propertyInfo.PropertyType);
                             propertyInfo.SetValue(Metadata, value);
                         }
                     }
