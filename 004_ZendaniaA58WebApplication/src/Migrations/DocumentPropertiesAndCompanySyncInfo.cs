@@ -32,6 +32,13 @@ namespace Zendania.A58.WebApplication.Migrations
             AddColumn("dbo.Folder", "IncludeFolderInUpload", c => c.Boolean(nullable: false, defaultValue: false));
             DropColumn("dbo.Company", "IsSynchronizationWithDecentralizedDocumentManagementEnabled");
         }
+
+        public override void Down()
+        {
+            AddColumn("dbo.Company", "IsSynchronizationWithDecentralizedDocumentManagementEnabled", c => c.Boolean(nullable: false, defaultValue: false));
+            DropColumn("dbo.Folder", "IncludeFolderInUpload");
+            DropColumn("dbo.Document", "UploadedOn");
+        }
         
         [ChangeTracking(false)]
         public void Seed(DatabaseContext context)
