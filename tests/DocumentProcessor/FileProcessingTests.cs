@@ -12,7 +12,7 @@ using File = Zendania.A58.WebApplication.Entities.File;
 namespace Zendania.Tests.DocumentProcessor
 {
     /// <summary>
-    /// The file jobs of 004 as File runs them, over Zendania.A55.DocumentProcessor and the tools it hands work to
+    /// The file jobs of the web application as File runs them, over Zendania.A55.DocumentProcessor and the tools it hands work to
     /// (PDFsharp, PdfPig, ZXing.Net, poppler-utils, tesseract, LibreOffice). Every input is made here.
     /// </summary>
     public class FileProcessingTests

@@ -83,7 +83,7 @@ namespace Zendania.Tests.Service
 
                 Assert.Equal("Inhalt", client.Execute<string, byte[]>(TestAssembly, typeof(EchoEntries).FullName, nameof(EchoEntries.Bytes), Encoding.UTF8.GetBytes("Inhalt"), null));
 
-                // 003's own entries, on the paths that end before the database: missing parameters.
+                // Zendania.A05.Service's own entries, on the paths that end before the database: missing parameters.
                 Assert.Equal(global::PervasiveEntities.ValidationResult.Failed, client.Execute<global::PervasiveEntities.ValidationResult>(Service003, typeof(Zendania.A05.Service.C042.Entries).FullName, "Authenticate"));
                 Assert.False(client.Execute<bool, object>(Service003, typeof(Zendania.A05.Service.C042.Entries).FullName, "Transfer", new { Label = "a.txt" }, null));
                 Assert.Empty(client.Execute<BAnz>(Service003, typeof(Entries).FullName, nameof(Entries.GetBAnzRecords)).Items);
