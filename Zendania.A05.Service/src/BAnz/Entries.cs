@@ -1,53 +1,78 @@
 using Zendania.A58.WebService;
+using Zendania.A58.WebService.Helper;
 using PervasiveEntities;
 using PervasiveEntities.Entities;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
+
 
 namespace Zendania.A05.Service.BAnz
 {
-    public class Entries : IServiceAssembly
-    {
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public class Entries : IServiceAssembly
+	{
+		private const string PROD = "PROD";
 
-        public static BAnz GetBAnzRecords(Dictionary<string, object> parameters)
-        {
-            // A missing "date" key throws. A value that is not a DateTime gives null and returns
-            // all records.
-            var dateTime = parameters["date"] as DateTime?;
-            List<LOGA> results;
-            using (DatabaseContext context = new DatabaseContext())
-            {
-                if (dateTime == null)
-                {
-                    results = context.LOGA.ToList();
-                }
-                else
-                {
-                    var dt = ((DateTime)dateTime).Date;
-                    // Records are loaded into memory before filtering because DateTime.Date cannot
-                    // be translated into a query. The time of day is ignored, so any time on the
-                    // given day matches.
-                    results = context.LOGA.AsEnumerable().Where(x => x.LOGDatum.Date == dt).ToList();
-                }
-            }
+		/// <summary>
+		/// Returns an empty result when "date" is missing or not a DateTime; only year and month of
+		/// the date are used.
+		/// </summary>
+		[ForInternalUseOnly("GetBAnzRecords")]
+		public static BAnz GetBAnzRecords(Dictionary<string, object> args)
+		{
+			var response = new BAnz();
 
-            return new BAnz() { LOGA = results };
-        }
+			if (args.TryGetValue("date", out object date) && date is DateTime)
+			{
+				DateTime searchDate = (DateTime)date;
 
-        /// <summary>
-        /// The parameters are not used; every record is returned.
-        /// </summary>
-        public static List<LOGA> GetAllBAnzRecords(Dictionary<string, object> parameters)
-        {
-            List<LOGA> lst;
+				using (var databaseContext = new DatabaseContext())
+				{
+					// Keeps only info entries with message "PROD" whose additional text contains
+					// "IstRechnung: True", case-insensitively, ordered by fiscal-year start.
+					var da = databaseContext.GetLogger(LogEntryArea.Products).Where(x => x.Message == PROD && x.Type == LogEntryType.Information && x.Date.Year == searchDate.Year && x.Date.Month == searchDate.Month && x.Additional?.IndexOf("IstRechnung: True", StringComparison.OrdinalIgnoreCase) >= 0).OrderBy(x => x.Metadata.FinancialYearBeginning);
 
-            using (DatabaseContext context = new DatabaseContext())
-            {
-                lst = context.LOGA.ToList();
-            }
+					// The query runs while the context is open, so items must be copied out before
+					// disposal.
+					foreach (LOGA item in da)
+					{
+						response.Items.Add(new BAnzItem()
+						{
+							LicenceKey = item.Metadata.LicenseKey,
+							FiscalYearStart = item.Metadata.FinancialYearBeginning,
+							CompanyId = item.Metadata.CompanyId,
+							ConsultantId = item.Metadata.ConsultantId
+						});
+					}
+				}
+			}
+			return response;
+		}
 
-            return lst;
-        }
-    }
+
+		/// <summary>
+		/// The argument dictionary is ignored; every product log entry is loaded into memory.
+		/// </summary>
+		[ForInternalUseOnly("GetAllBAnzRecords")]
+		public static List<LOGA> GetAllBAnzRecords(Dictionary<string, object> a)
+		{
+			var response = new List<LOGA>();
+
+			using (var databaseContext = new DatabaseContext())
+			{
+				var da = databaseContext.GetLogger(LogEntryArea.Products).OrderBy(x => x.Metadata.FinancialYearBeginning);
+
+				foreach (LOGA item in da)
+				{
+					response.Add(item);
+				}
+			}
+			return response;
+
+		}
+
+
+	}
 }

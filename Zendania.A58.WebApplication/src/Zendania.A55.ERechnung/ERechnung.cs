@@ -493,7 +493,7 @@ namespace Zendania.A55.ERechnung
     }
 }
 
-// Namespaces the product imports (Enums.2.cs, Article.cs) without using a member of them.
+// Namespaces the product imports (InvoiceAndDocumentEnums.cs, Article.cs) without using a member of them.
 namespace Zendania.A55.ERechnung.CII { }
 
 namespace Zendania.A55.ERechnung.Unece.Codes { }
