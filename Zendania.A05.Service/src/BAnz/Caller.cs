@@ -51,8 +51,7 @@ namespace Zendania.A05.Service.BAnz
             using (ServiceClient client = ServiceClient.Connect())
                 if (client != null)
                 {
-                    lst = client.Execute<List<LOGA>>(ASSEMBLYFILE, ASSEMBLYCLASS, nameof(Entries.GetAllBAnzRecords));
-                    return lst;
+                    return client.Execute<List<LOGA>>(ASSEMBLYFILE, ASSEMBLYCLASS, nameof(Entries.GetAllBAnzRecords));
                 }
             return lst;
 

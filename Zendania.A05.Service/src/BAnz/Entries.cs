@@ -32,11 +32,11 @@ namespace Zendania.A05.Service.BAnz
 				{
 					// Keeps only info entries with message "PROD" whose additional text contains
 					// "IstRechnung: True", case-insensitively, ordered by fiscal-year start.
-					var da = databaseContext.GetLogger(LogEntryArea.Products).Where(x => x.Message == PROD && x.Type == LogEntryType.Information && x.Date.Year == searchDate.Year && x.Date.Month == searchDate.Month && x.Additional?.IndexOf("IstRechnung: True", StringComparison.OrdinalIgnoreCase) >= 0).OrderBy(x => x.Metadata.FinancialYearBeginning);
+					var productEntries = databaseContext.GetLogger(LogEntryArea.Products).Where(x => x.Message == PROD && x.Type == LogEntryType.Information && x.Date.Year == searchDate.Year && x.Date.Month == searchDate.Month && x.Additional?.IndexOf("IstRechnung: True", StringComparison.OrdinalIgnoreCase) >= 0).OrderBy(x => x.Metadata.FinancialYearBeginning);
 
 					// The query runs while the context is open, so items must be copied out before
 					// disposal.
-					foreach (LOGA item in da)
+					foreach (LOGA item in productEntries)
 					{
 						response.Items.Add(new BAnzItem()
 						{
@@ -56,15 +56,15 @@ namespace Zendania.A05.Service.BAnz
 		/// The argument dictionary is ignored; every product log entry is loaded into memory.
 		/// </summary>
 		[ForInternalUseOnly("GetAllBAnzRecords")]
-		public static List<LOGA> GetAllBAnzRecords(Dictionary<string, object> a)
+		public static List<LOGA> GetAllBAnzRecords(Dictionary<string, object> args)
 		{
 			var response = new List<LOGA>();
 
 			using (var databaseContext = new DatabaseContext())
 			{
-				var da = databaseContext.GetLogger(LogEntryArea.Products).OrderBy(x => x.Metadata.FinancialYearBeginning);
+				var productEntries = databaseContext.GetLogger(LogEntryArea.Products).OrderBy(x => x.Metadata.FinancialYearBeginning);
 
-				foreach (LOGA item in da)
+				foreach (LOGA item in productEntries)
 				{
 					response.Add(item);
 				}
