@@ -17,8 +17,8 @@ namespace Zendania.A05.Service.C042
         /// </summary>
         public static int Transfer(string senderId, string password, string path)
         {
-            int.TryParse(Helpers.Trim(senderId), out int _senderId);
-            return (int)Transfer(_senderId, password, path);
+            int.TryParse(Helpers.Trim(senderId), out int parsedSenderId);
+            return (int)Transfer(parsedSenderId, password, path);
         }
 
         public static ResultCode Transfer(int senderId, string password, string path)
@@ -27,15 +27,15 @@ namespace Zendania.A05.Service.C042
             path = Helpers.Trim(path);
 
             /* determine the test environment */
-            var isTestEnvironment = Common.TestEnvironment.Check();
+            var testEnvironment = Common.TestEnvironment.Check();
 
             // Abort from the environment check stops the transfer before any connection is made.
-            if(isTestEnvironment == Common.TestEnvironmentResult.Abort)
+            if(testEnvironment == Common.TestEnvironmentResult.Abort)
             {
                 return ResultCode.Abort;
             }
 
-            bool _isTestEnvironment = isTestEnvironment == Common.TestEnvironmentResult.True;
+            bool isTestEnvironment = testEnvironment == Common.TestEnvironmentResult.True;
 
             using (Zendania.A58.WebService.ServiceReference.ServiceClient client = Zendania.A58.WebService.ServiceReference.ServiceClient.Connect())
                 if (client != null)
@@ -45,12 +45,12 @@ namespace Zendania.A05.Service.C042
                     {
                         { "SenderId", senderId },
                         { "Password", password },
-                        { "IsTestEnvironment", _isTestEnvironment }
+                        { "IsTestEnvironment", isTestEnvironment }
                     };
 
                     // The test environment loads the server assembly from a separate folder, and
                     // the same flag selects the database on the server.
-                    string assemblyFile = (_isTestEnvironment == true) ? ASSEMBLYFILE_TEST : ASSEMBLYFILE;
+                    string assemblyFile = (isTestEnvironment == true) ? ASSEMBLYFILE_TEST : ASSEMBLYFILE;
 
                     // Authentication is a separate call, so the file is read and uploaded only
                     // after the sender is validated.
@@ -72,9 +72,7 @@ namespace Zendania.A05.Service.C042
                             Content = content
                         };
 
-                        // true maps to 0 and false to 1; this assumes ResultCode values 0 and 1
-                        // mean success and failure.
-                        return (ResultCode)(client.Execute<bool, D2KA>(assemblyFile, ASSEMBLYCLASS, nameof(Entries.Transfer), d2ka, parameters) ? 0 : 1);
+                        return client.Execute<bool, D2KA>(assemblyFile, ASSEMBLYCLASS, nameof(Entries.Transfer), d2ka, parameters) ? ResultCode.Success : ResultCode.Failed;
                     }
                     else
                         switch (validationResult)
@@ -107,23 +105,23 @@ namespace Zendania.A05.Service.C042
 
                 foreach (var item in d2ka)
                 {
-                    string fn = Path.GetFileNameWithoutExtension(item.Label);
-                    string ex = Path.GetExtension(item.Label);
+                    string baseName = Path.GetFileNameWithoutExtension(item.Label);
+                    string extension = Path.GetExtension(item.Label);
                     // The start counter is the number of files whose names begin with the base
                     // name. The format writes no suffix for 0 and "-NN" otherwise, e.g. 2 gives
                     // "name-02.ext". The loop then skips names already taken.
-                    int c = Directory.GetFiles(path, $"{fn}*").Length;
-                    string fp = Path.Combine(path, $"{fn}{c:-00;-00;#}{ex}");
+                    int counter = Directory.GetFiles(path, $"{baseName}*").Length;
+                    string filePath = Path.Combine(path, $"{baseName}{counter:-00;-00;#}{extension}");
 
-                    while (File.Exists(fp))
+                    while (File.Exists(filePath))
                     {
-                        fp = Path.Combine(path, $"{fn}{++c:-00;-00;#}{ex}");
+                        filePath = Path.Combine(path, $"{baseName}{++counter:-00;-00;#}{extension}");
                     }
 
                     try
                     {
-                        File.WriteAllBytes(fp, item.Content);
-                        File.SetLastWriteTime(fp, item.LastWriteTime);
+                        File.WriteAllBytes(filePath, item.Content);
+                        File.SetLastWriteTime(filePath, item.LastWriteTime);
                         // Each record is removed only after its file is written, so a failure
                         // leaves it stored for a later export.
                         context.D2KA.Remove(item);
@@ -132,7 +130,7 @@ namespace Zendania.A05.Service.C042
                     catch (Exception e)
                     {
                         // delete invalid content possibly written to file
-                        try { File.Delete(fp); } catch { }
+                        try { File.Delete(filePath); } catch { }
                         // This rethrows, so the first failing record ends the whole export.
                         Helpers.HandleException(e);
                     }

@@ -26,24 +26,20 @@ namespace Zendania.A05.Service.C042
 
             if (parameters.ContainsKey("SenderId") && parameters.ContainsKey("Password") && parameters.ContainsKey("IsTestEnvironment"))
             {
-                object s = parameters["SenderId"];
-                string p = parameters["Password"] as string;
+                object senderIdValue = parameters["SenderId"];
+                string passwordValue = parameters["Password"] as string;
 
-                if (s is long)
+                if (senderIdValue is long)
                 {
-                    long _s = (long)s;
-
-                    if (p != null)
+                    if (passwordValue != null)
                     {
-                        object e = parameters["IsTestEnvironment"];
+                        object testEnvironmentValue = parameters["IsTestEnvironment"];
 
-                        if (e is bool)
+                        if (testEnvironmentValue is bool)
                         {
-                            bool _e = (bool)e;
-
-                            senderId = (int)_s;
-                            password = p;
-                            isTestEnvironment = _e;
+                            senderId = (int)(long)senderIdValue;
+                            password = passwordValue;
+                            isTestEnvironment = (bool)testEnvironmentValue;
                             return true;
                         }
                     }
@@ -92,13 +88,11 @@ namespace Zendania.A05.Service.C042
             }
             else if (e is DbUpdateException)
             {
-                DbUpdateException x = (DbUpdateException)e;
-                throw new Exception(x.InnerException.InnerException.Message);
+                throw new Exception(e.InnerException.InnerException.Message);
             }
             else if (e != null)
             {
-                var x = e;
-                throw new Exception(x.Message);
+                throw new Exception(e.Message);
             }
         }
     }
