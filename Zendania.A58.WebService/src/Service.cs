@@ -78,8 +78,8 @@ namespace Zendania.A58.WebService
             catch (Exception e) when (!(e is FaultException))
             {
                 // The caller gets the method's own exception, with its inner messages.
-                Exception x = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-                throw new FaultException($"{x.GetType().Name}: {x.GetFullMessage()}");
+                Exception cause = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                throw new FaultException($"{cause.GetType().Name}: {cause.GetFullMessage()}");
             }
         }
 
