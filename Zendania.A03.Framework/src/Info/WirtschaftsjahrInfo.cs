@@ -271,9 +271,9 @@ namespace Zendania.A03.Framework.Info
 		public static Tuple<DateTime, DateTime> GetWJBeginnEnde(NativeObject buchhaltungsInfoCobol)
 		{
 			Parameter[] array = buchhaltungsInfoCobol.Invoke("GetWjBeginnEnde", new Date(), new Date());
-			Date obj = (Date)array[0];
-			Date date = (Date)array[1];
-			return new Tuple<DateTime, DateTime>((DateTime)obj, (DateTime)date);
+			Date beginn = (Date)array[0];
+			Date ende = (Date)array[1];
+			return new Tuple<DateTime, DateTime>((DateTime)beginn, (DateTime)ende);
 		}
 
 		public static DateTime? GetWjBeginn(UnternehmensId id, string wjKennzeichen)
@@ -307,9 +307,8 @@ namespace Zendania.A03.Framework.Info
 
 		public static short GetC0711Auswertungsrolle(NativeObject buchhaltungsInfoCobol)
 		{
-			NativeObject obj = buchhaltungsInfoCobol;
 			Parameter[] array = new Parameter[1] { (short)0 };
-			return Convert.ToInt16(obj.Invoke("getAuswertungsrolle", array)[0].Value);
+			return Convert.ToInt16(buchhaltungsInfoCobol.Invoke("getAuswertungsrolle", array)[0].Value);
 		}
 
 		public static bool GetKZBuchhaltungFestgeschrieben(NativeObject buchhaltungsInfoCobol)
@@ -366,21 +365,21 @@ namespace Zendania.A03.Framework.Info
 				new Date()
 			};
 			Wrapper.Invoke(NativeClass.C2354_Bu_Lock, "DatenAbholen", array);
-			bool flag = (string)array[2] == "J";
+			bool festgestellt = (string)array[2] == "J";
 			// The date is only taken when the lock flag is "J". Any other flag returns null for
 			// the date, whatever the native call wrote there.
-			DateTime? result = (flag ? ((Date?)(Date)array[3]) : ((Date?)null));
-			return new Tuple<bool, DateTime?>(item1: flag, result);
+			DateTime? result = (festgestellt ? ((Date?)(Date)array[3]) : ((Date?)null));
+			return new Tuple<bool, DateTime?>(item1: festgestellt, result);
 		}
 
 		public static bool GetAlleBuchungenFestgeschrieben(NativeObject buchhaltungsInfoCobol)
 		{
-			Wrapper.Invoke(NativeClass.C2098_BuhPruefungFestschr, "New", out NativeObject result, buchhaltungsInfoCobol);
-			result.Invoke("AlleFestgeschrieben", out short result2);
-			result.Dispose();
+			Wrapper.Invoke(NativeClass.C2098_BuhPruefungFestschr, "New", out NativeObject pruefung, buchhaltungsInfoCobol);
+			pruefung.Invoke("AlleFestgeschrieben", out short alleFestgeschrieben);
+			pruefung.Dispose();
 			// Only an exact 1 means every booking is locked. The checker instance is disposed
 			// before the result is returned.
-			return result2 == 1;
+			return alleFestgeschrieben == 1;
 		}
 
 		public static string GetB0097BuchungsKZ(NativeObject buchhaltungsInfoCobol)
@@ -423,21 +422,21 @@ namespace Zendania.A03.Framework.Info
 		public static List<string> GetListeIBAN(NativeObject buchhaltungsInfoCobol)
 		{
 			List<string> list = new List<string>();
-			Wrapper.Invoke(NativeClass.C0437_EbilIBAN, "NewIBANCollection", out NativeObject result, buchhaltungsInfoCobol);
-			if (result.IsAvailable)
+			Wrapper.Invoke(NativeClass.C0437_EbilIBAN, "NewIBANCollection", out NativeObject ibanCollection, buchhaltungsInfoCobol);
+			if (ibanCollection.IsAvailable)
 			{
-				result.Invoke("size", out int result2);
-				if (result2 > 0)
+				ibanCollection.Invoke("size", out int anzahl);
+				if (anzahl > 0)
 				{
 					// The native collection is 1-based, so the loop runs from 1 to size inclusive.
-					for (int i = 1; i <= result2; i++)
+					for (int i = 1; i <= anzahl; i++)
 					{
-						result.Invoke("at", out NativeObject result3, i);
-						result3.Invoke("getvaluez", out string result4);
-						list.Add(result4);
+						ibanCollection.Invoke("at", out NativeObject ibanEintrag, i);
+						ibanEintrag.Invoke("getvaluez", out string iban);
+						list.Add(iban);
 					}
 					// The collection is only deep-finalized when it held at least one entry.
-					result.Invoke("deepFinalize");
+					ibanCollection.Invoke("deepFinalize");
 				}
 			}
 			return list;
@@ -457,26 +456,26 @@ namespace Zendania.A03.Framework.Info
 
 		public static string GetWjKennzeichen(UnternehmensId unternehmensID, DateTime wjBeginn)
 		{
-			string empty = string.Empty;
+			string wjKennung = string.Empty;
 			Tuple<int, int> beraterBetriebsNr = UnternehmensInfo.GetBeraterBetriebsNr(unternehmensID);
 			// The identifier is only accepted when it is exactly one non-blank character.
 			// Otherwise an empty string is returned, and the compression check below is made with
 			// that empty identifier.
-			if (GetExistiertWJ(beraterBetriebsNr.Item1.ToString("000000"), beraterBetriebsNr.Item2.ToString("00000"), wjBeginn, ref empty) && empty.Trim() != string.Empty && empty.Length == 1)
+			if (GetExistiertWJ(beraterBetriebsNr.Item1.ToString("000000"), beraterBetriebsNr.Item2.ToString("00000"), wjBeginn, ref wjKennung) && wjKennung.Trim() != string.Empty && wjKennung.Length == 1)
 			{
-				return empty;
+				return wjKennung;
 			}
 			return string.Empty;
 		}
 
 		public static bool GetExistiertWJ(string beraterNr, string betriebsNr, DateTime wjbeginn, ref string wjkennung)
 		{
-			string result = string.Empty;
+			string leereKennung = string.Empty;
 			// The fourth parameter is an in/out slot one character wide. The found year identifier
 			// comes back in it even when the year does not exist.
-			Parameter[] array = Wrapper.Invoke(NativeClass.C0214_BuInfoProgs, "ExistiertWj1", out int result2, beraterNr, betriebsNr, (Date)wjbeginn, result.ToAlphaNumeric(1));
+			Parameter[] array = Wrapper.Invoke(NativeClass.C0214_BuInfoProgs, "ExistiertWj1", out int existiertCode, beraterNr, betriebsNr, (Date)wjbeginn, leereKennung.ToAlphaNumeric(1));
 			wjkennung = (string)array[3];
-			if (result2 != 1)
+			if (existiertCode != 1)
 			{
 				return false;
 			}
@@ -521,40 +520,40 @@ namespace Zendania.A03.Framework.Info
 
 		public static BesteuerungsArt GetBesteuerungsArt(NativeObject buchhaltungsInfoCobol)
 		{
-			Wrapper.Invoke(NativeClass.C0924_Busie02BesteuerArtEr, "new", out NativeObject result);
-			BesteuerungsArt result2 = BesteuerungsArt.None;
-			if (result != null && result.IsAvailable)
+			Wrapper.Invoke(NativeClass.C0924_Busie02BesteuerArtEr, "new", out NativeObject besteuerungsartErmittler);
+			BesteuerungsArt besteuerungsArt = BesteuerungsArt.None;
+			if (besteuerungsartErmittler != null && besteuerungsartErmittler.IsAvailable)
 			{
 				Parameter[] array = buchhaltungsInfoCobol.Invoke("GetWjBeginnEnde", new Date(), new Date());
-				Date date = (Date)array[0];
-				Date date2 = (Date)array[1];
+				Date wjBeginn = (Date)array[0];
+				Date wjEnde = (Date)array[1];
 				// Determining the taxation type must run before the check that reads it, which is
 				// why both calls use the same start and end dates.
-				result.Invoke("ErmittelnBesteuerungsart", buchhaltungsInfoCobol, date, date2);
+				besteuerungsartErmittler.Invoke("ErmittelnBesteuerungsart", buchhaltungsInfoCobol, wjBeginn, wjEnde);
 				// The raw result is parsed with Convert.ToInt32 and cast straight to
 				// BesteuerungsArt, so a non-numeric string throws here.
-				result.Invoke("PruefenBesteuerungsart", out string result3, date2);
-				result2 = (BesteuerungsArt)Convert.ToInt32(result3);
+				besteuerungsartErmittler.Invoke("PruefenBesteuerungsart", out string besteuerungsartText, wjEnde);
+				besteuerungsArt = (BesteuerungsArt)Convert.ToInt32(besteuerungsartText);
 			}
-			return result2;
+			return besteuerungsArt;
 		}
 
 		public static object GetUnternehmensAngabe(string unternehmensID, string wjKZ, short id, int laenge)
 		{
-			Wrapper.Invoke(NativeClass.C1610_BuinfoIadr, "New", out NativeObject result, unternehmensID.ToAlphaNumeric(4), wjKZ.ToAlphaNumeric(1));
+			Wrapper.Invoke(NativeClass.C1610_BuinfoIadr, "New", out NativeObject felderZugriff, unternehmensID.ToAlphaNumeric(4), wjKZ.ToAlphaNumeric(1));
 			// The buffer size is the caller's field length. For example, GetEinkunftsArt passes
 			// field 140 with laenge 2 to get a two-digit code such as "02".
-			byte[] array = new byte[laenge];
-			result.Invoke("GetFeld", out IntPtr result2, id);
+			byte[] buffer = new byte[laenge];
+			felderZugriff.Invoke("GetFeld", out IntPtr feldPtr, id);
 			// Exactly laenge bytes are copied from the returned pointer, so laenge must not exceed
 			// the native field's size.
-			System.Runtime.InteropServices.Marshal.Copy(result2, array, 0, laenge);
+			System.Runtime.InteropServices.Marshal.Copy(feldPtr, buffer, 0, laenge);
 			// The buffer is read as a null-terminated string: everything from the first zero byte
 			// on is cut off, so a field of laenge 2 holding one character yields a one-character
 			// string.
-			string result3 = System.Text.Encoding.Default.GetString(array).Split('\0')[0];
-			result.Dispose();
-			return result3;
+			string feldWert = System.Text.Encoding.Default.GetString(buffer).Split('\0')[0];
+			felderZugriff.Dispose();
+			return feldWert;
 		}
 
 		/// <summary>
