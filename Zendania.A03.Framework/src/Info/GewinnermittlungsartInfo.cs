@@ -75,11 +75,11 @@ namespace Zendania.A03.Framework.Info
         /// <returns></returns>
         public static int GetC0742Gewinnermittlungsart1(NativeObject buchhaltungsInfoCobol)
         {
-            string gewArt1;
-            buchhaltungsInfoCobol.Invoke("getC0742Gewinnermittlungsart", out gewArt1);
+            string gewinnermittlungsart;
+            buchhaltungsInfoCobol.Invoke("getC0742Gewinnermittlungsart", out gewinnermittlungsart);
             // The backend returns the code as text; Convert gives 0 for null and throws on
             // non-numeric text.
-            return Convert.ToInt32(gewArt1);
+            return Convert.ToInt32(gewinnermittlungsart);
         }
 
         /// <summary>
@@ -89,11 +89,11 @@ namespace Zendania.A03.Framework.Info
         /// <returns></returns>
         public static int GetC0742Gewinnermittlungsart2(NativeObject buchhaltungsInfoCobol)
         {
-            string gewArt;
+            string gewinnermittlungsart;
             // The method name ends in "-2" and must be passed exactly so; it selects the second
             // method code.
-            buchhaltungsInfoCobol.Invoke("getC0742Gewinnermittlungsart-2", out gewArt);
-            return Convert.ToInt32(gewArt);
+            buchhaltungsInfoCobol.Invoke("getC0742Gewinnermittlungsart-2", out gewinnermittlungsart);
+            return Convert.ToInt32(gewinnermittlungsart);
         }
 
         /// <summary>

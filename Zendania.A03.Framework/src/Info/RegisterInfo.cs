@@ -139,7 +139,7 @@ public class RegisterInfo
 
         // The court name is padded with spaces to the 60-character field width the native lookup
         // expects.
-        Wrapper.Invoke<RegistergerichtCodeNr>(NativeClass.RegistergerichtCodeNr, "SuchenCodeNr", out registerGerichtCodeNr, nameRegisterGericht.PadRight(60));
+        Wrapper.Invoke<RegistergerichtCodeNr>(NativeClass.RegistergerichtCodeNr, "SuchenCodeNr", out registerGerichtCodeNr, nameRegisterGericht.PadRight((int)Felder.Registergericht));
 
         return new string(registerGerichtCodeNr.RegisterGerichtCodeLand).Trim();
     }
@@ -169,7 +169,7 @@ public class RegisterInfo
     {
         var registerGerichtCodeNr = new RegistergerichtCodeNr() { RegisterGerichtCodeLand = new char[1], RegisterGerichtCodeNr = new char[4] };
 
-        Wrapper.Invoke<RegistergerichtCodeNr>(NativeClass.RegistergerichtCodeNr, "SuchenCodeNr", out registerGerichtCodeNr, nameRegisterGericht.PadRight(60));
+        Wrapper.Invoke<RegistergerichtCodeNr>(NativeClass.RegistergerichtCodeNr, "SuchenCodeNr", out registerGerichtCodeNr, nameRegisterGericht.PadRight((int)Felder.Registergericht));
 
         // A code number made only of blanks means no code was found; it yields 0 instead of being
         // parsed.
@@ -207,14 +207,14 @@ public class RegisterInfo
     {
         // An empty country or a code number of 0 is sent as blank-filled fields of the same width,
         // 1 and 4 spaces, not as a zero value.
-        var registerGerichtCodeName = new RegistergerichtCodeNr()
+        var registerGerichtCode = new RegistergerichtCodeNr()
         {
             RegisterGerichtCodeLand = (registerGerichtCodeLand != string.Empty) ? registerGerichtCodeLand.ToAlphaNumeric(1) : new char[] { ' ' },
             RegisterGerichtCodeNr = (registerGerichtCodeNr != 0) ? registerGerichtCodeNr.ToAlphaNumeric(4) : new char[] { ' ', ' ', ' ', ' ' }
         };
 
         // The reverse lookup finds the court name for the country and number.
-        Wrapper.Invoke<string>(NativeClass.RegistergerichtCodeNr, "SuchenRegistergericht", out string registerGerichtName, (ValueType)registerGerichtCodeName);
+        Wrapper.Invoke<string>(NativeClass.RegistergerichtCodeNr, "SuchenRegistergericht", out string registerGerichtName, (ValueType)registerGerichtCode);
 
         return registerGerichtName.Trim();
     }

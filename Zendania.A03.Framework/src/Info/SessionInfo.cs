@@ -356,13 +356,13 @@ namespace Zendania.A03.Framework.Info
 
         public static int InstanzAnmelden(NativeObject buchhaltungsInfoCobol, String klassenName)
         {
-            int sessionId;
+            int instanzId;
             // Class name is padded to 8 characters. The returned id is needed later for
             // InstanzAbmelden.
-            Wrapper.Invoke(NativeClass.C0206, "InstAnmelden", out sessionId,
+            Wrapper.Invoke(NativeClass.C0206, "InstAnmelden", out instanzId,
                 klassenName.ToAlphaNumeric(8), NativeObject.Empty, buchhaltungsInfoCobol, NativeObject.Empty);
 
-            return sessionId;
+            return instanzId;
         }
 
         public static void InstanzAbmelden(UnternehmensInfo unternehmensInfo, int instanceId)

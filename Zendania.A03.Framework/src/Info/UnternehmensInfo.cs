@@ -357,7 +357,7 @@ namespace Zendania.A03.Framework.Info
                 // Sorting is done on DateTime values before formatting; sorting the short-date
                 // strings instead would order, for example, 01.02.2021 before 31.12.2020.
                 lstDates.Sort();
-                lstOut = lstDates.Select(str => str.ToShortDateString()).ToList();
+                lstOut = lstDates.Select(datum => datum.ToShortDateString()).ToList();
 
                // deepFinalize releases the list together with its elements; it is only reached
                // when a list was returned.
@@ -420,7 +420,7 @@ namespace Zendania.A03.Framework.Info
 
             // Parameter index 2 is the name output; buffers here are 31 wide, and the result is
             // not trimmed.
-            return tmpUName = (string)parameters[2];
+            return (string)parameters[2];
         }
 
         public static string GetUnternehmensOrt(NativeObject buchhaltungsInfoCobol)
@@ -448,7 +448,7 @@ namespace Zendania.A03.Framework.Info
                 tmpOrt.ToAlphaNumeric(31));             // -> OUT - unternehmensOrt 
 
             // Parameter index 3 is the city output of GetNameOrtZ.
-            return tmpOrt = (string)parameters[3];
+            return (string)parameters[3];
         }
 
         public static string GetC0609Staat(NativeObject buchhaltungsInfoCobol)

@@ -101,11 +101,9 @@ namespace Zendania.A03.Framework.Info
         /// <returns></returns>
         public static string GetPfadPosteingangsordner(NativeObject buchhaltungsInfoCobol)
         {
-            string druckDatenPfad;
-            // The local is named after the print path but holds the inbox folder path returned by
-            // the backend.
-            buchhaltungsInfoCobol.Invoke("GetPosteingangsordner", out druckDatenPfad);
-            return druckDatenPfad;
+            string posteingangsordnerPfad;
+            buchhaltungsInfoCobol.Invoke("GetPosteingangsordner", out posteingangsordnerPfad);
+            return posteingangsordnerPfad;
         }
 
         /// <summary>
