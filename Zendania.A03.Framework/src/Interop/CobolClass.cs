@@ -101,8 +101,8 @@ namespace Zendania.A03.Framework.Interop
                 // constructor would then fail and make the whole class unusable, so NativeClass
                 // members must have distinct values. Members without a DescriptionAttribute can
                 // only be found by their exact name.
-                DescriptionAttribute[] a = (DescriptionAttribute[])c.GetType().GetField(c.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false);
-                if (a.Length > 0) CobolClass.NativeClasses.Add(c, a[0].Description);
+                DescriptionAttribute[] descriptionAttributes = (DescriptionAttribute[])c.GetType().GetField(c.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false);
+                if (descriptionAttributes.Length > 0) CobolClass.NativeClasses.Add(c, descriptionAttributes[0].Description);
             }
         }
 
@@ -124,7 +124,7 @@ namespace Zendania.A03.Framework.Interop
         {
             // Create COBOL object
             NativeClass? nativeClass = CobolClass.GetNativeClass(className);
-            NativeObject parameter = new NativeObject();
+            NativeObject createdObject = new NativeObject();
 
             if (nativeClass.HasValue)
             {
@@ -132,16 +132,16 @@ namespace Zendania.A03.Framework.Interop
                 if (parameters.Length > 0)
                 {
                     Parameter[] usingParameters = CobolClass.PrepareUsingInput(parameters, true);
-                    Parameter[] returnParameters = Wrapper.Invoke(nativeClass.Value, methodName, out parameter, usingParameters);
+                    Parameter[] returnParameters = Wrapper.Invoke(nativeClass.Value, methodName, out createdObject, usingParameters);
 
                     // Prepare manged parameters for COBOL
                     CobolClass.PrepareUsingOutput(ref parameters, returnParameters);
                 }
                 else
-                    Wrapper.Invoke<NativeObject>(nativeClass.Value, methodName, out parameter, null);
+                    Wrapper.Invoke<NativeObject>(nativeClass.Value, methodName, out createdObject, null);
             }
 
-            this.NativeObject = parameter;
+            this.NativeObject = createdObject;
         }
 
         #endregion
@@ -210,9 +210,9 @@ namespace Zendania.A03.Framework.Interop
                         {
                             // An empty value becomes handle 0. Any other value must be a decimal
                             // integer string or Convert throws.
-                            int h = p.ValueCobolPrepared.Length > 0 ? Convert.ToInt32(p.Value) : 0;
-                            Wrapper.Invoke(NativeClass.CSZNDA11, "SetHwnd", (Parameter)h);
-                            Wrapper.Invoke(NativeClass.WINUSR1, "FromHandle", out ManagedGuiObject, (Parameter)h);
+                            int handle = p.ValueCobolPrepared.Length > 0 ? Convert.ToInt32(p.Value) : 0;
+                            Wrapper.Invoke(NativeClass.CSZNDA11, "SetHwnd", (Parameter)handle);
+                            Wrapper.Invoke(NativeClass.WINUSR1, "FromHandle", out ManagedGuiObject, (Parameter)handle);
                             CobolClass.ManagedGuiObject.Invoke("MakeOLEContainer");
                             CobolClass.ManagedGuiObject.Invoke("InitializeOLEContainer");
                             CobolClass.ManagedGuiObject.Invoke("Create");
@@ -266,7 +266,7 @@ namespace Zendania.A03.Framework.Interop
                         // as Byte becomes 44.
                         case CobolFieldType.Pic_S9_9_Comp_5:
                         case CobolFieldType.Pic_9_9_Comp_5:
-                            usingParameters[i] = (Parameter)(Int32)v;
+                            usingParameters[i] = (Parameter)v;
                             break;
                         case CobolFieldType.Pic_S9_18_Comp_5:
                             usingParameters[i] = (Parameter)(Int64)v;
@@ -296,7 +296,7 @@ namespace Zendania.A03.Framework.Interop
                             usingParameters[i] = (Parameter)Numeric.ToNumeric(v, 2);
                             break;
                         default:
-                            usingParameters[i] = (Parameter)(Int32)v;
+                            usingParameters[i] = (Parameter)v;
                             break;
                     }
                 }
@@ -339,7 +339,7 @@ namespace Zendania.A03.Framework.Interop
                             usingParameters[i] = (Parameter)Numeric.ToNumeric(v, 2);
                             break;
                         default:
-                            usingParameters[i] = (Parameter)(Int64)v;
+                            usingParameters[i] = (Parameter)v;
                             break;
                     }
                 }
@@ -478,7 +478,7 @@ namespace Zendania.A03.Framework.Interop
                     }
                     else if (outParam.CobolField == CobolFieldType.Pic_X_1_Comp_5)
                     {
-                        Byte valueDefault = (Byte)0;
+                        Byte valueDefault = 0;
                         outParam.Value = Wrapper.PrepareOutput<Byte>(outputBytes, valueDefault).ToString("00");
                     }
                     else
@@ -699,9 +699,9 @@ namespace Zendania.A03.Framework.Interop
             if (this.GetType() != obj.GetType())
                 return false;
 
-            CobolClass c = obj as CobolClass;
+            CobolClass other = obj as CobolClass;
 
-            return (this.NativeObject.Reference == c.NativeObject.Reference);
+            return (this.NativeObject.Reference == other.NativeObject.Reference);
         }
 
         public static bool operator ==(CobolClass a, CobolClass b)

@@ -79,8 +79,7 @@ namespace Zendania.A03.Framework.Interop
                     // The eight bytes of the value travel as Default-encoded text; the getter
                     // decodes the first eight bytes back.
                     byte[] bytes = BitConverter.GetBytes(Convert.ToInt64(value));
-                    string result = Encoding.Default.GetString(bytes);
-                    ValueCobolPrepared = new StringBuilder(result, 512);
+                    ValueCobolPrepared = new StringBuilder(Encoding.Default.GetString(bytes), 512);
                 }
                 else if (typeof(T) == typeof(NativeObject))
                     NativeObject = value as NativeObject;
@@ -103,8 +102,8 @@ namespace Zendania.A03.Framework.Interop
         {
             if (obj != null && obj.GetType() == typeof(CobolParameter<T>))
             {
-                CobolParameter<T> search = (CobolParameter<T>)obj;
-                return Value.Equals(search.Value);
+                CobolParameter<T> other = (CobolParameter<T>)obj;
+                return Value.Equals(other.Value);
             }
             return false;
         }
