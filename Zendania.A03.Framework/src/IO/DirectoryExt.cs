@@ -63,9 +63,9 @@ namespace Zendania.A03.Framework.IO
             foreach (string folder in Directory.GetDirectories(sourceFolderName))
             {
                 string folderName = Path.GetFileName(folder);
-                string sourceFolderName2 = DirectoryExt.AddBackslashIfNeeded(sourceFolderName) + folderName;
-                string destFolderName2 = DirectoryExt.AddBackslashIfNeeded(destFolderName) + folderName;
-                Copy(sourceFolderName2, destFolderName2);
+                string subSourceFolderName = DirectoryExt.AddBackslashIfNeeded(sourceFolderName) + folderName;
+                string subDestFolderName = DirectoryExt.AddBackslashIfNeeded(destFolderName) + folderName;
+                Copy(subSourceFolderName, subDestFolderName);
             }
         }
 

@@ -29,22 +29,22 @@ namespace Zendania.A03.Framework.IO
 		/// </summary>
         public static string GetNewTempFile(string subFolder)
 		{
-			string result = String.Empty;
+			string tempVerzeichnis = String.Empty;
 			// Abholen des Temp-Verzeichnisses
-			Zendania.A3.Common.DirectoryExt.GetTempPath(ref result);
+			Zendania.A3.Common.DirectoryExt.GetTempPath(ref tempVerzeichnis);
 
 			// Ggf. im Unterordner ablegen
-            result = Path.Combine(result, subFolder);
-            if (!Directory.Exists(result))
+            tempVerzeichnis = Path.Combine(tempVerzeichnis, subFolder);
+            if (!Directory.Exists(tempVerzeichnis))
             {
-                Directory.CreateDirectory(result);
+                Directory.CreateDirectory(tempVerzeichnis);
             }
 
 			// Erzeugen des Dateinamens
             StringBuilder buffer = new StringBuilder(1024);
             // With unique 0 the API creates an empty file with a unique name, so the returned file
             // already exists.
-            if (GetTempFileName(result, "tmp", Convert.ToUInt16(0), buffer) == 0)
+            if (GetTempFileName(tempVerzeichnis, "tmp", 0, buffer) == 0)
 			{
                 throw new Exception("Win32 Error: " + Marshal.GetLastWin32Error().ToString());
 			}
@@ -73,9 +73,9 @@ namespace Zendania.A03.Framework.IO
                     string line;
                     while ((line = sr.ReadLine()) != null)
                     {
-                        NativeObject restBuffer = null;
-                        Wrapper.Invoke<NativeObject>(NativeClass.Alphanumeric, "withValue", out restBuffer, line);
-                        sendRows.Invoke("add", restBuffer);
+                        NativeObject zeilenWert = null;
+                        Wrapper.Invoke<NativeObject>(NativeClass.Alphanumeric, "withValue", out zeilenWert, line);
+                        sendRows.Invoke("add", zeilenWert);
                     }
                 }
             }

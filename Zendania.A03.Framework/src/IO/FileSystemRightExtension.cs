@@ -13,9 +13,9 @@ namespace Zendania.A03.Framework.IO
         /// Only single listed values convert; a combination of flags matches no case and throws
         /// NotImplementedException.
         /// </summary>
-        public static FileSystemRights ToDefault(this FileSystemRight v)
+        public static FileSystemRights ToDefault(this FileSystemRight right)
 		{
-			switch (v)
+			switch (right)
 			{
 				case FileSystemRight.ReadData: return FileSystemRights.ReadData;
 				// CreateFiles maps to WriteData; both share one bit in FileSystemRights, so the
@@ -46,11 +46,11 @@ namespace Zendania.A03.Framework.IO
 		/// Reverse of ToDefault; WriteData and CreateFiles have the same value, so either comes
 		/// back as CreateFiles.
 		/// </summary>
-		public static FileSystemRight ToExt(this FileSystemRights v)
+		public static FileSystemRight ToExt(this FileSystemRights rights)
 		{
 			// A combined value such as Read | Write matches no case and throws, so callers must
 			// pass exactly one listed value.
-			switch (v)
+			switch (rights)
 			{
 				case FileSystemRights.ReadData: return FileSystemRight.ReadData;
 				case FileSystemRights.WriteData: return FileSystemRight.CreateFiles;

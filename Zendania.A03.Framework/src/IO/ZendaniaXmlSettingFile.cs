@@ -18,7 +18,7 @@ namespace Zendania.A03.Framework.IO
         /// </summary>
         private static bool safeMode;
         private DateiAbhaengigkeit dateiAbhaengigkeitSettingSystem;
-        private Zendania.A3.Dbms.B0377Abh dateiAbhaengigkeitBo0039;
+        private Zendania.A3.Dbms.B0377Abh dateiAbhaengigkeitB0377;
         private string settingFileFullName;
         private object settingFile;
 
@@ -40,47 +40,47 @@ namespace Zendania.A03.Framework.IO
             switch (dateiAbhaengigkeitSettingSystem)
             {
                 case DateiAbhaengigkeit.Benutzer:
-                    dateiAbhaengigkeitBo0039 = Zendania.A3.Dbms.B0377Abh.B0377Abh_DaBe;
-                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitBo0039, "XXXX", "XML");
+                    dateiAbhaengigkeitB0377 = Zendania.A3.Dbms.B0377Abh.B0377Abh_DaBe;
+                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitB0377, "XXXX", "XML");
                     dataLocation.B0296MitarbeiterNr = SessionInfo.Instance.ProgramUserId;
                     break;
                 case DateiAbhaengigkeit.BenutzerUndStation:
-                    dateiAbhaengigkeitBo0039 = Zendania.A3.Dbms.B0377Abh.B0377Abh_DaBeSt;
-                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitBo0039, "XXXX", "XML");
+                    dateiAbhaengigkeitB0377 = Zendania.A3.Dbms.B0377Abh.B0377Abh_DaBeSt;
+                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitB0377, "XXXX", "XML");
                     dataLocation.B0296MitarbeiterNr = SessionInfo.Instance.ProgramUserId;
                     dataLocation.C0714StationsId =
                         Zendania.A3.Common.Netzwerkfunktionen.GetStationId(
                             Zendania.A3.Common.Netzwerkfunktionen.StationIdRegistration.User);
                     break;
                 case DateiAbhaengigkeit.Zendania:
-                    dateiAbhaengigkeitBo0039 = Zendania.A3.Dbms.B0377Abh.B0377Abh_Na;
-                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitBo0039, "XXXX", "XML");
+                    dateiAbhaengigkeitB0377 = Zendania.A3.Dbms.B0377Abh.B0377Abh_Na;
+                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitB0377, "XXXX", "XML");
                     break;
                 case DateiAbhaengigkeit.None:
-                    dateiAbhaengigkeitBo0039 = Zendania.A3.Dbms.B0377Abh.B0377Abh_Keine;
-                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitBo0039, "XXXX", "XML");
+                    dateiAbhaengigkeitB0377 = Zendania.A3.Dbms.B0377Abh.B0377Abh_Keine;
+                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitB0377, "XXXX", "XML");
                     break;
                 case DateiAbhaengigkeit.Produkt:
-                    dateiAbhaengigkeitBo0039 = Zendania.A3.Dbms.B0377Abh.B0377Abh_Pr;
-                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitBo0039, "XXXX", "XML");
+                    dateiAbhaengigkeitB0377 = Zendania.A3.Dbms.B0377Abh.B0377Abh_Pr;
+                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitB0377, "XXXX", "XML");
                     dataLocation.B0140ProduktNr = SessionInfo.Instance.ProduktInfo.Nummer;
                     break;
                 case DateiAbhaengigkeit.ProduktUndBenutzer:
-                    dateiAbhaengigkeitBo0039 = Zendania.A3.Dbms.B0377Abh.B0377Abh_PrDa;
-                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitBo0039, "XXXX", "XML");
+                    dateiAbhaengigkeitB0377 = Zendania.A3.Dbms.B0377Abh.B0377Abh_PrDa;
+                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitB0377, "XXXX", "XML");
                     dataLocation.B0140ProduktNr = SessionInfo.Instance.ProduktInfo.Nummer;
                     dataLocation.B0296MitarbeiterNr = SessionInfo.Instance.ProgramUserId;
                     break;
                 case DateiAbhaengigkeit.Station:
-                    dateiAbhaengigkeitBo0039 = Zendania.A3.Dbms.B0377Abh.B0377Abh_St;
-                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitBo0039, "XXXX", "XML");
+                    dateiAbhaengigkeitB0377 = Zendania.A3.Dbms.B0377Abh.B0377Abh_St;
+                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitB0377, "XXXX", "XML");
                     dataLocation.C0714StationsId =
                         Zendania.A3.Common.Netzwerkfunktionen.GetStationId(
                             Zendania.A3.Common.Netzwerkfunktionen.StationIdRegistration.User);
                     break;
                 case DateiAbhaengigkeit.StationUndProdukt:
-                    dateiAbhaengigkeitBo0039 = Zendania.A3.Dbms.B0377Abh.B0377Abh_PrSt;
-                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitBo0039, "XXXX", "XML");
+                    dateiAbhaengigkeitB0377 = Zendania.A3.Dbms.B0377Abh.B0377Abh_PrSt;
+                    dataLocation = new Zendania.A3.Dbms.DataLocation(dateiAbhaengigkeitB0377, "XXXX", "XML");
                     dataLocation.B0140ProduktNr = SessionInfo.Instance.ProduktInfo.Nummer;
                     dataLocation.C0714StationsId =
                         Zendania.A3.Common.Netzwerkfunktionen.GetStationId(
@@ -133,8 +133,7 @@ namespace Zendania.A03.Framework.IO
             {
                 return null;
             }
-            var result = ((dynamic)settingFile)[mainNodeName];
-            return result;
+            return ((dynamic)settingFile)[mainNodeName];
         }
         public dynamic TrySetOtherMainNode(string mainNodeName, object value)
         {
@@ -144,8 +143,7 @@ namespace Zendania.A03.Framework.IO
             }
             // Returns the assigned value, or null in safe mode, so null does not tell the caller
             // whether a write happened.
-            var result = ((dynamic)settingFile)[mainNodeName] = value;
-            return result;
+            return ((dynamic)settingFile)[mainNodeName] = value;
         }
 
         public override bool TrySetMember(SetMemberBinder binder, object value)
@@ -161,20 +159,20 @@ namespace Zendania.A03.Framework.IO
             // section named by its full type name.
             var stackTrace = new StackTrace(2);
             var className = stackTrace.GetFrame(0).GetMethod().DeclaringType.ToString();
-            var className2 = string.Empty;
+            var sectionName = string.Empty;
             // When the call passes through the dynamic runtime's UpdateDelegates helper, frame 0
             // is that helper rather than the caller, so the section name is taken one frame
             // further up.
             if ((className == @"System.Dynamic.UpdateDelegates"))
             {
-                className2 = stackTrace.GetFrame(1).GetMethod().DeclaringType.ToString();
+                sectionName = stackTrace.GetFrame(1).GetMethod().DeclaringType.ToString();
             }
             else
             {
-                className2 = className;
+                sectionName = className;
             }
 
-            return ((dynamic)settingFile)[className2].TrySetMember(binder, value);
+            return ((dynamic)settingFile)[sectionName].TrySetMember(binder, value);
         }
 
         public override bool TryGetMember(GetMemberBinder binder, out object result)
@@ -190,17 +188,17 @@ namespace Zendania.A03.Framework.IO
             // must resolve to the same section name or values written will not be found again.
             var stackTrace = new StackTrace(2);
             var className = stackTrace.GetFrame(0).GetMethod().DeclaringType.ToString();
-            var className2 = string.Empty;
+            var sectionName = string.Empty;
             if ((className == @"System.Dynamic.UpdateDelegates"))
             {
-                className2 = stackTrace.GetFrame(1).GetMethod().DeclaringType.ToString();
+                sectionName = stackTrace.GetFrame(1).GetMethod().DeclaringType.ToString();
             }
             else
             {
-                className2 = className;
+                sectionName = className;
             }
 
-            ((dynamic)settingFile)[className2].TryGetMember(binder, out result);
+            ((dynamic)settingFile)[sectionName].TryGetMember(binder, out result);
             return true;
         }
     }
