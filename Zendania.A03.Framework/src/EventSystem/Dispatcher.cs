@@ -11,12 +11,12 @@ namespace Zendania.A03.Framework.EventSystem
         public Dispatcher()
         {
             // Every Dispatcher hooks the static broadcast event; Provider.Unsubscribe unhooks it.
-            Provider.OnAlleInformieren += new ZendaniaHandler(OZendaniaAktBrObj_onAlleInformieren);
+            Provider.OnAlleInformieren += new ZendaniaHandler(Provider_OnAlleInformieren);
         }
 
         internal void Unhook()
         {
-            Provider.OnAlleInformieren -= new ZendaniaHandler(OZendaniaAktBrObj_onAlleInformieren);
+            Provider.OnAlleInformieren -= new ZendaniaHandler(Provider_OnAlleInformieren);
         }
 
         #region Events
@@ -177,7 +177,7 @@ namespace Zendania.A03.Framework.EventSystem
         /// Fed by the static Provider.OnAlleInformieren, so every broadcast reaches every
         /// subscribed dispatcher, sender included.
         /// </summary>
-        private void OZendaniaAktBrObj_onAlleInformieren(Package zendaniaMessageObj)
+        private void Provider_OnAlleInformieren(Package zendaniaMessageObj)
         {
             EventAusloesen(zendaniaMessageObj);
         }

@@ -21,7 +21,7 @@ namespace Zendania.A03.Framework.EventSystem
         /// lock, so Subscribe, Unsubscribe and Trigger assume a single thread such as the UI
         /// thread.
         /// </summary>
-        static Dictionary<ProgramKey, Dispatcher> senderColl = new Dictionary<ProgramKey, Dispatcher>();
+        static Dictionary<ProgramKey, Dispatcher> dispatchers = new Dictionary<ProgramKey, Dispatcher>();
         static byte nullByte = 0;
 
         static Provider providerInstance = new Provider();
@@ -42,7 +42,7 @@ namespace Zendania.A03.Framework.EventSystem
         {
             get
             {
-                return senderColl[programKey];
+                return dispatchers[programKey];
             }
         }
 
@@ -60,10 +60,10 @@ namespace Zendania.A03.Framework.EventSystem
             Marshal.WriteByte(m.LParam, nullByte);
             Marshal.WriteByte(m.WParam, nullByte);
 
-            // A header without '|' makes Receivers[1] throw IndexOutOfRangeException.
-            string[] Receivers = msgHeader.Split('|');
-            ProgramKey sender = new ProgramKey(Receivers[0].Trim());
-            ProgramKey receiver = new ProgramKey(Receivers[1].Trim());
+            // A header without '|' makes headerParts[1] throw IndexOutOfRangeException.
+            string[] headerParts = msgHeader.Split('|');
+            ProgramKey sender = new ProgramKey(headerParts[0].Trim());
+            ProgramKey receiver = new ProgramKey(headerParts[1].Trim());
 
             // An empty receiver program means broadcast, so Listeners stays null.
             if (receiver.Program == string.Empty)
@@ -89,7 +89,7 @@ namespace Zendania.A03.Framework.EventSystem
             {
                 // Skipped when no one is subscribed. OnAlleInformieren is raised without a null
                 // check, so this guard is what prevents a NullReferenceException.
-                if (senderColl.Count != 0)
+                if (dispatchers.Count != 0)
                     OnAlleInformieren(package);
 
                 if (package.ZendaniaEvent != ZendaniaEvent.MenueItemOpenedOrActivated)
@@ -117,9 +117,9 @@ namespace Zendania.A03.Framework.EventSystem
                 // listener is sent one at a time to the native host.
                 foreach (ProgramKey programKey in package.Listeners)
                 {
-                    if (senderColl.ContainsKey(programKey))
+                    if (dispatchers.ContainsKey(programKey))
                     {
-                        senderColl[programKey].EventAusloesen(package);
+                        dispatchers[programKey].EventAusloesen(package);
                     }
                     else
                     {
@@ -146,20 +146,20 @@ namespace Zendania.A03.Framework.EventSystem
         /// </summary>
         public void Subscribe(ProgramKey programKey)
         {
-            if (!senderColl.ContainsKey(programKey))
+            if (!dispatchers.ContainsKey(programKey))
             {
-                senderColl.Add(programKey, new Dispatcher());
+                dispatchers.Add(programKey, new Dispatcher());
             }
         }
 
         public void Unsubscribe(ProgramKey programKey)
         {
-            if (senderColl.ContainsKey(programKey))
+            if (dispatchers.ContainsKey(programKey))
             {
                 // The dispatcher is unhooked from OnAlleInformieren, so it gets no more broadcasts.
-                senderColl[programKey].Unhook();
-                senderColl[programKey] = null;
-                senderColl.Remove(programKey);
+                dispatchers[programKey].Unhook();
+                dispatchers[programKey] = null;
+                dispatchers.Remove(programKey);
             }
         }
 
@@ -172,11 +172,10 @@ namespace Zendania.A03.Framework.EventSystem
 
             if (source.GetType() == typeof(byte[]))
             {
-                byte[] tmp = (byte[])source;
+                byte[] bytes = (byte[])source;
                 // Bytes above 127 become '?' under ASCII decoding.
                 System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
-                string encodedString = encoding.GetString(tmp);
-                return encodedString;
+                return encoding.GetString(bytes);
             }
             if (source.GetType() == typeof(string))
             {
@@ -193,14 +192,14 @@ namespace Zendania.A03.Framework.EventSystem
                 // Any other value is copied as a marshalled struct, one byte per char. A type that
                 // cannot be marshalled makes SizeOf throw.
                 int size = Marshal.SizeOf(source);
-                byte[] temp = new byte[size];
+                byte[] bytes = new byte[size];
                 IntPtr buffer = Marshal.AllocHGlobal(size);
 
                 Marshal.StructureToPtr(source, buffer, false);
-                Marshal.Copy(buffer, temp, 0, size);
+                Marshal.Copy(buffer, bytes, 0, size);
                 Marshal.FreeHGlobal(buffer);
 
-                return new string(Array.ConvertAll(temp, b => (char)b));
+                return new string(Array.ConvertAll(bytes, b => (char)b));
             }
         }
     }
@@ -433,33 +432,33 @@ namespace Zendania.A03.Framework.EventSystem
         {
           if (obj != null && obj.GetType() == typeof(ProgramKey))
           {
-            ProgramKey programKeyOld = (ProgramKey)obj;
-            if (programKey.Program != programKeyOld.Program)
+            ProgramKey other = (ProgramKey)obj;
+            if (programKey.Program != other.Program)
             {
               return false;
             }
-            if (programKey.ClassName != programKeyOld.Classname)
+            if (programKey.ClassName != other.Classname)
             {
               return false;
             }
-            if (programKey.Rolle != programKeyOld.Rolle)
+            if (programKey.Rolle != other.Rolle)
             {
               return false;
             }
             // Two keys are equal only when both have accounting info that matches, or neither has
             // any.
-            if ((programKey.BuchhaltungsInfo != null)&&(programKeyOld.BuchhaltungsInfo != null))
+            if ((programKey.BuchhaltungsInfo != null)&&(other.BuchhaltungsInfo != null))
             {
-              if (!programKey.BuchhaltungsInfo.UnternehmensId.Equals(programKeyOld.BuchhaltungsInfo.UnternehmensId))
+              if (!programKey.BuchhaltungsInfo.UnternehmensId.Equals(other.BuchhaltungsInfo.UnternehmensId))
               {
                 return false;
               }
-              if (programKey.BuchhaltungsInfo.WirtschaftsjahresKennzeichen != programKeyOld.BuchhaltungsInfo.WirtschaftsjahresKennzeichen)
+              if (programKey.BuchhaltungsInfo.WirtschaftsjahresKennzeichen != other.BuchhaltungsInfo.WirtschaftsjahresKennzeichen)
               {
                 return false;
               }
             }
-            else if (programKey.BuchhaltungsInfo != programKeyOld.BuchhaltungsInfo)
+            else if (programKey.BuchhaltungsInfo != other.BuchhaltungsInfo)
             {
               return false;
             }
