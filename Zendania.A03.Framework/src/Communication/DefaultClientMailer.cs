@@ -42,10 +42,10 @@ namespace Zendania.A03.Framework.Communication
 
                     // Asks the COBOL side whether mail bodies must be sent empty; a value of 1
                     // clears the body.
-                    var p = new CobolParameter<int>(CobolFieldType.Pic_X_1_Comp_5);
-                    CobolClass.Invoke("EditOptions", "GetEmptyEMailInf", p);
+                    var emptyMailBodyFlag = new CobolParameter<int>(CobolFieldType.Pic_X_1_Comp_5);
+                    CobolClass.Invoke("EditOptions", "GetEmptyEMailInf", emptyMailBodyFlag);
 
-                    if (p.Value == 1)
+                    if (emptyMailBodyFlag.Value == 1)
                     {
                         body = string.Empty;
                     }
@@ -68,35 +68,35 @@ namespace Zendania.A03.Framework.Communication
             {
                 // Attachment paths go to a temp file, one per line, and only that file's path is
                 // passed on the command line.
-                var anlagenString = Path.GetTempFileName();
-                File.WriteAllLines(anlagenString, attachmentFullName);
-                info = string.Format("{0} \"{1}\"", info, anlagenString);
+                var anlagenDatei = Path.GetTempFileName();
+                File.WriteAllLines(anlagenDatei, attachmentFullName);
+                info = string.Format("{0} \"{1}\"", info, anlagenDatei);
             }
 
             #endregion
 
             #region call mail program
 
-            var p1 = new Process();
-            p1.StartInfo.FileName = ZendaniaMailCallProgram;
-            p1.StartInfo.Arguments = info;
-            p1.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            p1.Start();
+            var mailProcess = new Process();
+            mailProcess.StartInfo.FileName = ZendaniaMailCallProgram;
+            mailProcess.StartInfo.Arguments = info;
+            mailProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+            mailProcess.Start();
 
-            p1.WaitForExit();
+            mailProcess.WaitForExit();
 
             // On this exit code the process is started again with the 64-bit helper and the same
             // arguments.
-            if (p1.ExitCode == -2147467259)
+            if (mailProcess.ExitCode == -2147467259)
             {
-                p1.StartInfo.FileName = ZendaniaMailCallProgram64;
-                p1.Start();
-                p1.WaitForExit();
+                mailProcess.StartInfo.FileName = ZendaniaMailCallProgram64;
+                mailProcess.Start();
+                mailProcess.WaitForExit();
             }
 
             #endregion
 
-            return p1.ExitCode;
+            return mailProcess.ExitCode;
         }
 
 
@@ -163,21 +163,21 @@ namespace Zendania.A03.Framework.Communication
             }
 
             var splitted = mailAddress.Split('@');
-            var b = splitted[1];
+            var domainPart = splitted[1];
 
-            if (!b.Contains('.'))
+            if (!domainPart.Contains('.'))
             {
                 return MailAddressResult.TopLevelDomainMissing;
             }
 
             // A dot among the last two characters means the top-level part is shorter than two
             // letters.
-            if (b.Substring(Math.Max(0, b.Length - 2)).Contains('.'))
+            if (domainPart.Substring(Math.Max(0, domainPart.Length - 2)).Contains('.'))
             {
                 return MailAddressResult.TopLevelDomainMissing;
             }
 
-            if (b[0] == '.')
+            if (domainPart[0] == '.')
             {
                 return MailAddressResult.SubDomainMissing;
             }
@@ -217,7 +217,7 @@ namespace Zendania.A03.Framework.Communication
 
             // 0, 1 (user abort) and the external-component code get no message box; every other
             // code is shown with its text, or as Unknown if it is not defined.
-            if (result != 0 && result != -1073741819 && result != 1) // excelfile nicht vorhanden, oder keine MailAngabe
+            if (result != (int)MailSendResult.Ok && result != (int)MailSendResult.ExternalFailure && result != (int)MailSendResult.UserAbort) // excelfile nicht vorhanden, oder keine MailAngabe
             {
                 var resultString = MailSendResult.Unknown.GetStringValue();
                 if (Enum.IsDefined(typeof (MailSendResult), result))
