@@ -91,17 +91,17 @@ namespace Zendania.A03.Framework.DataTypes
       {
         int _number2 = _number;
         string _target = "0000";
-        int pow, rest;
+        int blockNumber, rest;
 
         _number2 = _number2 - 9999;
 
-        // pow is the one-based block number, ceil((id - 9999) / 46656); more than 26 blocks, i.e.
+        // blockNumber is the one-based block number, ceil((id - 9999) / 46656); more than 26 blocks, i.e.
         // ids above 1222055 ("ZZZZ"), cannot be written.
-        pow = _number2 / 46656;
+        blockNumber = _number2 / 46656;
         rest = _number2 % 46656;
-        if (rest > 0) pow++;
+        if (rest > 0) blockNumber++;
 
-        if (pow > 26)
+        if (blockNumber > 26)
           throw new Exception("zendania Ausnahme Fehler: Die maximale Anzahl an Betrieben ist überschritten.");
 
         // Digits are filled right to left from id - 10000; the leftmost digit keeps only its
@@ -136,8 +136,8 @@ namespace Zendania.A03.Framework.DataTypes
         else
           _target = _target.Substring(0, 1) + "0" + _target.Substring(2, 2);
 
-        pow--;
-        _target = buchstaben[pow].ToString() + _target.Substring(1, 3);
+        blockNumber--;
+        _target = buchstaben[blockNumber].ToString() + _target.Substring(1, 3);
         return _target;
       }
       else 
@@ -156,25 +156,25 @@ namespace Zendania.A03.Framework.DataTypes
 
     private int CalculateToInt(string unternehmensId)
     {
-      int rolId = 0;
+      int numericId = 0;
 
       // All-digit text parses as decimal, so "0042" and "42" both give 42; any other text is read
       // as a letter plus three base-36 digits, the reverse of ToString.
       try
       {
-        rolId = Convert.ToInt32(unternehmensId);
-        return rolId;
+        numericId = Convert.ToInt32(unternehmensId);
+        return numericId;
       }
       catch 
       {
         // Only the first four characters are read and only uppercase letters are accepted; shorter
         // text throws on indexing.
-        rolId = FindDigitAndConvertWertetabelle(unternehmensId[3]);
-        rolId += FindDigitAndConvertWertetabelle(unternehmensId[2]) * 36;
-        rolId += FindDigitAndConvertWertetabelle(unternehmensId[1]) * 36 * 36;
-        rolId += FindDigitAndConvertBuchstaben(unternehmensId[0]) * 46656;
-        rolId += 10000;
-        return rolId;
+        numericId = FindDigitAndConvertWertetabelle(unternehmensId[3]);
+        numericId += FindDigitAndConvertWertetabelle(unternehmensId[2]) * 36;
+        numericId += FindDigitAndConvertWertetabelle(unternehmensId[1]) * 36 * 36;
+        numericId += FindDigitAndConvertBuchstaben(unternehmensId[0]) * 46656;
+        numericId += 10000;
+        return numericId;
       }
 
     }
