@@ -116,35 +116,35 @@ namespace Zendania.A03.Framework.DataTypes
         /// </summary>
         public static bool StringContainsValidDate(string text)
         {
-            if (GetDatesFromString(new Regex(@"\d{2}.\d{2}.\d{4}"), text))
+            if (ContainsPlausibleDate(new Regex(@"\d{2}.\d{2}.\d{4}"), text))
             {
                 return true;
             }
-            if (GetDatesFromString(new Regex(@"\d{2}.\d{2}.\d{2}"), text))
+            if (ContainsPlausibleDate(new Regex(@"\d{2}.\d{2}.\d{2}"), text))
             {
                 return true;
             }
-            if (GetDatesFromString(new Regex(@"\d{1}.\d{2}.\d{4}"), text))
+            if (ContainsPlausibleDate(new Regex(@"\d{1}.\d{2}.\d{4}"), text))
             {
                 return true;
             }
-            if (GetDatesFromString(new Regex(@"\d{1}.\d{2}.\d{2}"), text))
+            if (ContainsPlausibleDate(new Regex(@"\d{1}.\d{2}.\d{2}"), text))
             {
                 return true;
             }
-            if (GetDatesFromString(new Regex(@"\d{1}.\d{1}.\d{4}"), text))
+            if (ContainsPlausibleDate(new Regex(@"\d{1}.\d{1}.\d{4}"), text))
             {
                 return true;
             }
-            if (GetDatesFromString(new Regex(@"\d{1}.\d{1}.\d{2}"), text))
+            if (ContainsPlausibleDate(new Regex(@"\d{1}.\d{1}.\d{2}"), text))
             {
                 return true;
             }
-            if (GetDatesFromString(new Regex(@"\d{2}.\d{1}.\d{4}"), text))
+            if (ContainsPlausibleDate(new Regex(@"\d{2}.\d{1}.\d{4}"), text))
             {
                 return true;
             }
-            if (GetDatesFromString(new Regex(@"\d{2}.\d{1}.\d{2}"), text))
+            if (ContainsPlausibleDate(new Regex(@"\d{2}.\d{1}.\d{2}"), text))
             {
                 return true;
             }
@@ -156,7 +156,7 @@ namespace Zendania.A03.Framework.DataTypes
         /// and 2050, and contains a separator. If parsing fails, dt stays MinValue and the match is
         /// rejected.
         /// </summary>
-        private static bool GetDatesFromString(Regex format, string text)
+        private static bool ContainsPlausibleDate(Regex format, string text)
         {
             foreach (var x in format.Matches(text))
             {

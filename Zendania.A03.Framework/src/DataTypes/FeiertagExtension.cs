@@ -22,30 +22,26 @@ namespace Zendania.A03.Framework.DataTypes
                 case Feiertag.TagDerArbeit: month = 5; day = 1; break;
                 case Feiertag.Reformationstag: month = 10; day = 31; break;
                 case Feiertag.Pfingstmontag:
-                    var x = GetDate(Feiertag.Ostermontag, year);
                     // Whit Monday is 49 days after Easter Monday, Good Friday 3 days before it,
                     // Corpus Christi 59 days after it and Ascension 38 days after it.
-                    var y = x.AddDays(+49);
-                    month = y.Month; day = y.Day;
+                    var pfingstmontag = GetDate(Feiertag.Ostermontag, year).AddDays(+49);
+                    month = pfingstmontag.Month; day = pfingstmontag.Day;
                     break;
                 case Feiertag.Neujahr: month = 1; day = 1; break;
                 case Feiertag.MariaeHimmelfahrt: month = 8; day = 15; break;
                 case Feiertag.Karfreitag:
-                    var xn = GetDate(Feiertag.Ostermontag, year);
-                    var yn = xn.AddDays(-3);
-                    month = yn.Month; day = yn.Day;
+                    var karfreitag = GetDate(Feiertag.Ostermontag, year).AddDays(-3);
+                    month = karfreitag.Month; day = karfreitag.Day;
                     break;
                 case Feiertag.HeiligeDreiKoenige: month = 1; day = 6; break;
                 case Feiertag.Fronleichnam:
-                    var f = GetDate(Feiertag.Ostermontag, year);
-                    var fy = f.AddDays(59);
-                    month = fy.Month; day = fy.Day;
+                    var fronleichnam = GetDate(Feiertag.Ostermontag, year).AddDays(59);
+                    month = fronleichnam.Month; day = fronleichnam.Day;
                     break;
                 case Feiertag.ErsterWeihnachtstag: month = 12; day = 25; break;
                 case Feiertag.ChristiHimmelfahrt:
-                    var c = GetDate(Feiertag.Ostermontag, year);
-                    var cy = c.AddDays(38);
-                    month = cy.Month; day = cy.Day;
+                    var christiHimmelfahrt = GetDate(Feiertag.Ostermontag, year).AddDays(38);
+                    month = christiHimmelfahrt.Month; day = christiHimmelfahrt.Day;
                     break;
                 case Feiertag.Ostermontag:
                     // This is a Gauss-style Easter computation for the Gregorian calendar. 22 + d

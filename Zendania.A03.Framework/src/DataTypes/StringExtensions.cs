@@ -17,8 +17,7 @@ namespace Zendania.A03.Framework.DataTypes
         /// </summary>
         public static bool IsNumeric(this string v)
         {
-            float i = (-1);
-            return float.TryParse(v, out i);
+            return float.TryParse(v, out _);
         }
 
         /// <summary>

@@ -33,20 +33,20 @@ namespace Zendania.A03.Framework.DataTypes
         public Version(string version)
           : this()
         {
-            string[] strArray = version.Split(new char[1] { '.' });
-            if (((IEnumerable<string>)strArray).Count<string>() == 2)
+            string[] parts = version.Split(new char[1] { '.' });
+            if (parts.Length == 2)
             {
-                this.Major = Convert.ToInt32(strArray[0]);
-                this.Minor = Convert.ToInt32(strArray[1]);
+                this.Major = Convert.ToInt32(parts[0]);
+                this.Minor = Convert.ToInt32(parts[1]);
                 this.Patch = 0;
             }
             else
             {
-                if (((IEnumerable<string>)strArray).Count<string>() != 3)
+                if (parts.Length != 3)
                     throw new ArgumentException("Der Wert stellt keine gültige Zendania-Version dar: " + version);
-                this.Major = Convert.ToInt32(strArray[0]);
-                this.Minor = Convert.ToInt32(strArray[1]);
-                this.Patch = Convert.ToInt32(strArray[2]);
+                this.Major = Convert.ToInt32(parts[0]);
+                this.Minor = Convert.ToInt32(parts[1]);
+                this.Patch = Convert.ToInt32(parts[2]);
             }
         }
 
@@ -111,44 +111,32 @@ namespace Zendania.A03.Framework.DataTypes
 
         public static bool operator ==(Version v1, Version v2)
         {
-            int num1 = v1.ToInt();
-            int num2 = v2.ToInt();
-            return num1 == num2;
+            return v1.ToInt() == v2.ToInt();
         }
 
         public static bool operator !=(Version v1, Version v2)
         {
-            int num1 = v1.ToInt();
-            int num2 = v2.ToInt();
-            return num1 != num2;
+            return v1.ToInt() != v2.ToInt();
         }
 
         public static bool operator <=(Version v1, Version v2)
         {
-            int num1 = v1.ToInt();
-            int num2 = v2.ToInt();
-            return num1 <= num2;
+            return v1.ToInt() <= v2.ToInt();
         }
 
         public static bool operator >=(Version v1, Version v2)
         {
-            int num1 = v1.ToInt();
-            int num2 = v2.ToInt();
-            return num1 >= num2;
+            return v1.ToInt() >= v2.ToInt();
         }
 
         public static bool operator <(Version v1, Version v2)
         {
-            int num1 = v1.ToInt();
-            int num2 = v2.ToInt();
-            return num1 < num2;
+            return v1.ToInt() < v2.ToInt();
         }
 
         public static bool operator >(Version v1, Version v2)
         {
-            int num1 = v1.ToInt();
-            int num2 = v2.ToInt();
-            return num1 > num2;
+            return v1.ToInt() > v2.ToInt();
         }
 
         public override string ToString()
@@ -178,9 +166,7 @@ namespace Zendania.A03.Framework.DataTypes
 
         public int CompareTo(Version other)
         {
-            int num1 = this.ToInt();
-            int num2 = other.ToInt();
-            return num1.CompareTo(num2);
+            return this.ToInt().CompareTo(other.ToInt());
         }
     }
 }

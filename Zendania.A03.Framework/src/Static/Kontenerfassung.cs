@@ -766,11 +766,11 @@ public static class Kontenerfassung
             // The wj1610 object opened here is disposed once the field is read; if GetFeld or the
             // conversion throws, Dispose is not reached.
             Wrapper.Invoke(NativeClass.Wj1610, "new", out NativeObject wj1610, unternehmensID, wirtschaftsjahrID);
-            wj1610.Invoke("GetFeld", out IntPtr result2, (short)148);
+            wj1610.Invoke("GetFeld", out IntPtr feldPtr, (short)148);
             // GetFeld returns a pointer to at least two ANSI characters; they are parsed as a
             // byte, and only the value 2 counts as installed. Convert.ToByte throws if the two
             // characters are not a number in the byte range, for example blanks.
-            result = (short)(Convert.ToByte(Marshal.PtrToStringAnsi(result2, 2)) == 2 ? 1 : 0);
+            result = (short)(Convert.ToByte(Marshal.PtrToStringAnsi(feldPtr, 2)) == 2 ? 1 : 0);
             wj1610.Dispose();
         }
 
