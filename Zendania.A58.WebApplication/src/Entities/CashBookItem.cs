@@ -484,11 +484,11 @@ namespace Zendania.A58.WebApplication.Entities {
 			// Goes through all other entries in booking date order, then serial number order, and
 			// adds up the running balance. It stops at the first entry that makes the balance
 			// negative, unless that entry is cancelled.
-			int tmpSerialNumber = 0;
+			int lastSerialNumber = 0;
 			decimal value = CashBook.OpeningBalance;
 
 			decimal sum = CashBook.CashBookItems.Where(cbi => cbi.Id != Id).OrderBy(cbi => cbi.BookingDate).ThenBy(cbi => cbi.SerialNumber).TakeWhile(cbi => {
-				tmpSerialNumber = cbi.SerialNumber;
+				lastSerialNumber = cbi.SerialNumber;
 
 				// Cancelled entries never stop the walk, because their reversal comes later in the
 				// sequence.
@@ -497,7 +497,7 @@ namespace Zendania.A58.WebApplication.Entities {
 
 			// This is the serial number of the last entry checked, which is the one that went
 			// negative when the check fails.
-			serialNumber = tmpSerialNumber;
+			serialNumber = lastSerialNumber;
 
 			// Example: an opening balance of 100 with entries +20 and −150 stops at −150, giving a
 			// value of −30 and a sum of 120, so the balance is −30.

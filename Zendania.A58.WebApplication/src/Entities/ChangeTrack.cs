@@ -90,8 +90,7 @@ namespace Zendania.A58.WebApplication.Entities
             // so overloads cannot be told apart.
             var typeName = method.DeclaringType.FullName;
             var methodName = method.Name;
-            var fullName = $"{typeName}.{methodName}";
-            Metadata.Method = fullName;
+            Metadata.Method = $"{typeName}.{methodName}";
 
         }
 

@@ -241,7 +241,7 @@ namespace Zendania.A58.WebApplication.Entities
             this.Date = DateTime.TryParseExact(cells[4], "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime outDate) ? outDate : DateTime.MinValue;
             // Enum names match case-insensitively; an unknown name falls back to the enum value 0.
             this.ItemType = Enum.TryParse(cells[5], true, out DashboardItemType outItemType) ? outItemType : 0;
-            this.ValueType = Enum.TryParse(cells[6], true, out DashboardValueType outValueType) ? outValueType : 0;
+            this.ValueType = Enum.TryParse(cells[6], true, out DashboardValueType outValueType) ? outValueType : DashboardValueType.None;
             // The amounts are parsed with the current thread culture, not the invariant one, so a
             // decimal comma or point is read according to the server's culture.
             this.Value = decimal.TryParse(cells[7], out decimal outValue) ? outValue : 0;
@@ -275,7 +275,7 @@ namespace Zendania.A58.WebApplication.Entities
             this.CostCentreLabel_1 = cells[32];
             this.CostCentreNumber_2 = int.TryParse(cells[33], out int outCostCentreNr2) ? outCostCentreNr2 : 0;
             this.CostCentreLabel_2 = cells[34];
-            this.BmelCodeNumber = int.TryParse(cells[35], out int outClusterId) ? outClusterId : 0;
+            this.BmelCodeNumber = int.TryParse(cells[35], out int outBmelCodeNumber) ? outBmelCodeNumber : 0;
             this.BmelCodeLabel = cells[36];
             this.SourceNumber = int.TryParse(cells[37], out int outSourceCompanyNr) ? outSourceCompanyNr : 0;
             this.SourceLabel = cells[38];

@@ -462,8 +462,8 @@ namespace Zendania.A58.WebApplication.Entities
                             var currentGroup = (DocumentGroup)Enum.Parse(typeof(DocumentGroup), property.Current);
                             // Group value 0 means the document is not restricted to an internal
                             // group. Any other value is shown as "Ja" with its display name.
-                            property.Original = originalGroup == 0 ? "Nein" : "Ja (" + originalGroup.GetDisplay() + ")";
-                            property.Current = currentGroup == 0 ? "Nein" : "Ja (" + currentGroup.GetDisplay() + ")";
+                            property.Original = originalGroup == DocumentGroup.All ? "Nein" : "Ja (" + originalGroup.GetDisplay() + ")";
+                            property.Current = currentGroup == DocumentGroup.All ? "Nein" : "Ja (" + currentGroup.GetDisplay() + ")";
                             break;
                     }
 
@@ -475,12 +475,12 @@ namespace Zendania.A58.WebApplication.Entities
             {
                 foreach (var property in changeTrack.Properties.Where(p => p.Label.Equals(nameof(Folders_Documents.FolderId)) && p.Original != p.Current).OrderBy(p => p.Label))
                 {
-                    Guid.TryParse(property.Original, out var originalProperty);
-                    Guid.TryParse(property.Current, out var currentProperty);
+                    Guid.TryParse(property.Original, out var originalFolderId);
+                    Guid.TryParse(property.Current, out var currentFolderId);
                     // An empty Guid shows as blank, e.g. when no folder existed before. A folder
                     // id that no longer resolves shows "<unbekannt>".
-                    var originalFolderLabel = context.Folders.Find(originalProperty)?.Label ?? (originalProperty == Guid.Empty ? string.Empty : "<unbekannt>");
-                    var currentFolderLabel = context.Folders.Find(currentProperty)?.Label ?? (currentProperty == Guid.Empty ? string.Empty : "<unbekannt>");
+                    var originalFolderLabel = context.Folders.Find(originalFolderId)?.Label ?? (originalFolderId == Guid.Empty ? string.Empty : "<unbekannt>");
+                    var currentFolderLabel = context.Folders.Find(currentFolderId)?.Label ?? (currentFolderId == Guid.Empty ? string.Empty : "<unbekannt>");
                     item.Details.Add(new ChangeTrackItemDetail(typeof(Folders_Documents), "Folder", originalFolderLabel, currentFolderLabel));
                 }
             }
@@ -542,7 +542,7 @@ namespace Zendania.A58.WebApplication.Entities
                 // available PDF or XRechnung file qualify for transfer.
                 if (Type == DocumentType.Rechnung || Type == DocumentType.Gutschrift || Type == DocumentType.Kassenbeleg)
                 {
-                    if (Group == 0 && File != null && File.IsAvailable)
+                    if (Group == DocumentGroup.All && File != null && File.IsAvailable)
                     {
                         return File.IsPdf() || File.IsXRechnung();
                     }
@@ -565,10 +565,8 @@ namespace Zendania.A58.WebApplication.Entities
             {
                 using (var archive = new ZipArchive(memoryStream, ZipArchiveMode.Create))
                 {
-                    int count = 0;
                     foreach (var document in documents)
                     {
-                        count++;
                         // Entries are laid out as year, then type, then file name, e.g.
                         // "2023\Rechnung\scan.pdf", or "Kein Wirtschaftsjahr\..." without a year.
                         // Two documents with the same path in one call produce two entries with
@@ -576,9 +574,9 @@ namespace Zendania.A58.WebApplication.Entities
                         var entryName = (document.FinancialYear?.ToString() ?? "Kein Wirtschaftsjahr") + @"\" + document.Type.GetDisplay() + @"\" + document.File.Name;
                         var fileBytes = document.File.Content;
                         using (var entryStream = archive.CreateEntry(entryName).Open())
-                        using (var sstream = new MemoryStream(fileBytes))
+                        using (var contentStream = new MemoryStream(fileBytes))
                         {
-                            sstream.CopyTo(entryStream);
+                            contentStream.CopyTo(entryStream);
                         }
                     }
                 }
@@ -593,12 +591,10 @@ namespace Zendania.A58.WebApplication.Entities
         public static FileContentResult GetZipFile(IEnumerable<Document> documents)
         {
             // The download name is the current tick count, e.g. "638400000000000000.zip".
-            var zipResult = new FileContentResult(CreateZipFile(documents), "application/zip")
+            return new FileContentResult(CreateZipFile(documents), "application/zip")
             {
                 FileDownloadName = string.Format("{0}.zip", DateTime.Now.Ticks)
             };
-
-            return zipResult;
         }
 
         public static ValidationResult LabelValidation(string value, ValidationContext validationContext)
@@ -616,8 +612,8 @@ namespace Zendania.A58.WebApplication.Entities
                     // Uniqueness key is company, label, type and financial year, with the
                     // document's own Id excluded so re-saving it passes. Soft-deleted documents
                     // are not checked.
-                    var count = context.Documents.FirstOrDefault(d => d.Id != document.Id && d.CompanyId == document.CompanyId && d.Label.Equals(value) && d.Type == document.Type && d.FinancialYearId == document.FinancialYearId);
-                    if (count != null)
+                    var duplicate = context.Documents.FirstOrDefault(d => d.Id != document.Id && d.CompanyId == document.CompanyId && d.Label.Equals(value) && d.Type == document.Type && d.FinancialYearId == document.FinancialYearId);
+                    if (duplicate != null)
                     {
                         return new ValidationResult("Ein Dokument mit den Eigenschaften \"Betrieb\", \"Dateiname\", \"Dokumentenart\" und \"Wirtschaftsjahr\" existiert bereits.", new[] { nameof(Document.Label), nameof(Document.Type), nameof(Document.FinancialYear) });
                     }
@@ -632,7 +628,7 @@ namespace Zendania.A58.WebApplication.Entities
             var instance = validationContext.ObjectInstance;
             // The link check only runs when a group is being set. Clearing the group to 0 is
             // always allowed.
-            if (instance is Document document && value != 0)
+            if (instance is Document document && value != DocumentGroup.All)
             {
                 using (var context = new DatabaseContext(false))
                 {

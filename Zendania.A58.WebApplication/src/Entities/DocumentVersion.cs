@@ -86,8 +86,8 @@ namespace Zendania.A58.WebApplication.Entities
                 {
                     // Type.GetType on the stored name returns null if the type cannot be resolved
                     // from the name, in which case this line throws.
-                    var trackName = System.Type.GetType(change.Name).GetDescription();
-                    var item = new ChangeTrackItem(null, null, change.ChangedOn, change.ChangedByName, trackName, change.State.ToString());
+                    var entityDescription = System.Type.GetType(change.Name).GetDescription();
+                    var item = new ChangeTrackItem(null, null, change.ChangedOn, change.ChangedByName, entityDescription, change.State.ToString());
                     // A modification is listed only if at least one property's value really
                     // differs; other states such as Added or Deleted are always listed.
                     if (change.State == EntityState.Modified)

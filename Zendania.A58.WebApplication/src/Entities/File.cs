@@ -427,9 +427,9 @@ namespace Zendania.A58.WebApplication.Entities
                         // error.
                         using (var entryStream = zip.CreateEntry(file.Name).Open())
                         {
-                            using (var writer = new MemoryStream(file.Content))
+                            using (var contentStream = new MemoryStream(file.Content))
                             {
-                                writer.CopyTo(entryStream);
+                                contentStream.CopyTo(entryStream);
                             }
                         }
                     }
@@ -440,11 +440,10 @@ namespace Zendania.A58.WebApplication.Entities
 
         public static FileContentResult GetZipFile(IEnumerable<File> files)
         {
-            FileContentResult fileResult = new FileContentResult(CreateZipFile(files), "application/zip")
+            return new FileContentResult(CreateZipFile(files), "application/zip")
             {
                 FileDownloadName = $@"{DateTime.Now.Ticks}.zip"
             };
-            return fileResult;
         }
 
         public bool XRechnungToHtml(out string html)

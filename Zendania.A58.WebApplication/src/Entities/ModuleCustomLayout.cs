@@ -74,7 +74,7 @@ namespace Zendania.A58.WebApplication.Entities
         }
         public static bool RemoveModuleCustomLayout(DatabaseContext context, Guid userId, Zendania.A58.WebApplication.Module module)
         {
-            return RemoveModuleCustomLayout(context, userId.ToString().ToString(), module);
+            return RemoveModuleCustomLayout(context, userId.ToString(), module);
         }
         /// <summary>
         /// Returns false both when no layout exists and when removal fails, so callers cannot tell

@@ -141,7 +141,7 @@ namespace Zendania.A58.WebApplication.Entities
             return Validator.TryValidateObject(this, new ValidationContext(this), validationResults, validateAllProperties: true);
         }
 
-        public static ValidationResult TypeValidation(PositionType a, ValidationContext validationContext)
+        public static ValidationResult TypeValidation(PositionType positionType, ValidationContext validationContext)
         {
             if (validationContext.ObjectInstance is Position position)
             {
@@ -177,7 +177,7 @@ namespace Zendania.A58.WebApplication.Entities
             return ValidationResult.Success;
         }
 
-        public static ValidationResult DiscountValidation(decimal a, ValidationContext validationContext)
+        public static ValidationResult DiscountValidation(decimal discount, ValidationContext validationContext)
         {
             if (validationContext.ObjectInstance is Position position)
             {
