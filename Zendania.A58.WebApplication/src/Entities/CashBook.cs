@@ -12,8 +12,7 @@ using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Xsl;
-using EntityExtentions = System.Data.Entity.Database;
-using StreamExtentions = DevExpress.Office.Utils.StreamExtensions;
+using StreamExtensions = DevExpress.Office.Utils.StreamExtensions;
 
 namespace Zendania.A58.WebApplication.Entities
 {
@@ -316,7 +315,7 @@ namespace Zendania.A58.WebApplication.Entities
             ShowPreviewAtStartup = model.ShowPreviewAtStartup;
             NumericInputFieldsWithoutCommas = model.NumericInputFieldsWithoutCommas;
 
-            // PERV-1791: Sperren der Editierbarkeit vom Eröffnungsdatum und Betrag wenn das Kassenbuch bereits Buchungen enthält
+            // Sperren der Editierbarkeit vom Eröffnungsdatum und Betrag wenn das Kassenbuch bereits Buchungen enthält
             if (CashBookItems.Count == 0)
             {
                 OpeningBalance = model.OpeningBalance;
@@ -600,7 +599,7 @@ namespace Zendania.A58.WebApplication.Entities
 
         #region Static Methods
 
-        // PERV-13004: EstV Steuerberater/Wirtschaftsprüfer
+        // EstV Steuerberater/Wirtschaftsprüfer
         public static bool HasAny(DatabaseContext context, Guid companyId)
         {
             // Counts rows directly in SQL, without loading entities and without any filter on
@@ -608,7 +607,7 @@ namespace Zendania.A58.WebApplication.Entities
             return (context.Database.SqlQuery<int>("SELECT COUNT(1) FROM [dbo].[Cashbook] WHERE [dbo].[Cashbook].[CompanyId] = @p0", companyId).First() > 0);
         }
 
-        // PERV-13004: EstV Steuerberater/Wirtschaftsprüfer
+        // EstV Steuerberater/Wirtschaftsprüfer
         public static string ExportGoBD(Guid consultantId, Guid companyId, Guid userId)
         {
             // The temp file is returned to the caller, who takes ownership of it, including
@@ -647,7 +646,7 @@ namespace Zendania.A58.WebApplication.Entities
 
                     using (var dtdStream = archive.CreateEntry("gdpdu-01-03-2019.dtd").Open())
                     {
-                        StreamExtentions.Write(dtdStream, Properties.Resources.GDPdU_01_03_2019_Dtd, System.Text.Encoding.UTF8);
+                        StreamExtensions.Write(dtdStream, Properties.Resources.GDPdU_01_03_2019_Dtd, System.Text.Encoding.UTF8);
                     }
 
                     using (var cashBooksCsvStream = archive.CreateEntry("cashbooks.csv").Open())
@@ -682,7 +681,7 @@ namespace Zendania.A58.WebApplication.Entities
         private static readonly XmlSerializer CashBookSerializer = new XmlSerializer(typeof(List<CashBook>), new XmlRootAttribute("CashBooks"));
         private static readonly XmlSerializer CashBookItemSerializer = new XmlSerializer(typeof(List<CashBookItem>), new XmlRootAttribute("CashBookItems"));
 
-        // PERV-13004: EstV Steuerberater/Wirtschaftsprüfer
+        // EstV Steuerberater/Wirtschaftsprüfer
         private static void ExportGoBD_CashBooks(List<CashBook> cashBooks, Stream stream)
         {
             using (var transformXslStrean = new StringReader(Properties.Resources.CashBookXslt))
@@ -709,7 +708,7 @@ namespace Zendania.A58.WebApplication.Entities
             }
         }
 
-        // PERV-13004: EstV Steuerberater/Wirtschaftsprüfer
+        // EstV Steuerberater/Wirtschaftsprüfer
         private static void ExportGoBD_CashBookItems(List<CashBookItem> cashBookItems, Stream stream)
         {
             using (var transformXslStrean = new StringReader(Properties.Resources.CashBookItemXslt))
@@ -773,26 +772,26 @@ namespace Zendania.A58.WebApplication.Entities
 
         #region IEventData
 
-        // PERV-13004: EstV Steuerberater/Wirtschaftsprüfer
+        // EstV Steuerberater/Wirtschaftsprüfer
         public void OnCreate(DatabaseContext context, System.Data.Entity.Core.Objects.ObjectStateEntry entry)
         {
         }
 
-        // PERV-13004: EstV Steuerberater/Wirtschaftsprüfer
+        // EstV Steuerberater/Wirtschaftsprüfer
         public void OnUpdate(DatabaseContext context, System.Data.Entity.Core.Objects.ObjectStateEntry entry)
         {
         }
 
-        // PERV-13004: EstV Steuerberater/Wirtschaftsprüfer
+        // EstV Steuerberater/Wirtschaftsprüfer
         public void OnDelete(DatabaseContext context, System.Data.Entity.Core.Objects.ObjectStateEntry entry)
         {
             // When a cash book is deleted, all change records keyed to it go as well, including
             // those of its entries, since those share SearchKeyA.
-            var changeTrack = context.ChangeTracks.Where(ct => ct.SearchKeyA == Id).ToList();
-            context.ChangeTracks.RemoveRange(changeTrack);
+            var changeTracks = context.ChangeTracks.Where(ct => ct.SearchKeyA == Id).ToList();
+            context.ChangeTracks.RemoveRange(changeTracks);
         }
 
-        // PERV-13004: EstV Steuerberater/Wirtschaftsprüfer
+        // EstV Steuerberater/Wirtschaftsprüfer
         public bool OnChangeTracking(DatabaseContext context, ChangeTrack changeTrack)
         {
             return (true);
