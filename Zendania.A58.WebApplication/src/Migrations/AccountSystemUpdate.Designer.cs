@@ -25,7 +25,7 @@ namespace Zendania.A58.WebApplication.Migrations
         [ChangeTracking(false)]
         public void Seed(DatabaseContext context)
         {
-            var target = new List<Tuple<AccountSystemType, int, int>>()
+            var accountsToRemove = new List<Tuple<AccountSystemType, int, int>>()
             {
                 { new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaEinheitscodePro, 2, 2680) },
                 { new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaEinheitscodePro, 6, 8043) },
@@ -109,29 +109,29 @@ namespace Zendania.A58.WebApplication.Migrations
                 { new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeSteuerberaterPro, 2, 2670) }
             };
 
-            target.AddRange(Enumerable.Range(9330, 391).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaEinheitscodePro, 9, i)));
-            target.AddRange(Enumerable.Range(9730, 81).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaEinheitscodePro, 9, i)));
-            target.AddRange(Enumerable.Range(2680, 7216).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGewerbePro, 2, i)));
-            target.AddRange(Enumerable.Range(3430, 2161).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGewerbePro, 5, i)));
+            accountsToRemove.AddRange(Enumerable.Range(9330, 391).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaEinheitscodePro, 9, i)));
+            accountsToRemove.AddRange(Enumerable.Range(9730, 81).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaEinheitscodePro, 9, i)));
+            accountsToRemove.AddRange(Enumerable.Range(2680, 7216).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGewerbePro, 2, i)));
+            accountsToRemove.AddRange(Enumerable.Range(3430, 2161).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGewerbePro, 5, i)));
 
-            target.AddRange(Enumerable.Range(9330, 391).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeBiogasPro, 9, i)));
-            target.AddRange(Enumerable.Range(9730, 81).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeBiogasPro, 9, i)));
+            accountsToRemove.AddRange(Enumerable.Range(9330, 391).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeBiogasPro, 9, i)));
+            accountsToRemove.AddRange(Enumerable.Range(9730, 81).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeBiogasPro, 9, i)));
 
-            target.AddRange(Enumerable.Range(9330, 391).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeWeinbauPro, 9, i)));
-            target.AddRange(Enumerable.Range(9730, 81).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeWeinbauPro, 9, i)));
+            accountsToRemove.AddRange(Enumerable.Range(9330, 391).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeWeinbauPro, 9, i)));
+            accountsToRemove.AddRange(Enumerable.Range(9730, 81).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeWeinbauPro, 9, i)));
 
-            target.AddRange(Enumerable.Range(6000, 1491).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGartenbauPro, 3, i)));
-            target.AddRange(Enumerable.Range(8000, 1811).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGartenbauPro, 9, i)));
+            accountsToRemove.AddRange(Enumerable.Range(6000, 1491).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGartenbauPro, 3, i)));
+            accountsToRemove.AddRange(Enumerable.Range(8000, 1811).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGartenbauPro, 9, i)));
 
-            target.AddRange(Enumerable.Range(9330, 391).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGenossenschaftPro, 9, i)));
-            target.AddRange(Enumerable.Range(9730, 81).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGenossenschaftPro, 9, i)));
+            accountsToRemove.AddRange(Enumerable.Range(9330, 391).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGenossenschaftPro, 9, i)));
+            accountsToRemove.AddRange(Enumerable.Range(9730, 81).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeGenossenschaftPro, 9, i)));
 
-            target.AddRange(Enumerable.Range(2680, 7216).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeSteuerberaterPro, 2, i)));
-            target.AddRange(Enumerable.Range(3430, 2161).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeSteuerberaterPro, 5, i)));
+            accountsToRemove.AddRange(Enumerable.Range(2680, 7216).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeSteuerberaterPro, 2, i)));
+            accountsToRemove.AddRange(Enumerable.Range(3430, 2161).Select(i => new Tuple<AccountSystemType, int, int>(AccountSystemType.zendaniaCodeSteuerberaterPro, 5, i)));
 
-            foreach (var group in target.GroupBy(i => i.Item1))
+            foreach (var group in accountsToRemove.GroupBy(i => i.Item1))
             {
-                var accountSystem = context.AccountSystems.Include(as0 => as0.Accounts).Include(as0 => as0.Accounts.Select(a => a.AccountGroup)).Include(as0 => as0.Accounts.Select(a => a.AccountCode)).FirstOrDefault(as0 => (int)as0.AccountSystemType == (int)group.Key);
+                var accountSystem = context.AccountSystems.Include(system => system.Accounts).Include(system => system.Accounts.Select(a => a.AccountGroup)).Include(system => system.Accounts.Select(a => a.AccountCode)).FirstOrDefault(system => (int)system.AccountSystemType == (int)group.Key);
                 if (accountSystem == null) continue;
                 foreach (var item in group)
                 {

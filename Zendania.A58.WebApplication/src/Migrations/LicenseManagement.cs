@@ -26,30 +26,30 @@ namespace Zendania.A58.WebApplication.Migrations
         {
             if (context.Modules.FirstOrDefault(m => m.Label == "LicenseManagement") == null)
             {
-                var license = new Entities.Module
+                var module = new Entities.Module
                 {
                     Label = "LicenseManagement",
                     Description = WebApplication.Module.LicenseManagement.GetDescription()
                 };
-                context.Modules.Add(license);
+                context.Modules.Add(module);
 
                 foreach (var function in context.Functions.Where(f => f.Label != "Manage").ToList())
                 {
-                    var functionModule = new Entities.ModuleFunction()
+                    var moduleFunction = new Entities.ModuleFunction()
                     {
-                        ModuleId = license.Id,
+                        ModuleId = module.Id,
                         FunctionId = function.Id,
                         Description = function.Description
                     };
-                    context.ModuleFunctions.Add(functionModule);
+                    context.ModuleFunctions.Add(moduleFunction);
                     foreach (var organization in context.Organizations.ToList())
                     {
-                        license.Organizations.Add(organization);
+                        module.Organizations.Add(organization);
                     }
                     foreach (var role in context.Roles.Where(r => r.Type != RoleType.None).ToList())
                     {
                         if (role.Type == RoleType.Administrator || function.Label == "Read")
-                            role.ModuleFunctions.Add(new Entities.Roles_ModuleFunctions() { RoleId = role.Id, ModuleFunctionId = functionModule.Id, Permitted = true });
+                            role.ModuleFunctions.Add(new Entities.Roles_ModuleFunctions() { RoleId = role.Id, ModuleFunctionId = moduleFunction.Id, Permitted = true });
                     }
                 }
                 context.SaveChanges(false);

@@ -34,12 +34,12 @@ namespace Zendania.A58.WebApplication.Migrations
         [ChangeTracking(false)]
         public void Seed(DatabaseContext context)
         {
-            var companyMailImportAddress = context.Companies.AsNoTracking().Where((c) => string.IsNullOrEmpty(c.MailImportAddress) == false).ToList();
-            if (companyMailImportAddress.Count > 0)
+            var companies = context.Companies.AsNoTracking().Where((c) => string.IsNullOrEmpty(c.MailImportAddress) == false).ToList();
+            if (companies.Count > 0)
             {
-                foreach (var cmia in companyMailImportAddress)
+                foreach (var company in companies)
                 {
-                    context.MailImportAddresses.Add(new Entities.MailImportAddress(cmia.Id, cmia.MailImportAddress));
+                    context.MailImportAddresses.Add(new Entities.MailImportAddress(company.Id, company.MailImportAddress));
                 }
                 context.SaveChanges(false);
             }

@@ -29,15 +29,14 @@ namespace Zendania.A58.WebApplication.Migrations
         [ChangeTracking(false)]
         public void Seed(DatabaseContext context)
         {
-            var query = context.Users.Where(u => u.TokenExpire == 0.0);
-            var applicationUsers = query.ToList();
+            var applicationUsers = context.Users.Where(u => u.TokenExpire == 0.0).ToList();
             if (applicationUsers.Count > 0)
             {
                 using (RoleStore<IdentityRole> roleStore = new RoleStore<IdentityRole>(context))
                 using (RoleManager<IdentityRole> roleManager = new RoleManager<IdentityRole>(roleStore))
                 {
-                    var adminRole = roleManager.FindByName("WebApi");
-                    if (adminRole != null)
+                    var webApiRole = roleManager.FindByName("WebApi");
+                    if (webApiRole != null)
                     {
                         using (UserStore<ApplicationUser> userStore = new UserStore<ApplicationUser>(context))
                         using (UserManager<ApplicationUser> userManager = new UserManager<ApplicationUser>(userStore))
@@ -45,7 +44,7 @@ namespace Zendania.A58.WebApplication.Migrations
                             foreach (var applicationUser in applicationUsers)
                             {
                                 applicationUser.TokenExpire = 15;
-                                userManager.AddToRole(applicationUser.Id, adminRole.Name);
+                                userManager.AddToRole(applicationUser.Id, webApiRole.Name);
                             }
                         }
                     }
