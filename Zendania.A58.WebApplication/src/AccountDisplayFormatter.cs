@@ -60,14 +60,14 @@ namespace Zendania.A58.WebApplication
             // The format "short;index,long" uses long when argument [index] is null, and short
             // otherwise. For example, "D3;2,D4" formats 97 as 0097 when argument 2 is null, and as
             // 097 otherwise.
-            string[] v = format.Split(';');
-            string pattern = "{0:" + v[0] + "}";
+            string[] parts = format.Split(';');
+            string pattern = "{0:" + parts[0] + "}";
 
-            if (v.Length == 2)
+            if (parts.Length == 2)
             {
-                v = v[1].Split(',');
-                int index = Convert.ToInt32(v[0]);
-                string longFormat = "{0:" + v[1] + "}";
+                parts = parts[1].Split(',');
+                int index = Convert.ToInt32(parts[0]);
+                string longFormat = "{0:" + parts[1] + "}";
 
                 // An index beyond the arguments falls back to the short format.
                 if (Arguments.Length >= index + 1 && Arguments[index] == null)

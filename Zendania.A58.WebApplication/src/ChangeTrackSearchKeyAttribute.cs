@@ -51,12 +51,12 @@ namespace Zendania.A58.WebApplication
                           .ToDictionary(g => g.First().Name, g => g.First().SearchKey);
 
             // Meta data annotations are more complex. Scan for meta data attributes, get its meta data friend and search for attributes again (recursion).
-            var mda = value.GetCustomAttributes(typeof(System.ComponentModel.DataAnnotations.MetadataTypeAttribute), false).FirstOrDefault() as System.ComponentModel.DataAnnotations.MetadataTypeAttribute;
+            var metadataType = value.GetCustomAttributes(typeof(System.ComponentModel.DataAnnotations.MetadataTypeAttribute), false).FirstOrDefault() as System.ComponentModel.DataAnnotations.MetadataTypeAttribute;
             // Properties on the type itself win; metadata class entries only fill names not
             // already present. Entries from the metadata class are not checked against search keys
             // already used, so one search key can end up on two properties.
-            if (mda != null)
-                foreach (var kvp in mda.MetadataClassType.GetChangeTrackSearchKeys())
+            if (metadataType != null)
+                foreach (var kvp in metadataType.MetadataClassType.GetChangeTrackSearchKeys())
                     if (!result.ContainsKey(kvp.Key))
                         result.Add(kvp.Key, kvp.Value);
 

@@ -10,8 +10,7 @@ namespace Zendania.A58.WebApplication
         /// </summary>
         public static IEnumerable<TEntity> AddRange<TEntity>(this IDbSet<TEntity> value, IEnumerable<TEntity> entities) where TEntity : class
         {
-            DbSet<TEntity> set = value as DbSet<TEntity>;
-            return set?.AddRange(entities);
+            return (value as DbSet<TEntity>)?.AddRange(entities);
         }
 
         /// <summary>

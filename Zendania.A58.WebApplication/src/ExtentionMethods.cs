@@ -136,10 +136,10 @@ namespace Zendania.A58.WebApplication
             // Each part falls back to DisplayName and then to the plain member name.
             foreach (var name in value.ToString().Split(',').Select((v) => v.Trim()))
             {
-                var member = (DisplayAttribute[])type.GetField(name).GetCustomAttributes(typeof(DisplayAttribute), false);
-                if (member.Length > 0)
+                var attributes = (DisplayAttribute[])type.GetField(name).GetCustomAttributes(typeof(DisplayAttribute), false);
+                if (attributes.Length > 0)
                 {
-                    names.Add(member[0].Name);
+                    names.Add(attributes[0].Name);
                 }
                 else
                 {
@@ -156,10 +156,10 @@ namespace Zendania.A58.WebApplication
             var names = new List<string>();
             foreach (var name in value.ToString().Split(',').Select((v) => v.Trim()))
             {
-                var member = (DisplayNameAttribute[])type.GetField(name).GetCustomAttributes(typeof(DisplayNameAttribute), false);
-                if (member.Length > 0)
+                var attributes = (DisplayNameAttribute[])type.GetField(name).GetCustomAttributes(typeof(DisplayNameAttribute), false);
+                if (attributes.Length > 0)
                 {
-                    names.Add(member[0].DisplayName);
+                    names.Add(attributes[0].DisplayName);
                 }
                 else
                 {
@@ -175,10 +175,10 @@ namespace Zendania.A58.WebApplication
             var names = new List<string>();
             foreach (var name in value.ToString().Split(',').Select((v) => v.Trim()))
             {
-                var member = (DescriptionAttribute[])type.GetField(name).GetCustomAttributes(typeof(DescriptionAttribute), false);
-                if (member.Length > 0)
+                var attributes = (DescriptionAttribute[])type.GetField(name).GetCustomAttributes(typeof(DescriptionAttribute), false);
+                if (attributes.Length > 0)
                 {
-                    names.Add(member[0].Description);
+                    names.Add(attributes[0].Description);
                 }
                 else
                 {
@@ -500,19 +500,19 @@ namespace Zendania.A58.WebApplication
 
         private static string GetFormatedNumbersReplace(this string value, string oldValue, string newValue)
         {
-            int intp;
-            if (string.IsNullOrEmpty(value) || string.IsNullOrEmpty(oldValue) || string.IsNullOrEmpty(newValue) || ((intp = value.LastIndexOf(oldValue)) < 0))
+            int lastIndex;
+            if (string.IsNullOrEmpty(value) || string.IsNullOrEmpty(oldValue) || string.IsNullOrEmpty(newValue) || ((lastIndex = value.LastIndexOf(oldValue)) < 0))
             {
                 return value;
             }
             // Only the last oldValue is kept, as the decimal mark, and it becomes newValue. Every
             // other oldValue and newValue on either side is removed. For "1.234.567,8" with "." to
             // ",", this gives "1234,5678".
-            string v1 = value.Substring(0, intp).Replace(oldValue, string.Empty).Replace(newValue, string.Empty);
+            string before = value.Substring(0, lastIndex).Replace(oldValue, string.Empty).Replace(newValue, string.Empty);
             // The skip uses newValue.Length, so oldValue and newValue must be the same length. The
             // callers pass single characters.
-            string v2 = value.Substring(intp + newValue.Length).Replace(oldValue, string.Empty).Replace(newValue, string.Empty);
-            return v1 + newValue + v2;
+            string after = value.Substring(lastIndex + newValue.Length).Replace(oldValue, string.Empty).Replace(newValue, string.Empty);
+            return before + newValue + after;
         }
     }
 }
