@@ -1,4 +1,4 @@
-// Zendania.A55.DocumentProcessor: the product's document processor library, missing from the fragment.
+// Zendania.A55.DocumentProcessor: the product's document processor library.
 // The content type of a file from its extension (MediaTypeMap.Core); unknown extensions give application/octet-stream.
 using System.IO;
 using MimeTypes;

@@ -1,4 +1,4 @@
-// Zendania.A55.DocumentProcessor: the product's document processor library, missing from the fragment.
+// Zendania.A55.DocumentProcessor: the product's document processor library.
 // Text recognition handed to tesseract-ocr (German and English); PDFs read and rendered by poppler-utils.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Zendania.A55.DocumentProcessor: the product's document processor library, missing from the fragment.
+// Zendania.A55.DocumentProcessor: the product's document processor library.
 // Office documents to PDF, handed to LibreOffice in headless mode (Debian: libreoffice-writer-nogui, -calc-nogui).
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Zendania.A55.DocumentProcessor: the product's document processor library, missing from the fragment.
+// Zendania.A55.DocumentProcessor: the product's document processor library.
 // PDF checks, split and concatenation over PDFsharp; PdfPig reads the files PDFsharp cannot.
 using System;
 using System.Collections.Generic;

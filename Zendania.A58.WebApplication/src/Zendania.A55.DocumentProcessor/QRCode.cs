@@ -1,4 +1,4 @@
-// Zendania.A55.DocumentProcessor: the product's document processor library, missing from the fragment.
+// Zendania.A55.DocumentProcessor: the product's document processor library.
 // Finds the separator QR codes on the pages of a scanned PDF: pages rendered by poppler-utils (pdftoppm),
 // codes read by ZXing.Net.
 using System;

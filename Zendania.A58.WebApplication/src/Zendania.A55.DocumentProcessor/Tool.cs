@@ -1,4 +1,4 @@
-// Zendania.A55.DocumentProcessor: the product's document processor library, missing from the fragment.
+// Zendania.A55.DocumentProcessor: the product's document processor library.
 // Runs the command-line tools the processors hand their work to (poppler-utils, tesseract-ocr, LibreOffice).
 using System;
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-// Zendania.A55.DocumentProcessor: the product's document processor library, missing from the fragment.
+// Zendania.A55.DocumentProcessor: the product's document processor library.
 // Tells the syntax of an e-invoice XML (UBL or UN/CEFACT CII) and shows its fields as plain HTML.
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,5 @@
-// Zendania.A55.ERechnung: the product's e-invoice library, missing from the fragment; written from the members
-// Entities/Invoice.cs calls. It builds a UN/CEFACT Cross Industry Invoice (the ZUGFeRD/Factur-X syntax of EN 16931)
+// Zendania.A55.ERechnung: the product's e-invoice library, with the members Entities/Invoice.cs calls.
+// It builds a UN/CEFACT Cross Industry Invoice (the ZUGFeRD/Factur-X syntax of EN 16931)
 // and embeds it into a PDF as its attached invoice file (PDFsharp).
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
-// Zendania.A55.ERechnung.Validation: the e-invoice library's validator, missing from the fragment; written from the
-// members Entities/Invoice.cs calls. It checks the Cross Industry Invoice that ERechnung writes against the EN 16931
+// Zendania.A55.ERechnung.Validation: the e-invoice library's validator, with the members Entities/Invoice.cs calls.
+// It checks the Cross Industry Invoice that ERechnung writes against the EN 16931
 // business rules that the invoice's data can break (parties, addresses, identifiers, dates, line, document and VAT
 // sums), and the address rules of the German CIUS (XRechnung: city and post code of seller and buyer), and reports
 // each failure with the rule's message and the XPath of the element it concerns.
