@@ -11,17 +11,17 @@ namespace Zendania.A03.Framework.Interop
     class CobolMethodLibrary
     {
         // DllImports
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode0Para")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode0Para"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void RunMethode0Para(StringBuilder className, ref int methodType, StringBuilder methodName);
 
         /// <summary>
-        /// The path starts with ".\", so the DLL is looked up relative to the process's current
-        /// directory, not necessarily the folder of the executable. With CharSet.Ansi, each
+        /// The DLL is looked up in the folder of this assembly first, not in the process's current
+        /// directory. With CharSet.Ansi, each
         /// StringBuilder is passed as text in the system ANSI code page. The library can write back
         /// into it up to its Capacity, and text that does not fit the code page is changed on the
         /// way.
         /// </summary>
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethodeRPara")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethodeRPara"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void RunMethodeRPara(StringBuilder className, ref int methodType, StringBuilder methodName, StringBuilder returningParameter, ref int returningParameterFieldType);
 
         /// <summary>
@@ -29,41 +29,41 @@ namespace Zendania.A03.Framework.Interop
         /// type and method name come first, and the returning parameter comes last. The same order
         /// holds for every entry point with parameters.
         /// </summary>
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode1Para")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode1Para"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void RunMethode1Para(StringBuilder className, ref int methodType, StringBuilder methodName, StringBuilder usingParameter, ref int usingParameterFieldType, StringBuilder returningParameter, ref int returningParameterFieldType);
 
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode2Para")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode2Para"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void RunMethode2Para(StringBuilder className, ref int methodType, StringBuilder methodName, StringBuilder usingParameter1, ref int usingParameter1FieldType, StringBuilder usingParameter2, ref int usingParameter2FieldType, StringBuilder returningParameter, ref int returningParameterFieldType);
 
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode3Para")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode3Para"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void RunMethode3Para(StringBuilder className, ref int methodType, StringBuilder methodName, StringBuilder usingParameter1, ref int usingParameter1FieldType, StringBuilder usingParameter2, ref int usingParameter2FieldType, StringBuilder usingParameter3, ref int usingParameter3FieldType, StringBuilder returningParameter, ref int returningParameterFieldType);
 
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode4Para")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode4Para"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void RunMethode4Para(StringBuilder className, ref int methodType, StringBuilder methodName, StringBuilder usingParameter1, ref int usingParameter1FieldType, StringBuilder usingParameter2, ref int usingParameter2FieldType, StringBuilder usingParameter3, ref int usingParameter3FieldType, StringBuilder usingParameter4, ref int usingParameter4FieldType, StringBuilder returningParameter, ref int returningParameterFieldType);
 
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode5Para")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode5Para"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void RunMethode5Para(StringBuilder className, ref int methodType, StringBuilder methodName, StringBuilder usingParameter1, ref int usingParameter1FieldType, StringBuilder usingParameter2, ref int usingParameter2FieldType, StringBuilder usingParameter3, ref int usingParameter3FieldType, StringBuilder usingParameter4, ref int usingParameter4FieldType, StringBuilder usingParameter5, ref int usingParameter5FieldType, StringBuilder returningParameter, ref int returningParameterFieldType);
 
         /// <summary>
         /// There are no entry points for 6 to 9 or 11 to 14 parameters. Only the counts 0 to 5, 10
         /// and 15 can be called.
         /// </summary>
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode10Para")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode10Para"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void RunMethode10Para(StringBuilder className, ref int methodType, StringBuilder methodName, StringBuilder usingParameter1, ref int usingParameter1FieldType, StringBuilder usingParameter2, ref int usingParameter2FieldType, StringBuilder usingParameter3, ref int usingParameter3FieldType, StringBuilder usingParameter4, ref int usingParameter4FieldType, StringBuilder usingParameter5, ref int usingParameter5FieldType, StringBuilder usingParameter6, ref int usingParameter6FieldType, StringBuilder usingParameter7, ref int usingParameter7FieldType, StringBuilder usingParameter8, ref int usingParameter8FieldType, StringBuilder usingParameter9, ref int usingParameter9FieldType, StringBuilder usingParameter10, ref int usingParameter10FieldType, StringBuilder returningParameter, ref int returningParameterFieldType);
 
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode15Para")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "runMethode15Para"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void RunMethode15Para(StringBuilder className, ref int methodType, StringBuilder methodName, StringBuilder usingParameter1, ref int usingParameter1FieldType, StringBuilder usingParameter2, ref int usingParameter2FieldType, StringBuilder usingParameter3, ref int usingParameter3FieldType, StringBuilder usingParameter4, ref int usingParameter4FieldType, StringBuilder usingParameter5, ref int usingParameter5FieldType, StringBuilder usingParameter6, ref int usingParameter6FieldType, StringBuilder usingParameter7, ref int usingParameter7FieldType, StringBuilder usingParameter8, ref int usingParameter8FieldType, StringBuilder usingParameter9, ref int usingParameter9FieldType, StringBuilder usingParameter10, ref int usingParameter10FieldType, StringBuilder usingParameter11, ref int usingParameter11FieldType, StringBuilder usingParameter12, ref int usingParameter12FieldType, StringBuilder usingParameter13, ref int usingParameter13FieldType, StringBuilder usingParameter14, ref int usingParameter14FieldType, StringBuilder usingParameter15, ref int usingParameter15FieldType, StringBuilder returningParameter, ref int returningParameterFieldType);
 
         /// <summary>
         /// This entry point is called once, from StartCobDll.
         /// </summary>
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "startActions")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "startActions"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void StartActions();
 
         /// <summary>
         /// This entry point is declared here, but none of the methods shown call it.
         /// </summary>
-        [DllImport(@".\mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "endActions")]
+        [DllImport("mdvbcblb.dll", CharSet = CharSet.Ansi, EntryPoint = "endActions"), DefaultDllImportSearchPaths(DllImportSearchPath.AssemblyDirectory)]
         static extern void EndActions();
 
         /// <summary>
