@@ -259,6 +259,18 @@ namespace Zendania.Tests.Framework
             Assert.Null(buchhaltung.Vorjahr);
             Assert.Equal(new ProgramKey("Zendania.A58", "Beleg", 1, buchhaltung), new ProgramKey("Zendania.A58_Beleg_1:0042A"));
             buchhaltung.NativeObject.Dispose();
+
+            // an amount travels with two implied decimals, also when it has only one
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(310m, new Zendania.A03.Framework.Interop.CobolParameter<decimal>(3.1m, Zendania.A03.Framework.Interop.CobolFieldType.B0025Betrag).Value);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -63,7 +63,7 @@ namespace Zendania.A03.Framework.Interop
                 // decimals, e.g. 3.14159 gives "314", 7 gives "700".
                 if (typeof(T) == typeof(decimal) || typeof(T) == typeof(double) || typeof(T) == typeof(float))
                 {
-                    string sValue = Math.Round(Convert.ToDecimal(value), 2, MidpointRounding.AwayFromZero).ToString();
+                    string sValue = Math.Round(Convert.ToDecimal(value), 2, MidpointRounding.AwayFromZero).ToString("F2");
                     // Assumes the current culture prints a comma as decimal separator.
                     if(!sValue.Contains(","))
                     {
