@@ -108,8 +108,8 @@ namespace Zendania.A58.WebApplication.Entities
             // a direct property of the type, the values stay as given.
             if (property?.PropertyType.IsEnum == true)
             {
-                if (Enum.IsDefined(property.PropertyType, this.Original)) { this.Original = ((Enum)Enum.Parse(property.PropertyType, this.Original)).GetDisplayName(); }
-                if (Enum.IsDefined(property.PropertyType, this.Current)) { this.Current = ((Enum)Enum.Parse(property.PropertyType, this.Current)).GetDisplayName(); }
+                if (this.Original != null && Enum.IsDefined(property.PropertyType, this.Original)) { this.Original = ((Enum)Enum.Parse(property.PropertyType, this.Original)).GetDisplayName(); }
+                if (this.Current != null && Enum.IsDefined(property.PropertyType, this.Current)) { this.Current = ((Enum)Enum.Parse(property.PropertyType, this.Current)).GetDisplayName(); }
             }
 
             this.Field = type.GetDisplayName(field);
@@ -118,8 +118,7 @@ namespace Zendania.A58.WebApplication.Entities
         public ChangeTrackItemDetail(string field, string original, string current, bool truncate)
         {
             this.Field = field;
-            // Null values pass Truncate unchanged, but a null original or current would fail
-            // Enum.IsDefined in the typed constructor.
+            // Null values pass Truncate unchanged.
             this.Original = truncate ? original.Truncate(128) : original;
             this.Current = truncate ? current.Truncate(128) : current;
 
