@@ -34,13 +34,12 @@ namespace Zendania.A58.WebApplication
 
                         string organizationId = context.Session["SelectedOrganizationId"] as string;
                         // The check applies only when the entity type has an OrganizationId
-                        // property with a non-empty value. A matching property whose value is null
-                        // throws on ToString.
-                        string organizationValue = type.GetProperty("OrganizationId")?.GetValue(entity).ToString();
+                        // property with a non-empty value.
+                        string organizationValue = type.GetProperty("OrganizationId")?.GetValue(entity)?.ToString();
                         if (!string.IsNullOrEmpty(organizationValue))
                         {
-                            // A missing session value throws here instead of failing the check.
-                            if (!organizationId.Equals(organizationValue))
+                            // A missing session value fails the check.
+                            if (!organizationValue.Equals(organizationId))
                             {
                                 entity = null;
                             }
@@ -48,20 +47,20 @@ namespace Zendania.A58.WebApplication
 
                         string consultantId = context.Session["SelectedConsultantId"] as string;
                         // An entity refused by a previous check stays refused.
-                        string consultantValue = entity == null ? null : type.GetProperty("ConsultantId")?.GetValue(entity).ToString();
+                        string consultantValue = entity == null ? null : type.GetProperty("ConsultantId")?.GetValue(entity)?.ToString();
                         if (!string.IsNullOrEmpty(consultantValue))
                         {
-                            if (!consultantId.Equals(consultantValue))
+                            if (!consultantValue.Equals(consultantId))
                             {
                                 entity = null;
                             }
                         }
 
                         string companyId = context.Session["SelectedCompanyId"] as string;
-                        string companyValue = entity == null ? null : type.GetProperty("CompanyId")?.GetValue(entity).ToString();
+                        string companyValue = entity == null ? null : type.GetProperty("CompanyId")?.GetValue(entity)?.ToString();
                         if (!string.IsNullOrEmpty(companyValue))
                         {
-                            if (!companyId.Equals(companyValue))
+                            if (!companyValue.Equals(companyId))
                             {
                                 entity = null;
                             }

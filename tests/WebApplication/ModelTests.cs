@@ -4,7 +4,9 @@ using System.Data.Entity.Infrastructure;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Security.Principal;
 using System.Web;
+using System.Web.SessionState;
 using System.Xml;
 using Xunit;
 using Zendania.A58.WebApplication;
@@ -82,6 +84,46 @@ namespace Zendania.Tests.WebApplication
                 Assert.StartsWith("Folder Modified True 10.0.0.5: __Folder_Id ", saved[3]);
                 Assert.Contains("__Folder_Label Belege 2024>Belege 2024", saved[3]);
                 Assert.EndsWith(">, Label Belege>Belege 2024", saved[3]);
+            }
+        }
+
+        public class PermissionProbe : MarshalByRefObject
+        {
+            /// <summary>
+            /// Finds an organization's consultant link for a signed-in user, first with no organization selected in the
+            /// session, then with the link's organization and consultant selected.
+            /// </summary>
+            public bool[] Find()
+            {
+                NoSqlServer.Register();
+                var link = new Organizations_Consultants { OrganizationId = Guid.NewGuid(), ConsultantId = Guid.NewGuid() };
+                using (var context = new DatabaseContext())
+                {
+                    context.Set<Organizations_Consultants>().Attach(link);
+                    HttpContext.Current = new HttpContext(new HelperTests.Request("10.0.0.5")) { User = new GenericPrincipal(new GenericIdentity("jdoe"), null) };
+                    var session = new SessionStateItemCollection();
+                    SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer("s", session, new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+                    try
+                    {
+                        bool withoutSelection = context.Set<Organizations_Consultants>().FindWithPermission(link.OrganizationId, link.ConsultantId) != null;
+                        session["SelectedOrganizationId"] = link.OrganizationId.ToString();
+                        session["SelectedConsultantId"] = link.ConsultantId.ToString();
+                        return new[] { withoutSelection, context.Set<Organizations_Consultants>().FindWithPermission(link.OrganizationId, link.ConsultantId) != null };
+                    }
+                    finally
+                    {
+                        HttpContext.Current = null;
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void FindWithPermission_ReturnsOnlyWhatTheSessionSelected()
+        {
+            using (var domain = new WebRequestDomain())
+            {
+                Assert.Equal(new[] { false, true }, domain.Create<PermissionProbe>().Find());
             }
         }
 
