@@ -327,7 +327,7 @@ namespace Zendania.A58.WebApplication.Entities
                 var changeTracks = context.ChangeTracks.AsNoTracking()
                     .Include(ct => ct.Properties)
                     .Include(ct => ct.Relationships)
-                    .Where(ct => ct.SearchKeyA == Id && (ct.Name == GetType().FullName || ct.Name == typeof(Folders_Documents).FullName || ct.Name == typeof(DocumentLink).FullName))
+                    .Where(ct => ct.SearchKeyA == Id && (ct.Name == typeof(Document).FullName || ct.Name == typeof(Folders_Documents).FullName || ct.Name == typeof(DocumentLink).FullName))
                     .OrderBy(ct => ct.ChangedOn)
                     .ToList();
                 foreach (var changeTrack in changeTracks)
