@@ -65,6 +65,11 @@ namespace Zendania.Tests.Migrations
             // The memory-usage procedures get their bodies, which take the company from the procedure's parameter.
             Assert.Matches(@"CREATE PROCEDURE \[GetInvoicingMemoryUsage\]\s+@CompanyId \[nvarchar\]\(36\)\s+AS\s+BEGIN\s+SELECT ISNULL\(SUM\(CAST\(DATALENGTH", script);
             Assert.Contains("WHERE [CashBook].[CompanyId] = @ObjectId", script);
+            // A document's file key is filled in before the foreign key checks it.
+            foreach (string table in new[] { "Document", "DocumentVersion" })
+            {
+                Assert.True(script.IndexOf($"UPDATE [dbo].[{table}] SET FileId = Id") < script.IndexOf($"[FK_dbo.{table}_dbo.File_FileId]"), table);
+            }
         }
 
         public class PervasiveProbe : MarshalByRefObject, IManifestTokenResolver

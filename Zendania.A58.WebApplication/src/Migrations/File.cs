@@ -43,10 +43,10 @@ namespace Zendania.A58.WebApplication.Migrations
 
             AddColumn("dbo.Document", "FileId", c => c.Guid(nullable: false));
             CreateIndex("dbo.Document", "FileId");
-            AddForeignKey("dbo.Document", "FileId", "dbo.File", "Id");
 
             Sql("INSERT INTO [dbo].[File] (Id, Name, ContentType, Content, FullText) SELECT Id, File_Name, File_ContentType, File_Content, File_FullText FROM dbo.Document WHERE ISNULL(DATALENGTH(File_Content), -1) > 0;");
             Sql("UPDATE [dbo].[Document] SET FileId = Id WHERE ISNULL(DATALENGTH(File_Content), -1) > 0;");
+            AddForeignKey("dbo.Document", "FileId", "dbo.File", "Id");
 
             Sql("CREATE TRIGGER OnDeleteDocument_File ON [dbo].[Document] FOR DELETE AS DELETE FROM [dbo].[File] WHERE Id IN (SELECT deleted.FileId FROM deleted);");
 
@@ -57,10 +57,10 @@ namespace Zendania.A58.WebApplication.Migrations
 
             AddColumn("dbo.DocumentVersion", "FileId", c => c.Guid(nullable: false));
             CreateIndex("dbo.DocumentVersion", "FileId");
-            AddForeignKey("dbo.DocumentVersion", "FileId", "dbo.File", "Id");
 
             Sql("INSERT INTO [dbo].[File] (Id, Name, ContentType, Content, FullText) SELECT Id, File_Name, File_ContentType, File_Content, File_FullText FROM dbo.DocumentVersion WHERE ISNULL(DATALENGTH(File_Content), -1) > 0;");
             Sql("UPDATE [dbo].[DocumentVersion] SET FileId = Id WHERE ISNULL(DATALENGTH(File_Content), -1) > 0;");
+            AddForeignKey("dbo.DocumentVersion", "FileId", "dbo.File", "Id");
 
             Sql("CREATE TRIGGER OnDeleteDocumentVersion_File ON [dbo].[DocumentVersion] FOR DELETE AS DELETE FROM [dbo].[File] WHERE Id IN (SELECT deleted.FileId FROM deleted);");
 
