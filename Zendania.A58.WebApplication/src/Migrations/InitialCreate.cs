@@ -112,9 +112,7 @@ namespace Zendania.A58.WebApplication.Migrations
                     })
                 .PrimaryKey(t => new
                     {
-                        t.GUID,
-                        t.Code,
-                        t.FmCode
+                        t.GUID
                     });
             
             CreateTable(
@@ -130,12 +128,7 @@ namespace Zendania.A58.WebApplication.Migrations
                     })
                 .PrimaryKey(t => new
                     {
-                        t.GUID,
-                        t.KostenstelleGUID_FK,
-                        t.ParentGuid,
-                        t.UserGUID_FK,
-                        t.ParentKostenstelleGUID_FK,
-                        t.Sortierung
+                        t.GUID
                     })
                 .ForeignKey("dbo.Kostenstelle", t => t.KostenstelleGUID_FK, cascadeDelete: true)
                 .ForeignKey("dbo.KostenstellenPool", t => t.ParentKostenstelleGUID_FK)
