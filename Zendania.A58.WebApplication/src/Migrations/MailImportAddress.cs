@@ -16,9 +16,6 @@ namespace Zendania.A58.WebApplication.Migrations
         
         public override void Down()
         {
-            // The index goes first because SQL Server refuses to drop a column that an index still
-            // uses.
-            DropIndex("dbo.Company", new[] { "MailImportAddress" });
             DropColumn("dbo.Company", "MailImportForwardingAddress");
             DropColumn("dbo.Company", "MailImportAddress");
         }
